@@ -1,0 +1,5 @@
+public abstract class AbsService
+{
+    public virtual void OnStateInfo(BattleState State) { }
+	public abstract void Destroy();
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using SlashUIFramework;
+using Logic;
+
+public  class BattleUIContext : UIContext
+{
+    public BattleUIContext() : base(BralaVik.UINameConst.BattleUI, UIContext.UIFormat.Battle_Form)
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using SlashUIFramework;
+using BralaVik;
+using BralaVik.Logic;
+using DG.Tweening;
+using GameFramework;
+using UnityEngine;
+using SuperScrollView;
+
+namespace BralaVik
+{
+    public class LevelRewardUIContext : UIContext
+    {
+        public LevelRewardUIContext() : base(UINameConst.OpenRewardUI, UIContext.UIFormat.UI_Message)
+        {
+        }
+    }
+}

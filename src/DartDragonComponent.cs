@@ -1,0 +1,9 @@
+/*
+ * Field-less Game flag; the component's presence is its only data.
+ */
+using Entitas;
+
+[Game]
+public class DartDragonComponent : IComponent
+{
+}

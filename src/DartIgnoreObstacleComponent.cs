@@ -1,0 +1,9 @@
+/*
+ * Field-less Game flag; only its presence on an entity matters.
+ */
+using Entitas;
+
+[Game]
+public class DartIgnoreObstacleComponent : IComponent
+{
+}

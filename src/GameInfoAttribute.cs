@@ -1,0 +1,5 @@
+public sealed class GameInfoAttribute : Entitas.CodeGeneration.Attributes.ContextAttribute {
+
+    public GameInfoAttribute() : base("GameInfo") {
+    }
+}

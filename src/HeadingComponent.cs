@@ -1,0 +1,10 @@
+/*
+ * Render-context component holding one float, Value.
+ */
+using Entitas;
+
+[Render]
+public class HeadingComponent : IComponent
+{
+    public float Value;
+}

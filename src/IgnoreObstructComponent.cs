@@ -1,0 +1,9 @@
+/*
+ * Field-less Game flag, meaningful by its presence alone.
+ */
+using Entitas;
+
+[Game]
+public class IgnoreObstructComponent : IComponent
+{
+}

@@ -1,0 +1,6 @@
+public sealed class InputEventSystems : Feature {
+
+    public InputEventSystems(Contexts contexts) {
+        Add(new InputTeardownEventSystem(contexts));
+    }
+}

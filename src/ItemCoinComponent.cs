@@ -1,0 +1,10 @@
+/*
+ * Render-context component holding one integer, number.
+ */
+using Entitas;
+
+[Render]
+public class ItemCoinComponent : IComponent
+{
+    public int number;
+}

@@ -1,0 +1,10 @@
+/*
+ * Separates iron edge pieces from ordinary obstacles by ObstacleType.
+ */
+using BralaVik;
+
+public enum ObstacleType
+{
+    IronEdge,
+    Obstacle
+};

@@ -1,0 +1,53 @@
+using Entitas;
+using iSlash;
+using UnityEngine;
+using BralaVik.GameBattleResource;
+
+
+public class RemoveEntityView : MonoBehaviour
+{
+    public ShapeCompView ShapeComponent;
+    public GameObject Shape;
+    public Color ShapeColor;
+    private Vector3 _veloctiy = Vector3.zero;
+    private Vector3 _target = Vector3.zero;
+    
+
+    public void Init(ShapePoint[] points, GameObject parent, Material[] shapeMaterial, MeshCreatorSettings meshSettings,
+                     MeshCreator mainMeshCreator, Color color)
+    {
+        gameObject.layer = parent.layer;
+        var transform = parent.transform;
+        gameObject.transform.parent = transform.parent;
+        gameObject.transform.localPosition = transform.localPosition;
+        gameObject.transform.localScale = transform.localScale;
+        gameObject.transform.localRotation = transform.localRotation;
+        ShapeColor = color;
+        ShapeComponent = new ShapeCompView();
+        ShapeComponent.Init(gameObject,  Shape, points, shapeMaterial, meshSettings);
+    }
+
+    private void MoveFinish()
+    {
+        GameObject moveEffect;
+        if (Contexts.sharedInstance.game.isItemPowerBlade)
+        {
+            moveEffect = (GameObject) BattleResource.GetAsset("P_MoveEffect_Fire");
+        }
+        else
+        {
+            moveEffect = (GameObject)BattleResource.GetAsset("P_MoveEffect");
+        }
+        GameObject go = UnityEngine.Object.Instantiate(moveEffect) as GameObject;
+        go.transform.localPosition = gameObject.transform.localPosition;
+        go.transform.parent = gameObject.transform.parent;
+        MoveToMoneny mtm = go.GetComponent<MoveToMoneny>();
+        mtm.Init(this);
+    }
+
+    public void AddAnimation(Vector3 offset, float moveTime)
+    {
+        _target = offset;
+        MoveFinish();
+    }
+}

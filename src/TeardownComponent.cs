@@ -1,0 +1,5 @@
+using Entitas.CodeGeneration.Attributes;
+
+[Game, Render, Input, GameInfo, Event(EventTarget.Self)]
+public class TeardownComponent : Entitas.IComponent {
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+[Game]
+public class TutorialNextComponent : Entitas.IComponent
+{
+    public Dictionary<string, string> Param;
+}

@@ -1,0 +1,5 @@
+[Game]
+public class TutorialStepComponent : Entitas.IComponent
+{
+    public TutorialInfo Info;
+}
