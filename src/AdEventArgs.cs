@@ -2,7 +2,7 @@
  * Carries an ad's outcome, meaning its AD_Type and whether playback succeeded; both are set once
  * in the constructor.
  */
-using BralaVik.Logic.Ad;
+using static BralaVik.Logic.Ad;
 
 
 public class AdEventArgs : GameFramework.Event.GameEventArgs

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using SlashUIFramework;
 using SuperScrollView;
 using UnityEngine;

@@ -6,7 +6,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

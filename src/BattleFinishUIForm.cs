@@ -1,13 +1,11 @@
 using DG.Tweening;
 using Game;
 using BralaVik;
-using Slash;
 using SlashUIFramework;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,7 @@
 using Game.GameFramework.Extensions.UI;
 using GameFramework.Event;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using SlashUIFramework;
 using System;
 using System.Collections;

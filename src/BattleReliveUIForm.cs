@@ -7,7 +7,7 @@ using Game;
 using Game.GameFramework.Extensions.UI;
 using GameFramework.Event;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using System;
 
 public class BattleReliveUIContext: UIContext

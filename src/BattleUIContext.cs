@@ -1,6 +1,6 @@
 using UnityEngine;
 using SlashUIFramework;
-using Logic;
+using static BralaVik.Logic;
 
 public  class BattleUIContext : UIContext
 {

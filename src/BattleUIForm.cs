@@ -5,6 +5,7 @@ using GameFramework.Resource;
 using BralaVik;
 using I2.Loc;
 using SlashUIFramework;
+using Game.GameFramework.Extensions.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using Game.GameFramework.Extensions.UI;
 using GameFramework.Event;
 using GameFramework.Resource;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using I2.Loc;
 using SlashUIFramework;
 using System;

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using BralaVik;
 using DG.Tweening;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 
 public class BonusView : AbstractView
 {
@@ -34,9 +34,9 @@ public class BonusView : AbstractView
 
     private ITimeService _timeService;
 
-    public override void Link(Entitas.IEntity entity, Entitas.IContext context)
+    public override void Link(Entitas.IEntity entity, Entitas.IContext entityContext)
     {
-        base.Link(entity,context);
+        base.Link(entity,entityContext);
         _timeService = Services.Singleton.TimeService;
         _Camera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
         e = entity as GameEntity;

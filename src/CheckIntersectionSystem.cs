@@ -394,7 +394,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
                     return;
                 }
 
-                if(obstacle.hasPathInfo && obstacle.pathInfo.Type != PathType.Static 
+                if(obstacle.hasPathInfo && obstacle.pathInfo.Type != RotateType.RotateNone 
                     && SlashMath.PointInPolygon(obstacle.position.Position, removePoints)) {
                     obstacle.AddDestroyed(DestroyType.NormalDestroy);
                 }
@@ -423,7 +423,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
         }
         if(!isValid) {
             if(obstacle.hasPathInfo 
-                && obstacle.pathInfo.Type != PathType.Static ) {
+                && obstacle.pathInfo.Type != RotateType.RotateNone ) {
                 //因为移动障碍物的移动的时候可能跨边际导致多边形分割，所以判断多边形之间是否相交不可取，要判断移动中心是否在砍切区域
                 if(SlashMath.PointInPolygon(obstacle.position.Position, removePoints)) {
                     obstacle.AddDestroyed(DestroyType.NormalDestroy);

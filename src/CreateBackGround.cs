@@ -1,4 +1,4 @@
-using BralaVik.GameBattleResource;
+using static BralaVik.GameBattleResource;
 using UnityEngine;
 
 public class CreateBackGround : MonoBehaviour

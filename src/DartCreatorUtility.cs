@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 
 public static class DartCreatorUtility {
     /// <summary>

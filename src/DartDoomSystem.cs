@@ -1,5 +1,5 @@
 using Entitas;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using UnityEngine;
 
 public class DartDoomSystem : IInitializeSystem, IExecuteSystem

@@ -1,6 +1,6 @@
 using System;
 using Entitas;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 
 public class DartFissionSystem : IExecuteSystem
 {

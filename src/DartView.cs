@@ -3,9 +3,9 @@ using Entitas;
 using Entitas.Unity;
 using DG.Tweening;
 using BralaVik;
-using BralaVik.GameBattleResource;
+using static BralaVik.GameBattleResource;
 using PigeonCoopToolkit.Effects.Trails;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using iSlash;
 
 [RequireComponent(typeof(CircleCollider2D))]

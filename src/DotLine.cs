@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using DG.Tweening;
 using Vectrosity;
-using BralaVik.GameBattleResource;
+using static BralaVik.GameBattleResource;
 
 public class DotLine {
     private VectorLine _line;

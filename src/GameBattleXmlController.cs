@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Xml;
 using UnityEngine;
-using BralaVik.GameBattleResource;
-using BralaVik.GameBattleXmlData;
+using static BralaVik.GameBattleResource;
+using static BralaVik.GameBattleXmlData;
 
 public class GameBattleXmlController
 {

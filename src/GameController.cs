@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using LitJson;
 using UnityEngine;
-using Utils;
 using GameFramework.Event;
 using BralaVik;
 
@@ -44,14 +43,14 @@ public class GameController : BaseController{
         GameInfoEntity = contexts.gameInfo.stateInfoEntity;
         //设置gameInfo状态为Init
         GameInfoEntity.ReplaceStateInfo(BattleState.Battle_Init);
-        GameEntry.Event.Subscribe(BralaVik.UItoGameEvent.EventId, OnUIMessage);
-        GameEntry.Event.Subscribe(BralaVik.TutorialEventArgs.EventId, OnTutorialMessage);
+        GameEntry.Event.Subscribe(UItoGameEvent.EventId, OnUIMessage);
+        GameEntry.Event.Subscribe(TutorialEventArgs.EventId, OnTutorialMessage);
         GameEntry.Event.Subscribe(UseItemToGameEvent.EventId, OnUseItemMessage);
     }
 
     void OnDestroy() {
-        GameEntry.Event.Unsubscribe(BralaVik.UItoGameEvent.EventId, OnUIMessage);
-        GameEntry.Event.Unsubscribe(BralaVik.TutorialEventArgs.EventId, OnTutorialMessage);
+        GameEntry.Event.Unsubscribe(UItoGameEvent.EventId, OnUIMessage);
+        GameEntry.Event.Unsubscribe(TutorialEventArgs.EventId, OnTutorialMessage);
         GameEntry.Event.Unsubscribe(UseItemToGameEvent.EventId, OnUseItemMessage);
         _systems.DeactivateReactiveSystems();
         _systems.TearDown();

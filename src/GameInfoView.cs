@@ -81,7 +81,7 @@ public class GameInfoView : MonoBehaviour, IView, ISliceInfoListener, IGameInfoT
 
     public void OnGameTips(GameInfoEntity entity, TipsInfo TipInfo)
     {
-        if(TipInfo.ShowType==TipsType.DotRay)
+        if(TipInfo.ShowType==TipsType.Waringline)
         {
             lineView.ShowDotLine(TipInfo.Start, TipInfo.End); 
         }

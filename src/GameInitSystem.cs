@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Entitas;
 using BralaVik;
-using BralaVik.GameBattleXmlData;
+using static BralaVik.GameBattleXmlData;
 using UnityEngine;
 using iSlash;
 

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using GameFramework.Sound;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using MoreMountains.NiceVibrations;
 using iSlash;
 using I2.Loc;
-using BralaVik.Utility;
+using static BralaVik.Utility;
 
 
 using UnityEngine;
@@ -15,7 +15,7 @@ public class GameService : IGameService
 
     public void Save<T>(string key, object _object)
     {
-        SaveData.instance.Save<bool>(key, _object);
+        SaveData.instance.Save<bool>(key, (bool)_object);
     }
 
     public T Load<T>(string key)
@@ -42,7 +42,7 @@ public class GameService : IGameService
 
     public void NotifyUpdateUI()
     {
-        GameEntry.Event.Fire(this, new BattleUIRefreshEventArgs());
+        GameEntry.Event.Fire(this, new BattleUIRefreshEventArgs(null));
     }
 
     public int CheckCreateBonus(float removePolyArea)

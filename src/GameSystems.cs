@@ -1,5 +1,4 @@
 using UnityEngine;
-using GamePlay.Data;
 
 public sealed class GameSystems : Feature
 {

@@ -32,6 +32,26 @@ public partial class InputServerice : AbsService, IInputService
 	{
 	}
 
+	//手指按下：记下手指，坐标经战斗摄像机转为世界坐标
+	private void OnTouchStart(Gesture gesture)
+	{
+		_fingerIndex = gesture.fingerIndex;
+		_curTouchPosition = Camera.main.ScreenToWorldPoint(gesture.position);
+		_lastTouchPosition = _curTouchPosition;
+		_curTouchState = TouchState.TouchDown;
+	}
+
+	//按住期间每帧：上一帧的坐标存入LastPos
+	private void OnTouchDown(Gesture gesture)
+	{
+		if (_fingerIndex == gesture.fingerIndex)
+		{
+			_lastTouchPosition = _curTouchPosition;
+			_curTouchPosition = Camera.main.ScreenToWorldPoint(gesture.position);
+			_curTouchState = TouchState.TouchDown;
+		}
+	}
+
 	private void OnTouchUp(Gesture gesture)
     {
         if (_fingerIndex == gesture.fingerIndex)

@@ -1,7 +1,7 @@
 using Game.GameFramework.Extensions.UI;
 using GameFramework.Event;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using I2.Loc;
 using SlashUIFramework;
 using System.Collections;

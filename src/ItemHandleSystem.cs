@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Entitas;
-using BralaVik.GameBattleXmlData;
+using static BralaVik.GameBattleXmlData;
 using UnityEngine;
 
 public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
@@ -48,7 +48,7 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
          
         switch (info.State)
         {
-            case ItemState.ItemNone:
+            case ItemState.ItemInit:
                 info.State = ItemState.ItemRun;
                 info.DurationTime = 0;
                 info.Duration = _dataService.GetItemTime(info.ID);

@@ -1,5 +1,5 @@
 using BralaVik;
-using BralaVik.GameBattleXmlData;
+using static BralaVik.GameBattleXmlData;
 using GameFramework;
 
 public class LevelDataService : ILevelDataService

@@ -1,5 +1,5 @@
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

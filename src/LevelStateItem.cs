@@ -1,5 +1,5 @@
 using BralaVik;
-using Logic;
+using static BralaVik.Logic;
 using TMPro;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using BralaVik;
-using Logic;
+using static BralaVik.Logic;
 using SlashUIFramework;
 using Game.GameFramework.Extensions.UI;
 using UnityEngine;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Vectrosity;
 using BralaVik;
-using BralaVik.GameBattleResource;
+using static BralaVik.GameBattleResource;
 
 public class LineCompView {
     public GameInfoView ViewContaier;

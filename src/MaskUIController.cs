@@ -5,7 +5,6 @@
  * form, which is never closed here. WindowManager reads IsHold to drop pushes and message boxes
  * while the mask holds.
  */
-using run.util.fsm;
 
 using GameFramework;
 using GameFramework.Fsm;

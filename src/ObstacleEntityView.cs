@@ -1,8 +1,9 @@
 using Entitas;
+using Entitas.Unity;
 using iSlash;
 using UnityEngine;
 using BralaVik;
-using BralaVik.GameBattleResource;
+using static BralaVik.GameBattleResource;
 
 public class ObstacleEntityView : MonoBehaviour, IView, IGameDestroyedListener, IGameTeardownListener,
     IGamePositionListener, IRotateListener, IGameEffectStatusListener, ICutInfoListener
@@ -172,7 +173,7 @@ public class ObstacleEntityView : MonoBehaviour, IView, IGameDestroyedListener, 
         if (_line == null)
         {
             float scale = 1;
-            if (entity.hasPathInfo && entity.pathInfo.Type != PathType.STATIC)
+            if (entity.hasPathInfo && entity.pathInfo.Type != RotateType.RotateNone)
             {
                 scale = .9f;    
             }

@@ -1,7 +1,7 @@
 using Entitas;
 using iSlash;
 using UnityEngine;
-using BralaVik.GameBattleResource;
+using static BralaVik.GameBattleResource;
 
 
 public class RemoveEntityView : MonoBehaviour

@@ -9,7 +9,7 @@ using UnityEngine.UI.Extensions;
 using UnityEngine.SceneManagement;
 using Game.GameFramework.Extensions.UI;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using TMPro;
 using GameFramework.Event;
 

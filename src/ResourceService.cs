@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameFramework;
-using BralaVik.GameBattleDefine;
-using BralaVik.GameBattleResource;
+using static BralaVik.GameBattleResource;
 
 public class ResourceService : IResourceService
 {
@@ -64,7 +63,7 @@ public class ResourceService : IResourceService
             if (gameEntity.isMainInfo) {
                 //main 要和切割的残片严格处理在同一parent 目录下
                 view = ((GameObject)Object.Instantiate(main, _mainContaier)).GetComponent<IView>();
-            } else if (gameEntity.hasObstacleInfo && gameEntity.obstacleInfo.Info.Type == ObstacleType.Edge) {
+            } else if (gameEntity.hasObstacleInfo && gameEntity.obstacleInfo.Info.Type == ObstacleType.IronEdge) {
                 view = ((GameObject)Object.Instantiate(main, _edgeInShape)).GetComponent<IView>();
             } else if (gameEntity.hasObstacleInfo && gameEntity.obstacleInfo.Info.Bind) {
                 view = ((GameObject)Object.Instantiate(main, _obstacleInShape)).GetComponent<IView>();

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using SlashUIFramework;
 using TMPro;
 using UnityEngine;

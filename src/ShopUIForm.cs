@@ -6,7 +6,7 @@ using SuperScrollView;
 using UnityEngine;
 using UnityEngine.UI;
 using GameFramework.Event;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using TMPro;
 using Game.GameFramework.Extensions.UI;
 

@@ -1,7 +1,6 @@
 using GameFramework;
 using BralaVik;
-using BralaVik.GameBattleXmlData;
-using BralaVik.GameBattleDefine;
+using static BralaVik.GameBattleXmlData;
 
 public class SoundService : ISoundService
 {

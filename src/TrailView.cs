@@ -1,7 +1,7 @@
 using Entitas;
+using Entitas.Unity;
 using BralaVik;
-using BralaVik.GameBattleResource;
-using BralaVik.GameInfoModule;
+using static BralaVik.GameBattleResource;
 using PigeonCoopToolkit.Effects.Trails;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Linq;
 using DG.Tweening;
 using BralaVik;
-using SPGame;
 
 public static class TutorialCreatorUtility {
     public static void CreateTutorial(Contexts _contexts, IGameService _gameService, LevelSharpData data) {

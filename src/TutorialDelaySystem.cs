@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Entitas;
-using BralaVik.GameBattleXmlData;
+using static BralaVik.GameBattleXmlData;
 using UnityEngine;
 
 public class TutorialDelaySystem : ReactiveSystem<GameEntity>

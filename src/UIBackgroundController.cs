@@ -8,7 +8,7 @@ using GameFramework;
 using System;
 using UnityEngine;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using Coffee.UIExtensions;
 using UnityEngine.UI;
 

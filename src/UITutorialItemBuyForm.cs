@@ -1,6 +1,6 @@
 using GameFramework.Event;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using I2.Loc;
 using SlashUIFramework;
 using UnityEngine;

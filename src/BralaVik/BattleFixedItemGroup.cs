@@ -1,6 +1,5 @@
 using SlashUIFramework;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,11 +1,10 @@
 using UnityEngine;
 using UnityEngine.Assertions;
-using Sprites;
 using BralaVik;
 using UnityEngine.UI;
 using TMPro;
 using System.Collections.Generic;
-using Logic;
+using static BralaVik.Logic;
 using Entitas;
 using System;
 

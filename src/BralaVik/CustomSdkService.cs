@@ -1,9 +1,8 @@
-using Game.GameFramework.Variable;
 using GameFramework.Sound;
 using BralaVik;
 using LitJson;
 using UnityEngine;
-using Utility;
+using static BralaVik.Utility;
 
 namespace BralaVik
 {

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using GameFramework.DataTable;
 using LitJson;
 using UnityEngine;
-using Slice.Func;
 
 namespace BralaVik
 {

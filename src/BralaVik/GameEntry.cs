@@ -9,7 +9,6 @@
  */
 using Entitas;
 using GameFramework.Localization;
-using GameFramework.Skill;
 using UnityEngine;
 using UnityGameFramework.Runtime;
 using LocalizationComponent = UnityGameFramework.Runtime.LocalizationComponent;

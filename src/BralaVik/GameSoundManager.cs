@@ -1,7 +1,7 @@
 using UnityEngine;
 using GameFramework;
 using GameFramework.Sound;
-using Utility;
+using static BralaVik.Utility;
 
 namespace BralaVik
 {

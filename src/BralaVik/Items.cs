@@ -1,4 +1,4 @@
-using Constant;
+using static BralaVik.Constant;
 using System.Collections.Generic;
 namespace BralaVik
 {

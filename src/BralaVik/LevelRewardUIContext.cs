@@ -1,6 +1,6 @@
 using SlashUIFramework;
 using BralaVik;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using DG.Tweening;
 using GameFramework;
 using UnityEngine;

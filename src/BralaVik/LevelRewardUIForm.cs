@@ -5,7 +5,7 @@ using TMPro;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.Rendering;
-using Logic;
+using static BralaVik.Logic;
 using SlashUIFramework;
 using Game.GameFramework.Extensions.UI;
 using GameFramework.Resource;

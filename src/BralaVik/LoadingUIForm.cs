@@ -2,7 +2,7 @@ using System;
 using DG.Tweening;
 using GameFramework.Event;
 using Game.GameFramework.Extensions.UI;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using SlashUIFramework;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,7 @@ using GameFramework.Procedure;
 using GameFramework.Event;
 using GameFramework.Fsm;
 using System;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using SlashUIFramework;
 using UnityEngine;
 using UnityGameFramework.Runtime;
@@ -45,6 +45,7 @@ namespace BralaVik
 
         private void ChangeToMain(object sender, GameFramework.Event.GameEventArgs e)
         {
+            owner.SetData<VarObject>("levelId", new VarObject(((GameChangeToMain) e).levelId));
             ChangeState<ProcedureMain>(owner);
         }
         

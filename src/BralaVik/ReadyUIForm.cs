@@ -5,7 +5,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Game.GameFramework.Extensions.UI;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 
 namespace BralaVik
 {

@@ -3,7 +3,6 @@
  * with the data as user data. The open-success handler spots a ResourceBarData and caches the form
  * logic; later calls only re-show that cached form with new data. Closing only hides it.
  */
-using run.util.fsm;
 
 using GameFramework;
 using GameFramework.Fsm;

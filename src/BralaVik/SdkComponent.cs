@@ -7,7 +7,7 @@
  */
 using GameFramework;
 using LitJson;
-using Logic;
+using static BralaVik.Logic;
 using System.Collections.Generic;
 using System;
 using UnityGameFramework.Runtime;

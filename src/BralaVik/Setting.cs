@@ -1,4 +1,4 @@
-using Constant;
+using static BralaVik.Constant;
 
 namespace BralaVik
 {

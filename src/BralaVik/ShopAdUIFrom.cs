@@ -1,6 +1,6 @@
 using Game.GameFramework.Extensions.UI;
 using GameFramework.Event;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using SlashUIFramework;
 using UnityEngine;
 using UnityEngine.UI;

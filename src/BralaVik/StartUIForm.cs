@@ -1,5 +1,5 @@
 using GameFramework.Event;
-using BralaVik.Logic;
+using static BralaVik.Logic;
 using SlashUIFramework;
 using UnityEngine;
 using UnityGameFramework.Runtime;

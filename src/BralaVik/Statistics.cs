@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Constant;
+using static BralaVik.Constant;
 
 namespace BralaVik
 {

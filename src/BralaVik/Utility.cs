@@ -144,7 +144,7 @@ namespace BralaVik
             /// T sets the type stored under the key; Sync writes the in-memory file to storage
             /// after every call, so a save persists without a separate flush.
             /// </summary>
-            public void Save<T>(string key, object _object)
+            public void Save<T>(string key, T _object)
             {
                 this.file.Save<T>(key, _object);
                 this.file.Sync();

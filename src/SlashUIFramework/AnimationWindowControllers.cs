@@ -11,6 +11,7 @@ using BralaVik;
 using SlashUIFramework;
 using UnityEngine;
 using UnityGameFramework.Runtime;
+using GameEntry = BralaVik.GameEntry;
 
 namespace SlashUIFramework
 {

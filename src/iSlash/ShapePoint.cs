@@ -14,7 +14,7 @@ namespace iSlash
         public int index;
         public int cut;
 
-        public ShapePoint(float x, float y, ShapePointType type, int index, int cut = 0)
+        public ShapePoint(float x, float y, ShapePointType type, int index = -1, int cut = 0)
         {
             this.x = x;
             this.y = y;

@@ -1,0 +1,192 @@
+/*
+ * The program: does Unity's part for the game. It builds the scene that the Unity scene would
+ * hold (the UnityGameFramework components, the game's entry, localization and SDK components, the
+ * UI root canvas and the procedures), then runs frames of 1/60 s and takes the player's commands
+ * from standard input, one a line: wait S, click NAME, touch X Y [X Y ...], screen, quit.
+ */
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using BralaVik;
+using GameFramework.Procedure;
+using HedgehogTeam.EasyTouch;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityGameFramework.Runtime;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        int saveArg = Array.IndexOf(args, "--save");
+        Application.persistentDataPath = saveArg >= 0 && saveArg + 1 < args.Length
+            ? Path.GetFullPath(args[saveArg + 1])
+            : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".slice-puzzle");
+        Directory.CreateDirectory(Application.persistentDataPath);
+        BuildScene();
+
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#"))
+            {
+                continue;
+            }
+
+            Console.WriteLine("> " + line.Trim());
+            switch (words[0])
+            {
+                case "wait":
+                    Engine.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
+                    break;
+                case "click":
+                    Click(string.Join(" ", words.Skip(1)));
+                    break;
+                case "touch":
+                    Touch(words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray());
+                    break;
+                case "screen":
+                    PrintScreen();
+                    break;
+                case "quit":
+                    return 0;
+                default:
+                    Console.WriteLine("unknown command: " + words[0]);
+                    break;
+            }
+        }
+
+        return 0;
+    }
+
+    /// <summary>
+    /// The scene: the framework's components on one object, the game's own components beside
+    /// them, the UI root canvas "UIForm" with its groups, the sound groups and the procedures
+    /// with the preload one as the entrance.
+    /// </summary>
+    private static void BuildScene()
+    {
+        GameObject framework = new GameObject("GameFramework");
+        framework.AddComponent<BaseComponent>();
+        framework.AddComponent<EventComponent>();
+        framework.AddComponent<FsmComponent>();
+        framework.AddComponent<ResourceComponent>();
+        framework.AddComponent<DataTableComponent>();
+        framework.AddComponent<SoundComponent>();
+        framework.AddComponent<SettingComponent>();
+        framework.AddComponent<UnityGameFramework.Runtime.LocalizationComponent>();
+        framework.AddComponent<LocalizeCompExt>();
+
+        GameObject uiRoot = new GameObject("UIForm");
+        uiRoot.AddComponent<Canvas>();
+        uiRoot.AddComponent<CanvasScaler>().referenceResolution = new Vector2(1080, 1920);
+        UIComponent ui = framework.AddComponent<UIComponent>();
+        ui.UIInstanceRoot = uiRoot.transform;
+        ui.UIGroupHelperType = typeof(Game.GameFramework.Extensions.UI.UGuiGroupHelper);
+        string[] groups = { "ui", "pop", "msg", "loading", "resourceBar" };
+        for (int i = 0; i < groups.Length; i++)
+        {
+            ui.AddUIGroup(groups[i], i);
+        }
+
+        SoundComponent sound = framework.GetComponent<SoundComponent>();
+        sound.AddSoundGroup("Music");
+        sound.AddSoundGroup("UISound");
+
+        new GameObject("Sdk").AddComponent<SdkComponent>();
+        new GameObject("GameEntry").AddComponent<BralaVik.GameEntry>();
+
+        framework.AddComponent<ProcedureComponent>().Initialize(typeof(ProcedurePreload), new ProcedureBase[]
+        {
+            new ProcedurePreload(), new ProcedureLogin(), new ProcedureLoad(), new ProcedureMain(), new ProcedureBattle(),
+        });
+    }
+
+    private static IEnumerable<UIForm> OpenForms()
+    {
+        return UnityGameFramework.Runtime.GameEntry.GetComponent<UIComponent>().GetAllLoadedUIForms()
+            .Where(form => form.gameObject.activeInHierarchy);
+    }
+
+    private static void Click(string name)
+    {
+        foreach (UIForm form in OpenForms().Reverse())
+        {
+            Button button = form.GetComponentsInChildren<Button>()
+                .FirstOrDefault(b => b.name == name && b.IsInteractable());
+            if (button != null)
+            {
+                button.onClick.Invoke();
+                return;
+            }
+
+            Toggle toggle = form.GetComponentsInChildren<Toggle>()
+                .FirstOrDefault(t => t.name == name && t.IsInteractable());
+            if (toggle != null)
+            {
+                toggle.isOn = !toggle.isOn;
+                return;
+            }
+        }
+
+        Console.WriteLine("no button named " + name + " on screen");
+    }
+
+    /// <summary>
+    /// A finger down at the first point, moving one point a frame, then up at the last one.
+    /// </summary>
+    private static void Touch(float[] coordinates)
+    {
+        int count = coordinates.Length / 2;
+        Vector2 point = Vector2.zero;
+        for (int i = 0; i < count; i++)
+        {
+            point = new Vector2(coordinates[2 * i], coordinates[2 * i + 1]);
+            EasyTouch.SimulateTouch(i == 0 ? TouchPhase.Began : TouchPhase.Moved, point);
+            Engine.Step();
+        }
+
+        EasyTouch.SimulateTouch(TouchPhase.Ended, point);
+        Engine.Step();
+    }
+
+    /// <summary>
+    /// Each open form with its active texts and buttons, then the battle's state line.
+    /// </summary>
+    private static void PrintScreen()
+    {
+        foreach (UIForm form in OpenForms())
+        {
+            Console.WriteLine("[" + Path.GetFileNameWithoutExtension(form.UIFormAssetName) + "]");
+            foreach (Component text in form.GetComponentsInChildren<Component>())
+            {
+                string value = text is Text t ? t.text : text is TMPro.TMP_Text tmp ? tmp.text : null;
+                if (!string.IsNullOrEmpty(value))
+                {
+                    Console.WriteLine("  " + text.name + ": " + value.Replace("\n", " "));
+                }
+            }
+
+            string[] buttons = form.GetComponentsInChildren<Selectable>()
+                .Where(b => b is Button || b is Toggle)
+                .Select(b => b.IsInteractable() ? b.name : b.name + " (off)").ToArray();
+            if (buttons.Length > 0)
+            {
+                Console.WriteLine("  buttons: " + string.Join(", ", buttons));
+            }
+        }
+
+        GameInfoContext gameInfo = Contexts.sharedInstance.gameInfo;
+        if (gameInfo.hasStateInfo)
+        {
+            GameEntity main = Contexts.sharedInstance.game.GetEntities(GameMatcher.MainInfo).FirstOrDefault(e => e.hasShapeInfo);
+            float left = main == null ? 0 : 100f * main.shapeInfo.currentArea / main.shapeInfo.originArea;
+            int darts = Contexts.sharedInstance.game.GetEntities(GameMatcher.DartInfo).Count(e => !e.hasDestroyed);
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "battle: {0}, area left {1:0.0}%, darts {2}",
+                gameInfo.stateInfo.State, left, darts));
+        }
+    }
+}

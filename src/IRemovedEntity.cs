@@ -1,0 +1,3 @@
+// Marker declared by RenderEntity; no member of it is used.
+public interface IRemovedEntity {
+}

@@ -1,0 +1,66 @@
+// Stand-in for the 2D slicer plug-in (Slicer2D, Vector2f, Pair2f, Slice2D): nothing is cut on
+// screen. A slice gives back new piece GameObjects (each with a MeshFilter) beside the sliced object,
+// two for a line cut and four for an explosion; the sliced object itself is left to its owner.
+using System.Collections.Generic;
+using UnityEngine;
+
+public struct Vector2f
+{
+    public float x;
+    public float y;
+
+    public Vector2f(float x, float y)
+    {
+        this.x = x;
+        this.y = y;
+    }
+
+    public Vector2f(Vector2 v) : this(v.x, v.y)
+    {
+    }
+}
+
+public struct Pair2f
+{
+    public Vector2f A;
+    public Vector2f B;
+
+    public Pair2f(Vector2f a, Vector2f b)
+    {
+        A = a;
+        B = b;
+    }
+}
+
+public class Slice2D
+{
+    public List<GameObject> gameObjects = new List<GameObject>();
+}
+
+public class Slicer2D : MonoBehaviour
+{
+    public Slice2D LinearSlice(Pair2f slice)
+    {
+        return MakePieces(2);
+    }
+
+    public Slice2D ExplodingSlice(Vector2f point)
+    {
+        return MakePieces(4);
+    }
+
+    Slice2D MakePieces(int count)
+    {
+        var result = new Slice2D();
+        for (int i = 0; i < count; i++)
+        {
+            var piece = new GameObject(name + " (piece " + i + ")");
+            piece.transform.SetParent(transform.parent, false);
+            piece.transform.position = transform.position;
+            piece.transform.rotation = transform.rotation;
+            piece.AddComponent<MeshFilter>();
+            result.gameObjects.Add(piece);
+        }
+        return result;
+    }
+}

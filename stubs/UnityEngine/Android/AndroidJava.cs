@@ -1,0 +1,60 @@
+// Stand-in for UnityEngine.AndroidJavaClass / AndroidJavaObject: the device without ads or billing.
+// UnityPlayer.currentActivity is the device; ready checks answer false, a reward video answers
+// onRewardVideoFailed and a payment onPayCancel (by SendMessage to the listener object, next frame);
+// getPayConfig answers ""; other calls print "[sdk] method(args)". Nothing ever answers paid or rewarded.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class AndroidJavaObject : IDisposable
+    {
+        static string s_Listener;
+
+        public AndroidJavaObject(string className, params object[] args) { }
+
+        public void Call(string methodName, params object[] args)
+        {
+            string m = methodName.ToLowerInvariant();
+            if (methodName == "setListenerObject") { s_Listener = args.Length > 0 ? args[0] as string : null; return; }
+            Console.Out.WriteLine("[sdk] " + methodName + "(" + string.Join(", ", args.Select(a => a?.ToString() ?? "null")) + ")");
+            if (m == "showrewardad") Answer("onRewardVideoFailed");
+            else if (m.Contains("pay") || m.Contains("purchase")) Answer("onPayCancel");
+        }
+
+        public T Call<T>(string methodName, params object[] args)
+        {
+            if (methodName == "getPayConfig" && typeof(T) == typeof(string)) return (T)(object)"";
+            if (!methodName.StartsWith("is")) Call(methodName, args);
+            return default;
+        }
+
+        public T Get<T>(string fieldName) => default;
+        public T GetStatic<T>(string fieldName) => default;
+        public void Dispose() { }
+
+        static void Answer(string message)
+        {
+            string listener = s_Listener;
+            Engine.Later(() =>
+            {
+                var go = listener != null ? GameObject.Find(listener) : null;
+                if (go != null) go.SendMessage(message, "", SendMessageOptions.DontRequireReceiver);
+            });
+        }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        readonly string m_ClassName;
+        public AndroidJavaClass(string className) : base(className) { m_ClassName = className; }
+
+        public new T GetStatic<T>(string fieldName)
+        {
+            if (fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_ClassName + ".currentActivity");
+            return default;
+        }
+        public T CallStatic<T>(string methodName, params object[] args) => default;
+        public void CallStatic(string methodName, params object[] args) => Console.Out.WriteLine("[sdk] " + methodName + "(" + string.Join(", ", args) + ")");
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for UnityEngine.AudioClip: a named placeholder (no audio is played anywhere).
+namespace UnityEngine
+{
+    public sealed class AudioClip : Object
+    {
+        internal AudioClip() { }
+        public float length => 0f;
+    }
+}
