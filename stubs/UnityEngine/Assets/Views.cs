@@ -47,14 +47,14 @@ namespace UnityEditor
                     string head = tokens[0];
                     int colon = head.IndexOf(':');
                     var go = Obj(ctx, colon < 0 ? head : head.Substring(0, colon));
-                    object current = colon < 0 ? null : Comp(ctx, go, head.Substring(colon + 1));
+                    object current = colon < 0 ? null : Comp(ctx, go, head.Substring(colon + 1), false);
                     for (int t = 1; t < tokens.Count; t++)
                     {
                         string tok = tokens[t];
                         int eq = tok.IndexOf('=');
                         if (eq > 0) sets.Add((ctx.line, current ?? go, tok.Substring(0, eq), tok.Substring(eq + 1)));
                         else if (tok == "inactive") inactive.Add(go);
-                        else current = Comp(ctx, go, tok) ?? current;
+                        else current = Comp(ctx, go, tok, true) ?? current;
                     }
                 }
                 foreach (var s in sets) { ctx.line = s.line; Set(ctx, s.target, s.key, s.value); }
@@ -146,13 +146,15 @@ namespace UnityEditor
             return ctx.objects[path] = go;
         }
 
-        // The first component of the named type on go, added when missing.
-        static Component Comp(Ctx ctx, GameObject go, string typeName)
+        // The first component of the named type on go, added when missing. With add (a bare word) a script
+        // is added even when one is there (several DOTweenAnimations...), unless it allows only one; an
+        // engine component (renderer, camera...) is one per object.
+        static Component Comp(Ctx ctx, GameObject go, string typeName, bool add = false)
         {
             var type = FindType(typeName);
             if (type == null || !typeof(Component).IsAssignableFrom(type)) { ctx.Error("unknown component type " + typeName); return null; }
             var c = go.GetComponent(type);
-            if (c != null) return c;
+            if (c != null && !(add && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsDefined(typeof(DisallowMultipleComponent), true))) return c;
             if (type.IsAbstract) { ctx.Error("abstract component type " + typeName); return null; }
             c = go.AddComponent(type);
             ctx.created.Add(c);
@@ -297,7 +299,7 @@ namespace UnityEditor
             return null;
         }
 
-        // "@PATH:Type.Method" or "@PATH:Type.Method(arg)".
+        // "@PATH:Type.Method" or "@PATH:Type.Method(arg)"; Type may be GameObject (e.g. SetActive(false)).
         static void Listener(Ctx ctx, UnityEventBase ev, string spec)
         {
             spec = spec.Trim();
@@ -308,7 +310,9 @@ namespace UnityEditor
             int dot = spec.LastIndexOf('.');
             int colon = spec.IndexOf(':');
             if (colon < 0 || dot < colon) { ctx.Error("listener needs @PATH:Type.Method: " + spec); return; }
-            var target = Comp(ctx, Obj(ctx, spec.Substring(1, colon - 1)), spec.Substring(colon + 1, dot - colon - 1));
+            var go = Obj(ctx, spec.Substring(1, colon - 1));
+            string typeName = spec.Substring(colon + 1, dot - colon - 1);
+            Object target = typeName == "GameObject" ? go : Comp(ctx, go, typeName);
             if (target == null) return;
             object value = null;
             if (arg != null)

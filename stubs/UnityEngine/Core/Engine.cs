@@ -22,7 +22,7 @@ namespace UnityEngine
         internal static int s_Phase;
 
 #pragma warning disable CS0649 // filled by reflection in LifeOf
-        sealed class Life { public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationQuit; }
+        sealed class Life { public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy; }
 #pragma warning restore CS0649
         static readonly Dictionary<Type, Life> s_Life = new Dictionary<Type, Life>();
 
@@ -216,12 +216,6 @@ namespace UnityEngine
         {
             int n = (int)Math.Ceiling(seconds * 60f - 1e-4f);
             for (int i = 0; i < n; i++) Step();
-        }
-
-        /// <summary>Calls OnApplicationQuit on every live behaviour (the host's quit).</summary>
-        public static void Quit()
-        {
-            foreach (var mb in Live()) Call(mb, LifeOf(mb.GetType()).OnApplicationQuit);
         }
 
         /// <summary>Destroys every live object at once, resets Time and reseeds Random (in-process tests).</summary>

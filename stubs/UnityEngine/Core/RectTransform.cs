@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.RectTransform: anchors, pivot, sizeDelta and anchoredPosition over the Transform's
-// local position (anchoredPosition = localPosition minus the anchor point in the parent's rect); rect
-// follows from them (a root Canvas covers the screen). No layout pass runs.
+// Stand-in for UnityEngine.RectTransform: anchors, pivot, sizeDelta and anchoredPosition, which it keeps (so
+// it survives re-parenting without worldPositionStays, as in Unity); localPosition = the anchor point in the
+// parent's rect + anchoredPosition. rect follows from them (a root Canvas covers the screen). No layout runs.
 using System;
 
 namespace UnityEngine
@@ -14,10 +14,13 @@ namespace UnityEngine
 
         internal RectTransform() { }
 
-        public Vector2 anchorMin { get => m_AnchorMin; set { var a = anchoredPosition; m_AnchorMin = value; anchoredPosition = a; } }
-        public Vector2 anchorMax { get => m_AnchorMax; set { var a = anchoredPosition; m_AnchorMax = value; anchoredPosition = a; } }
-        public Vector2 pivot { get => m_Pivot; set { var a = anchoredPosition; m_Pivot = value; anchoredPosition = a; } }
-        public Vector2 sizeDelta { get => m_SizeDelta; set { var a = anchoredPosition; m_SizeDelta = value; anchoredPosition = a; } }
+        Vector2 m_Anchored;
+        float m_Z;
+
+        public Vector2 anchorMin { get => m_AnchorMin; set => m_AnchorMin = value; }
+        public Vector2 anchorMax { get => m_AnchorMax; set => m_AnchorMax = value; }
+        public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
+        public Vector2 sizeDelta { get => m_SizeDelta; set => m_SizeDelta = value; }
 
         Rect ParentRect => m_Parent is RectTransform p ? p.rect : new Rect(0f, 0f, 0f, 0f);
 
@@ -32,15 +35,17 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 anchoredPosition
+        internal override Vector3 LocalPos
         {
-            get => (Vector2)localPosition - AnchorReference;
-            set { var r = AnchorReference; localPosition = new Vector3(r.x + value.x, r.y + value.y, localPosition.z); }
+            get { var r = AnchorReference; return new Vector3(r.x + m_Anchored.x, r.y + m_Anchored.y, m_Z); }
+            set { var r = AnchorReference; m_Anchored = new Vector2(value.x - r.x, value.y - r.y); m_Z = value.z; }
         }
+
+        public Vector2 anchoredPosition { get => m_Anchored; set { m_Anchored = value; hasChanged = true; } }
         public Vector3 anchoredPosition3D
         {
-            get { var a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
-            set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
+            get => new Vector3(m_Anchored.x, m_Anchored.y, m_Z);
+            set { m_Anchored = value; m_Z = value.z; hasChanged = true; }
         }
 
         public Rect rect

@@ -23,7 +23,8 @@ namespace UnityEngine
         internal RectTransform ToRect()
         {
             var go = m_GameObject;
-            var rt = new RectTransform { m_Parent = m_Parent, m_LocalPosition = m_LocalPosition, m_LocalRotation = m_LocalRotation, m_LocalScale = m_LocalScale };
+            var rt = new RectTransform { m_Parent = m_Parent, m_LocalRotation = m_LocalRotation, m_LocalScale = m_LocalScale };
+            rt.LocalPos = m_LocalPosition;
             rt.m_GameObject = go;
             rt.m_Children.AddRange(m_Children);
             foreach (var c in m_Children) c.m_Parent = rt;
@@ -89,14 +90,16 @@ namespace UnityEngine
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
 
-        public Vector3 localPosition { get => m_LocalPosition; set { m_LocalPosition = value; hasChanged = true; } }
+        // A RectTransform keeps its anchored position instead and derives this from it.
+        internal virtual Vector3 LocalPos { get => m_LocalPosition; set => m_LocalPosition = value; }
+        public Vector3 localPosition { get => LocalPos; set { LocalPos = value; hasChanged = true; } }
         public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value; hasChanged = true; } }
         public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; hasChanged = true; } }
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 position
         {
-            get => m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition);
+            get => m_Parent == null ? LocalPos : m_Parent.TransformPoint(LocalPos);
             set => localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);
         }
         public Quaternion rotation
@@ -111,14 +114,14 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            var q = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
+            var q = LocalPos + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
             return m_Parent == null ? q : m_Parent.TransformPoint(q);
         }
         public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var q = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
-            return Unscale(Quaternion.Inverse(m_LocalRotation) * (q - m_LocalPosition));
+            return Unscale(Quaternion.Inverse(m_LocalRotation) * (q - LocalPos));
         }
         public Vector3 TransformVector(Vector3 v)
         {

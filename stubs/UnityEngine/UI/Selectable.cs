@@ -7,6 +7,7 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
+    [DisallowMultipleComponent]
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;

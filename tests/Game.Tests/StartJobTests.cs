@@ -1,0 +1,66 @@
+using Xunit;
+
+/// <summary>
+/// The start: launch to the start screen, the level list and back, and the way into a battle.
+/// </summary>
+public class StartJobTests
+{
+    [Fact]
+    public void LaunchShowsTheStartScreenWithItsMusic()
+    {
+        string output = HostRun.Play("wait 3; screen");
+
+        Assert.Contains("[sound] Music_ChooseLevel (Music)", output);
+        Assert.Contains("[U_StartUI]", output);
+        Assert.Contains("buttons: Button_Play, Button_ChooseLevel, Button_Setting, Button_Shop", output);
+    }
+
+    [Fact]
+    public void ChoosingALevelShowsThePhasesAndBackReturnsToTheStart()
+    {
+        string output = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; screen; click Button_Back; wait 2; screen");
+        string list = output.Substring(output.IndexOf("> screen"), output.LastIndexOf("> screen") - output.IndexOf("> screen"));
+        string back = output.Substring(output.LastIndexOf("> screen"));
+
+        Assert.Contains("[U_CheckpointUI]", list);
+        Assert.Contains("Text_Stage: Stage 1", list);
+        Assert.Contains("Text_Info: START", list);
+        Assert.Contains("Text_Title: Stage 2", list);
+        Assert.Contains("Text_StarNum: 5", list);
+        Assert.Contains("[U_StartUI]", back);
+        Assert.DoesNotContain("[U_CheckpointUI]", back);
+    }
+
+    [Fact]
+    public void PlayGoesThroughLoadingToTheReadyScreen()
+    {
+        string output = HostRun.Play("wait 2; click Button_Play; wait 0.5; screen; wait 4; screen");
+        string loading = output.Substring(output.IndexOf("> screen"), output.LastIndexOf("> screen") - output.IndexOf("> screen"));
+        string battle = output.Substring(output.LastIndexOf("> screen"));
+
+        Assert.Contains("[U_LoadUI]", loading);
+        Assert.Contains("[U_BattleUI]", battle);
+        Assert.Contains("Text_Slice: Stage 1 1/5", battle);
+        Assert.Contains("battle: Battle_Init, area left 100.0%", battle);
+    }
+
+    [Fact]
+    public void PickingLevelOneFromTheListOpensItsBattle()
+    {
+        string output = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; click Button_Start; wait 5; screen");
+        string battle = output.Substring(output.LastIndexOf("> screen"));
+
+        Assert.Contains("[U_BattleUI]", battle);
+        Assert.Contains("Text_Level: 1", battle);
+        Assert.Contains("[U_ReadyUI]", battle);
+    }
+
+    [Fact]
+    public void ClickingANameNotOnScreenSaysSoAndGoesOn()
+    {
+        string output = HostRun.Play("wait 2; click Button_Nothing; screen");
+
+        Assert.Contains("no button named Button_Nothing on screen", output);
+        Assert.Contains("[U_StartUI]", output.Substring(output.LastIndexOf("> screen")));
+    }
+}
