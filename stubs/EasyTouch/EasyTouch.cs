@@ -18,11 +18,6 @@ namespace HedgehogTeam.EasyTouch
         public float actionTime;
         /// <summary>The GameObject whose 2D collider is under the finger, or null.</summary>
         public GameObject pickedObject;
-
-        public Vector3 GetTouchToWorldPoint(float z)
-        {
-            return Camera.main.ScreenToWorldPoint(new Vector3(position.x, position.y, z));
-        }
     }
 
     public class EasyTouch : MonoBehaviour
