@@ -1,5 +1,5 @@
 // Stand-in for Unity's prefab assets: builds a template GameObject from a plain-text view file (format in
-// spec/views.md): objects by path, components by type name, field/property values, references (@PATH),
+// Assets/VIEWS.md): objects by path, components by type name, field/property values, references (@PATH),
 // persistent UnityEvent listeners, then blank placeholders for the game's unset Object fields.
 // Templates never run; Object.Instantiate makes live copies.
 using System;
@@ -95,26 +95,16 @@ namespace UnityEditor
         // Splits on blanks outside quotes, (), [].
         static List<string> Tokens(string s)
         {
-            var list = new List<string>();
-            var sb = new StringBuilder();
-            int depth = 0;
-            bool quoted = false;
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (quoted) { sb.Append(c); if (c == '\\' && i + 1 < s.Length) sb.Append(s[++i]); else if (c == '"') quoted = false; continue; }
-                if (c == '"') quoted = true;
-                else if (c == '(' || c == '[') depth++;
-                else if (c == ')' || c == ']') depth--;
-                else if (char.IsWhiteSpace(c) && depth == 0) { if (sb.Length > 0) { list.Add(sb.ToString()); sb.Clear(); } continue; }
-                sb.Append(c);
-            }
-            if (sb.Length > 0) list.Add(sb.ToString());
-            return list;
+            return Split(s, false);
         }
 
         // Splits a list body on commas outside quotes, (), [].
         static List<string> Items(string s)
+        {
+            return Split(s, true);
+        }
+
+        static List<string> Split(string s, bool commas)
         {
             var list = new List<string>();
             var sb = new StringBuilder();
@@ -127,10 +117,16 @@ namespace UnityEditor
                 if (c == '"') quoted = true;
                 else if (c == '(' || c == '[') depth++;
                 else if (c == ')' || c == ']') depth--;
-                else if (c == ',' && depth == 0) { list.Add(sb.ToString().Trim()); sb.Clear(); continue; }
+                else if (depth == 0 && (commas ? c == ',' : char.IsWhiteSpace(c)))
+                {
+                    if (commas) list.Add(sb.ToString().Trim());
+                    else if (sb.Length > 0) list.Add(sb.ToString());
+                    sb.Clear();
+                    continue;
+                }
                 sb.Append(c);
             }
-            if (sb.Length > 0 || list.Count > 0) list.Add(sb.ToString().Trim());
+            if (commas ? sb.Length > 0 || list.Count > 0 : sb.Length > 0) list.Add(commas ? sb.ToString().Trim() : sb.ToString());
             return list;
         }
 

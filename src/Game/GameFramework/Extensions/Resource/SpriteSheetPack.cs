@@ -9,7 +9,7 @@ namespace Game.GameFramework.Extensions.Resource
 {
     public class SpriteSheetPack : UnityEngine.ScriptableObject
     {
-        public List<SpriteSheetPackInfo> Sprites = new List<SpriteSheetPackInfo>();
+        public List<SpriteSheetPackInfo> Sprites;
 
         /// <summary>
         /// Names match exactly and case-sensitively, and with duplicate names the first entry wins.
