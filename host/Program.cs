@@ -154,7 +154,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Each open form with its active texts and buttons, then the battle's state line.
+    /// Each open form with its active texts and buttons (a toggle with its state, "(off)" when it
+    /// cannot be pressed), then the battle's state line.
     /// </summary>
     private static void PrintScreen()
     {
@@ -172,7 +173,7 @@ public static class Program
 
             string[] buttons = form.GetComponentsInChildren<Selectable>()
                 .Where(b => b is Button || b is Toggle)
-                .Select(b => b.IsInteractable() ? b.name : b.name + " (off)").ToArray();
+                .Select(b => b.name + (b is Toggle t ? (t.isOn ? " [on]" : " [ ]") : "") + (b.IsInteractable() ? "" : " (off)")).ToArray();
             if (buttons.Length > 0)
             {
                 Console.WriteLine("  buttons: " + string.Join(", ", buttons));

@@ -118,13 +118,13 @@ public class BattleFailPhaseProgressUIForm : UGuiFormLogic
     /// </summary>
     private void OnRestart()
     {
-        GameEntry.Sdk.SendEvent("level_enter", "level", level.Id.ToString()
-             , "isPass", Logic.Level.GetLevelDataStar(level.Id)
-             , "isEnter", "fail-re"
-             , "isFirst", Logic.Common.IsFirstBattleLevel(level.Id)
-             , "stagestatus", Logic.Level.GetStagestatus(level.Id));
         int startLevelId = Logic.Level.GetPhaseMinLevel(level.Phase);
         var temp = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(startLevelId);
+        GameEntry.Sdk.SendEvent("level_enter", "level", temp.Id.ToString()
+             , "isPass", Logic.Level.GetLevelDataStar(temp.Id)
+             , "isEnter", "fail-re"
+             , "isFirst", Logic.Common.IsFirstBattleLevel(temp.Id)
+             , "stagestatus", Logic.Level.GetStagestatus(temp.Id));
         GameEntry.Sdk.SendEvent("level_end", "level", level.Id.ToString(), "to", "restart", "video_x2", false, "video_x4", false);
         var evt = new GameRefreshBattle(temp);
         GameEntry.Event.Fire(this, evt);

@@ -36,7 +36,7 @@ public class DartFissionSystem : IExecuteSystem
                     {
                         if ( dardFission.FissionChildComponentIDs.Length == 0)
                         {
-                            return;
+                            continue;
                         }
                         var childId = Sharpes.GetDardData(entity.dartInfo.TableID).GetIntParam("ChildTableID");
                         var id = DartCreatorUtility.CreateDartChild(entity,childId, 2).iD.ID;

@@ -59,6 +59,7 @@ public class ElectricView : MonoBehaviour, IView, IGameDestroyedListener, IGameT
     }
     protected void Destroyed()
     {
+        _context = null;
         this.gameObject.Unlink();
         Destroy(this.gameObject);
     }

@@ -15,7 +15,7 @@ public class GameService : IGameService
 
     public void Save<T>(string key, object _object)
     {
-        SaveData.instance.Save<bool>(key, (bool)_object);
+        SaveData.instance.Save<T>(key, (T)_object);
     }
 
     public T Load<T>(string key)

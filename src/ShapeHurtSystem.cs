@@ -25,11 +25,11 @@ public class ShapeHurtSystem : IInitializeSystem, IExecuteSystem
         {
             if (entity.shapeHurt.Duration==0||entity.shapeHurt.IntervalTime==0)
             {
-                if (!entity.effectStatus.Status)
+                if (!entity.hasEffectStatus || !entity.effectStatus.Status)
                 {
                     entity.ReplaceEffectStatus(true);
                     entity.shapeHurt.Status = ObstacleStatus.Hurt;
-                    return;
+                    continue;
                 }    
             }
             

@@ -467,7 +467,6 @@ namespace BralaVik
             base.OnClose(userData);
 
             this.currentScore = 0;
-            currScoreSoundID = -1;
             starIndex = -1;
 
             //清空动画
@@ -481,6 +480,7 @@ namespace BralaVik
             if (currScoreSoundID != -1)
             {
                 GameSoundManager.Instance.CloseSound(currScoreSoundID);
+                currScoreSoundID = -1;
             }
 
             var c = mDetailBtnImage.color;

@@ -136,8 +136,8 @@ namespace BralaVik
 		public override void RefreshItemObject(GameObject itemObj)
 		{
 			base.RefreshItemObject(itemObj);
-			SetNumText();
 			SetIcon();
+			SetNumText();
 		}
 		private void SetNumText()
 		{

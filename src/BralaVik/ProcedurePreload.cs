@@ -61,6 +61,10 @@ namespace BralaVik
 
             Logic.Common.InitPlayer();
             Logic.Items.InitSaveItemData();
+            // The saved flags hold 1 for muted (Setting.MusicMuted / SoundMuted, as SettingUIForm
+            // toggles them); they apply before the start screen's music.
+            GameEntry.Sound.Mute("Music", Logic.Setting.IsMusicOn());
+            GameEntry.Sound.Mute("UISound", Logic.Setting.IsSoundOn());
             ChangeState<ProcedureLogin>(procedureOwner);
         }
 

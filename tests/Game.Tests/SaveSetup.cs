@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 /// <summary>
 /// Prepares a save folder before a host run: the values go through Easy Save under the game's own
@@ -6,18 +7,12 @@ using System;
 /// </summary>
 public static class SaveSetup
 {
-    private static readonly object Gate = new object();
-
     public static string Folder(Action<ES3File> fill)
     {
-        lock (Gate)
-        {
-            string folder = HostRun.NewSaveFolder();
-            UnityEngine.Application.persistentDataPath = folder;
-            ES3File file = new ES3File("ES3SettingsFile", new ES3Settings(ES3.EncryptionType.AES, "ENCRYPTION_PASSWORD_PLACEHOLDER"));
-            fill(file);
-            file.Sync();
-            return folder;
-        }
+        string folder = HostRun.NewSaveFolder();
+        ES3File file = new ES3File(Path.Combine(folder, "ES3SettingsFile"), new ES3Settings(ES3.EncryptionType.AES, "ENCRYPTION_PASSWORD_PLACEHOLDER"));
+        fill(file);
+        file.Sync();
+        return folder;
     }
 }

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using iSlash;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The battle's geometry on the Unity maths stand-ins: a slash cut through a level's main shape and
+/// a dart bouncing off its border, each against values worked out by hand.
+/// </summary>
+[Collection("game")]
+public class GeometryTests
+{
+    /// <summary>
+    /// Level 2's main shape as the game reads it from its level XML: the square -3..3 x -3..3.
+    /// </summary>
+    private static ShapePoint[] LevelTwoShape()
+    {
+        string xml = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Assets/Game/Sources/Battle/Xml/Levels.xml"));
+        return new GameBattleXmlController().ReadAllGameLevelXmlData(new XmlTextReader(new StringReader(xml)) { XmlResolver = null })
+            .First(level => level.LevelId == 2).MainShape.ShapePoints.ToArray();
+    }
+
+    [Fact]
+    public void ASlashAcrossACornerCutsTheAreasWorkedOutByHand()
+    {
+        // The slash (-4,1) -> (1,-4) runs along x + y = -3: it enters the square's left edge at
+        // (-3,0) and leaves its bottom edge at (0,-3). The corner piece is the right triangle
+        // (-3,0) (-3,-3) (0,-3) with legs 3 and 3: 3 * 3 / 2 = 4.5; the rest is 36 - 4.5 = 31.5.
+        ShapePoint[] shape = LevelTwoShape();
+        List<IntersectionPoint> crossings = new List<IntersectionPoint>();
+        ShapeUtils.GetIntersections(shape, new Vector2(-4, 1), new Vector2(1, -4), ref crossings);
+
+        Assert.Equal(2, crossings.Count);
+        AssertNear(new Vector2(-3, 0), new Vector2(crossings[0].x, crossings[0].y));
+        AssertNear(new Vector2(0, -3), new Vector2(crossings[1].x, crossings[1].y));
+        Assert.True(ShapeUtils.CanPolySlice(crossings[0], crossings[1], shape, out ShapePoint[] first, out ShapePoint[] second, out _));
+        float[] areas = { SlashMath.PolyArea(first), SlashMath.PolyArea(second) };
+        Array.Sort(areas);
+        Assert.Equal(4.5f, areas[0], 3);
+        Assert.Equal(31.5f, areas[1], 3);
+        Assert.True(ShapeUtils.IsValidPolygon(first) && ShapeUtils.IsValidPolygon(second));
+    }
+
+    [Fact]
+    public void ADartBouncesOffTheBorderAsTheReflectionRuleSays()
+    {
+        UnityEngine.Engine.Reset();
+        Contexts contexts = new Contexts();
+        GameEntity main = contexts.game.CreateEntity();
+        main.isMainInfo = true;
+        ShapePoint[] shape = LevelTwoShape();
+        main.AddShapeInfo(shape, shape, 36, 36);
+        GameEntity right = Dart(contexts, new Vector2(2.6f, 1), new Vector2(10, -5));
+        GameEntity top = Dart(contexts, new Vector2(-1, 2.6f), new Vector2(4, 10));
+        DartMoveSystem move = new DartMoveSystem(contexts, new UnityTimeService());
+        move.Initialize();
+
+        // One step is Time.fixedDeltaTime = 0.02 s. The right dart (radius 0.3) would reach
+        // (2.8, 0.9), 0.1 deep into the edge x = 3: it is pushed back to x = 3 - 0.3 = 2.7 and
+        // the velocity's part along the edge's normal turns: (10,-5) -> (-10,-5). The top dart
+        // would reach (-0.92, 2.8): back to y = 2.7, and (4,10) -> (4,-10).
+        move.Execute();
+        AssertNear(new Vector2(2.7f, 0.9f), right.position.Position);
+        AssertNear(new Vector2(-10, -5), right.velocity.Value);
+        AssertNear(new Vector2(-0.92f, 2.7f), top.position.Position);
+        AssertNear(new Vector2(4, -10), top.velocity.Value);
+
+        // Away from the border the darts fly on: (2.7,0.9) + 0.02 * (-10,-5) = (2.5, 0.8).
+        move.Execute();
+        AssertNear(new Vector2(2.5f, 0.8f), right.position.Position);
+        AssertNear(new Vector2(-10, -5), right.velocity.Value);
+    }
+
+    [Fact]
+    public void ASlashInTheBattleCutsLevelOneIntoTheAreasWorkedOutByHand()
+    {
+        // Level 1's shape is -2.5..2.5 x -3..3 (area 30). The finger goes from (-4,-2.825) to
+        // (4,-1.305), slope 1.52 / 8 = 0.19: it crosses x = -2.5 at y = -2.825 + 0.19 * 1.5 = -2.54
+        // and x = 2.5 at y = -2.825 + 0.19 * 6.5 = -1.59. The piece below is a trapezoid of width 5
+        // and sides 0.46 and 1.41 over y = -3: 5 * (0.46 + 1.41) / 2 = 4.675; 30 - 4.675 = 25.325 stays.
+        GameScene.Start();
+        GameScene.Click("Button_Play");
+        Engine.RunSeconds(5);
+        GameScene.Click("Button_Start");
+        Engine.RunSeconds(3);
+        GameScene.Touch(-4, -2.825f, 4, -1.305f);
+
+        GameEntity main = Contexts.sharedInstance.game.GetEntities(GameMatcher.MainInfo).First(e => e.hasShapeInfo);
+        Assert.Equal(30f, main.shapeInfo.originArea, 3);
+        Assert.Equal(25.325f, main.shapeInfo.currentArea, 0.01f);
+        Assert.Equal(25.325f, SlashMath.PolyArea(main.shapeInfo.shapes), 0.01f);
+        Assert.Equal(4.675f, SlashMath.PolyArea(main.shapeInfo.removeShapes), 0.01f);
+        Engine.Reset();
+    }
+
+    private static GameEntity Dart(Contexts contexts, Vector2 position, Vector2 velocity)
+    {
+        GameEntity dart = contexts.game.CreateEntity();
+        dart.AddDartInfo(1, velocity.magnitude, 0.3f, 0);
+        dart.isDartMove = true;
+        dart.AddPosition(position);
+        dart.AddVelocity(velocity);
+        return dart;
+    }
+
+    private static void AssertNear(Vector2 expected, Vector2 actual)
+    {
+        Assert.True((expected - actual).magnitude < 1e-4f, "expected " + expected + " but was " + actual);
+    }
+}
