@@ -579,7 +579,7 @@ namespace BralaVik
             public void UpdateBattleTime(float deltaTime)
             {
                 if (!controller.isRunning()) return;
-                SlashBattleTime += UnityEngine.Time.fixedDeltaTime;
+                SlashBattleTime += deltaTime;
             }
 
             public bool CanUseItem(int itemID)

@@ -33,7 +33,7 @@ public class ItemJobTests
 
         Assert.Contains("Text_Num: 2\n  Text_Num: 1\n  Text_Num: 1\n", screens[0]);
         Assert.Contains("Button_Prop1, Button_Prop2, Button_Prop3, Button_Prop4 (off)", screens[0]);
-        // Power blade: the cut goes through the obstacle.
+        // Power blade: the cut goes through the loose obstacle (and cuts it).
         Assert.Contains("[sound] Effect_Battle_Item_Use_FireSlade", screens[1]);
         Assert.Contains("area left 91.8%", screens[1]);
         // Two shields: the strip counts them; touching the dart breaks one and the battle goes on.
@@ -113,6 +113,7 @@ public class ItemJobTests
     [Fact]
     public void TheGoldShownFollowsACollectedCoin()
     {
+        // (The bar over the buy box following a purchase is checked with the box above.)
         string folder = SaveAt(5, file => file.Save<int>("params.Gold", 100));
         string[] screens = Screens(HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; screen; click Button_Back; wait 2; "
             + "click Button_Play; wait 5; click Button_Start; wait 0.5; touch " + Slash(2) + "; wait 1; touch 540 1152; wait 1; "
@@ -183,11 +184,12 @@ public class ItemJobTests
     }
 
     /// <summary>
-    /// Ten screen points across the battle from world x=-4 to 4 at world height y.
+    /// A finger across the battle at world height y, one point a frame from x=-4 to 4; the middle
+    /// step spans 2.4 units, as a quick swipe does, so it crosses a small obstacle in one frame.
     /// </summary>
     private static string Slash(float y)
     {
-        return string.Join(" ", Enumerable.Range(0, 10).Select(i => string.Format(CultureInfo.InvariantCulture,
-            "{0:0} {1:0}", 540 + 96 * (-4 + 8f * i / 9), 960 + 96 * y)));
+        return string.Join(" ", new[] { -4, -3.2f, -2.4f, -1.2f, 1.2f, 2.4f, 3.2f, 4 }.Select(x => string.Format(CultureInfo.InvariantCulture,
+            "{0:0} {1:0}", 540 + 96 * x, 960 + 96 * y)));
     }
 }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using BralaVik;
 using TMPro;
 using UnityEngine;
@@ -31,16 +30,12 @@ public class ItemRuleTests
     }
 
     /// <summary>
-    /// The program's scene in this process, run past its preload, with the player's highest level
-    /// and no level records saved; then a battle of `level` on a board with `darts` darts.
+    /// The program's scene in this process with a new save holding the player's highest level;
+    /// then a battle of `level` on a board with `darts` darts.
     /// </summary>
     private static Board Battle(int level, int maxLevelId, int darts)
     {
-        Engine.Reset();
-        Application.persistentDataPath = HostRun.NewSaveFolder();
-        typeof(Program).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-        Engine.RunSeconds(2);
-        Utility.SaveData.instance.Save<LevelSaveData>("params.LevelData", new LevelSaveData());
+        GameScene.Start();
         Utility.SaveData.instance.Save<int>("params.open_max_level_id", maxLevelId);
         Logic.Common.InitPlayer();
         Board board = new GameObject("board").AddComponent<Board>();

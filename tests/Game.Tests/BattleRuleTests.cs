@@ -1,0 +1,285 @@
+using System.Collections.Generic;
+using BralaVik;
+using HedgehogTeam.EasyTouch;
+using iSlash;
+using UnityEngine;
+using Xunit;
+using static BralaVik.Logic;
+
+/// <summary>
+/// The battle's rules on the game's own classes: the touch input, the slash and cut systems on a
+/// 6 x 6 square (area 36) with darts, obstacles and fences placed by hand, and the statistics that
+/// decide a win and whether a loss may be relived.
+/// </summary>
+[Collection("game")]
+public class BattleRuleTests
+{
+    [Fact]
+    public void ACutMustStartOutsideTheShapeAndLeaveItWithinASecond()
+    {
+        Battle battle = new Battle(new Vector2(0, 0));
+
+        // Put down inside the square, the finger slashes nothing, not even the dart it crosses.
+        battle.Slash(-2, 0, 4.5f, 0, 10);
+        Assert.Equal(BattleState.Battle_Running, battle.Info.stateInfo.State);
+        // The finger inside for 66 frames: too long.
+        battle.Slash(-4.5f, -1, 4.5f, -1, 100);
+        Assert.Equal(36, battle.Area, 3);
+
+        // From outside, 33 frames inside: the part below y = -1 is cut off.
+        battle.Slash(-4.5f, -1, 4.5f, -1, 50);
+        Assert.Equal(24, battle.Area, 3);
+        Assert.Equal(BattleState.Battle_Running, battle.Info.stateInfo.State);
+    }
+
+    [Fact]
+    public void TheDartsDecideTheSideKeptAndACutBetweenThemOrOfATinyPieceIsRefused()
+    {
+        // A dart below the cut keeps the smaller part.
+        Battle below = new Battle(new Vector2(0, -2));
+        below.Slash(-4.5f, -1, 4.5f, -1, 10);
+        Assert.Equal(12, below.Area, 3);
+
+        // Darts on both sides: nothing is cut, the warning line and its sound instead.
+        Battle between = new Battle(new Vector2(0, -2), new Vector2(0, 2));
+        between.Slash(-4.5f, -1, 4.5f, -1, 10);
+        Assert.Equal(36, between.Area, 3);
+        Assert.Equal(TipsType.Waringline, between.Info.gameTips.TipInfo.ShowType);
+        Assert.Contains("Effect_Battle_SliceUnsuccess", between.Sounds);
+
+        // No dart: the larger part stays. A piece under 3 % of the shape (1.7 %) is not cut off,
+        // one of 3.3 % is; a dart that can be slashed lying on the cut is cut with it.
+        Battle free = new Battle();
+        GameEntity bamboo = free.Dart(new Vector2(1, 2.85f), true);
+        free.Slash(-4.5f, 2.9f, 4.5f, 2.9f, 10);
+        Assert.Equal(36, free.Area, 3);
+        free.Slash(-4.5f, 2.8f, 4.5f, 2.8f, 10);
+        Assert.Equal(34.8f, free.Area, 3);
+        Assert.True(bamboo.hasDestroyed);
+    }
+
+    [Fact]
+    public void TheFingerOnADartAFenceOrABurningObstacleLosesUnlessAShieldTakesIt()
+    {
+        Battle dart = new Battle(new Vector2(0, 0));
+        dart.Contexts.gameInfo.SetItemShield(true, 1);
+        dart.Slash(-4.5f, 0, 4.5f, 0, 10);
+        Assert.Equal(BattleState.Battle_Running, dart.Info.stateInfo.State);
+        Assert.Equal(0, dart.Contexts.gameInfo.itemShield.Count);
+        dart.Slash(-4.5f, 0, 4.5f, 0, 10);
+        Assert.Equal(BattleState.Battle_Lose, dart.Info.stateInfo.State);
+        Assert.Equal(36, dart.Area, 3);
+
+        Battle fence = new Battle();
+        GameEntity pod1 = fence.Pod(1, new Vector2(-2, 1));
+        GameEntity pod2 = fence.Pod(2, new Vector2(2, 1));
+        fence.Contexts.game.CreateEntity().AddElectric(pod1.iD.ID, pod2.iD.ID);
+        fence.Slash(0.5f, -4.5f, 0.5f, 4.5f, 10);
+        Assert.Equal(BattleState.Battle_Lose, fence.Info.stateInfo.State);
+
+        // A bar across y = 0: while it burns the finger loses, otherwise it only stops the cut.
+        Battle cold = new Battle();
+        GameEntity bar = cold.Bar(ObstacleStatus.Normal);
+        cold.Slash(-4.5f, 0, 4.5f, 0, 10);
+        Assert.Equal(BattleState.Battle_Running, cold.Info.stateInfo.State);
+        Assert.Equal(36, cold.Area, 3);
+        Assert.Contains("Effect_Battle_SliceFail", cold.Sounds);
+        bar.shapeHurt.Status = ObstacleStatus.Hurt;
+        cold.Slash(-4.5f, 0, 4.5f, 0, 10);
+        Assert.Equal(BattleState.Battle_Lose, cold.Info.stateInfo.State);
+    }
+
+    [Fact]
+    public void TheTargetPercentWinsAndALossNearItMayBeRelivedOnce()
+    {
+        GameScene.Start();
+        Statistics statistics = Statistics.instance.init(new GameObject("controller").AddComponent<Controller>(), 2);
+        statistics.LevelTotalPolyArea = 36;
+        statistics.LevelRemainPolyArea = 36;
+        GameService service = new GameService();
+
+        // Level 2's target is 40 %, relive allowed up to 10 points short of it.
+        statistics.Slash(30);
+        Assert.False(statistics.isWin);
+        Assert.False(service.CanReLive());
+        statistics.Slash(24);
+        Assert.False(statistics.isWin);
+        Assert.True(service.CanReLive());
+        statistics.ReliveCount = 1;
+        Assert.False(service.CanReLive());
+        statistics.Slash(21);
+        Assert.True(statistics.isWin);
+        Assert.True(statistics.isGameOver);
+        Assert.True(Level.GetLevelData(2).maxStars >= 1);
+        Engine.Reset();
+    }
+
+    /// <summary>
+    /// The battle systems that take the finger, on their own contexts: the real touch input (the
+    /// battle camera 96 pixels a unit), the slash and the cut systems, the square and its darts.
+    /// </summary>
+    private class Battle
+    {
+        public readonly Contexts Contexts = new Contexts();
+        public readonly List<string> Sounds = new List<string>();
+        public readonly GameInfoEntity Info;
+        private readonly GameEntity main;
+        private readonly CheckSlashInfoSystem slash;
+        private readonly CheckIntersectionSystem cut;
+
+        public Battle(params Vector2[] darts)
+        {
+            Engine.Reset();
+            GameObject camera = new GameObject("Camera") { tag = "MainCamera" };
+            camera.transform.position = new Vector3(0, 0, -10);
+            camera.AddComponent<Camera>().orthographic = true;
+            camera.GetComponent<Camera>().orthographicSize = 10;
+            (Services.Singleton.InputService as AbsService)?.Destroy();
+            InputServerice input = new InputServerice();
+            Services.Singleton.InputService = input;
+            Services.Singleton.TimeService = new UnityTimeService();
+            Services.Singleton.LogService = new LogService();
+            Services.Singleton.SoundService = new Sound(Sounds);
+            Services.Singleton.GameService = new Game();
+
+            Contexts.game.SetMainContrller(new GameObject("controller").AddComponent<Controller>());
+            Contexts.game.SetSlashInfo(SlashStatus.Normal, 0);
+            Contexts.input.SetIntersection(new List<IntersectionPoint>(), default(IntersectionPoint));
+            Contexts.render.CreateEntity().AddPosition(Vector2.zero);
+            Info = Contexts.gameInfo.CreateEntity();
+            Info.AddSliceInfo(0, 0);
+            Info.AddStateInfo(BattleState.Battle_Running);
+            ShapePoint[] square = Square(0, 0, 3, 3);
+            main = Contexts.game.CreateEntity();
+            main.isMainInfo = true;
+            main.AddShapeInfo(square, square, 36, 36);
+            // No view on the shape: its mesh is not asked whether it allows the cut.
+            main.AddGameDestroyedListener((IGameDestroyedListener)null);
+            foreach (Vector2 position in darts)
+            {
+                Dart(position, false);
+            }
+
+            slash = new CheckSlashInfoSystem(Contexts);
+            cut = new CheckIntersectionSystem(Contexts, input, Services.Singleton.SoundService, Services.Singleton.TimeService);
+            slash.Initialize();
+            cut.Initialize();
+            input.OnStateInfo(BattleState.Battle_Running);
+        }
+
+        public float Area
+        {
+            get { return main.shapeInfo.currentArea; }
+        }
+
+        public GameEntity Dart(Vector2 position, bool canSlash)
+        {
+            GameEntity dart = Contexts.game.CreateEntity();
+            dart.AddPosition(position);
+            dart.AddDartInfo(1, 0, 0.3f, 1);
+            dart.AddDartSlash(canSlash);
+            return dart;
+        }
+
+        public GameEntity Pod(int id, Vector2 position)
+        {
+            GameEntity pod = Contexts.game.CreateEntity();
+            pod.AddID(id);
+            pod.AddPosition(position);
+            return pod;
+        }
+
+        public GameEntity Bar(ObstacleStatus status)
+        {
+            GameEntity bar = Contexts.game.CreateEntity();
+            ShapePoint[] shape = Square(0, 0, 1.5f, 0.3f);
+            bar.AddPosition(Vector2.zero);
+            bar.AddShapeInfo(shape, shape, 1.8f, 1.8f);
+            bar.AddObstacleInfo(new ObstacleInfo(ObstacleType.Obstacle, true));
+            bar.AddShapeHurt(0, 1, 2, status);
+            return bar;
+        }
+
+        /// <summary>
+        /// A finger from one world point to another over `points` frames, then up; the systems
+        /// run after each frame as the battle runs them.
+        /// </summary>
+        public void Slash(float x0, float y0, float x1, float y1, int points)
+        {
+            Vector2 screen = Vector2.zero;
+            for (int i = 0; i < points; i++)
+            {
+                float t = i / (points - 1f);
+                screen = new Vector2(540 + 96 * (x0 + (x1 - x0) * t), 960 + 96 * (y0 + (y1 - y0) * t));
+                EasyTouch.SimulateTouch(i == 0 ? TouchPhase.Began : TouchPhase.Moved, screen);
+                Frame();
+            }
+
+            EasyTouch.SimulateTouch(TouchPhase.Ended, screen);
+            Frame();
+        }
+
+        private void Frame()
+        {
+            Engine.Step();
+            slash.Execute();
+            cut.Execute();
+        }
+
+        private static ShapePoint[] Square(float x, float y, float halfWidth, float halfHeight)
+        {
+            return new[]
+            {
+                new ShapePoint(x - halfWidth, y + halfHeight, ShapePointType.Normal), new ShapePoint(x + halfWidth, y + halfHeight, ShapePointType.Normal),
+                new ShapePoint(x + halfWidth, y - halfHeight, ShapePointType.Normal), new ShapePoint(x - halfWidth, y - halfHeight, ShapePointType.Normal),
+            };
+        }
+    }
+
+    private class Controller : BaseController
+    {
+        public override bool isRunning() { return true; }
+        public override bool isTutorial() { return false; }
+        public override int GetGameInfo(GameInfoType type) { return 0; }
+        public override void ChangeBackgroundColor(Color topColor, Color bottomColor) { }
+        public override void Shake(float magnitude, float time, bool shakeBackground, float maxMagnitudeTime, bool useUnscaledTime) { }
+        public override void TriggerVibrate(Impact impact, float time) { }
+        public override void ChangeSlowEffect(bool isShow) { }
+    }
+
+    private class Sound : ISoundService
+    {
+        private readonly List<string> played;
+        public Sound(List<string> played) { this.played = played; }
+        public int PlaySound(string asset, bool loop = false) { played.Add(asset); return played.Count; }
+        public bool StopSound(int serialId) { return true; }
+    }
+
+    /// <summary>
+    /// The game service with no drops, saves or tutorial.
+    /// </summary>
+    private class Game : IGameService
+    {
+        public void Save<T>(string key, object _object) { }
+        public T Load<T>(string key) { return default(T); }
+        public bool KeyExists(string key) { return false; }
+        public void SliceObstacle() { }
+        public bool CanReLive() { return false; }
+        public void NotifyUpdateUI() { }
+        public void NotifyViewMessage(GameToViewInfo info) { }
+        public int CheckCreateBonus(float removePolyArea) { return -1; }
+        public string GetLanguage(string key) { return key; }
+        public void DoItemEnableStatus(int itemID, bool enable) { }
+        public void LogTutorialEvent(int index) { }
+        public void ShowTutorialMask(TutorialInfo info) { }
+        public void HideTutorialMask(TutorialInfo info) { }
+        public void ShowTutorialText(TutorialInfo info) { }
+        public void HideTutorialText(TutorialInfo info) { }
+        public void TutorialDone() { }
+        public void ShowTutorialBuyItem(TutorialInfo info) { }
+        public void SendTutorialEvent(string operation, Dictionary<string, string> param = null) { }
+        public void PauseGame() { }
+        public void ResumeGame() { }
+        public void TriggerVibrate(Impact impact) { }
+    }
+}
