@@ -87,6 +87,7 @@ public class BonusView : AbstractView
         {
 
             e.ReplaceDestroyed(DestroyType.NormalDestroy);
+            isMove = false;
         }
     }
 

@@ -114,6 +114,25 @@ public class BattleRuleTests
         Engine.Reset();
     }
 
+    [Fact]
+    public void TheVideoRewardScreensVideoIsNeverReadySoItSaysSoAndGrantsNothing()
+    {
+        // Nothing opens this screen here (it follows a rewarded video): it is opened as the
+        // success screen would open it.
+        GameScene.Start();
+        Statistics.instance.init(new GameObject("controller").AddComponent<Controller>(), 5);
+        int gold = Common.Gold;
+        SlashUIFramework.BattleWindowManager.Instance.ShowMessageBox(new BattleVideoRewardUIContext(), 5);
+        Engine.RunSeconds(1);
+        GameScene.Click("Button_Video");
+        Engine.RunSeconds(1);
+
+        Assert.Contains(GameEntry.UI.GetAllLoadedUIForms(), form => form.UIFormAssetName.Contains(UINameConst.TipMessageUI));
+        Assert.Contains(GameEntry.UI.GetAllLoadedUIForms(), form => form.UIFormAssetName.Contains(UINameConst.BattleVideoRewardUI));
+        Assert.Equal(gold, Common.Gold);
+        Engine.Reset();
+    }
+
     /// <summary>
     /// The battle systems that take the finger, on their own contexts: the real touch input (the
     /// battle camera 96 pixels a unit), the slash and the cut systems, the square and its darts.
