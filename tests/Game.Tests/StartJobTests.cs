@@ -12,6 +12,7 @@ public class StartJobTests
 
         Assert.Contains("[sound] Music_ChooseLevel (Music)", output);
         Assert.Contains("[U_StartUI]", output);
+        Assert.Contains("Text_Play: Play", output);
         Assert.Contains("buttons: Button_Play, Button_ChooseLevel, Button_Setting, Button_Shop", output);
     }
 
