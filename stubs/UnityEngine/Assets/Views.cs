@@ -253,6 +253,16 @@ namespace UnityEditor
                     return Enum.ToObject(type, bits);
                 }
                 if (type.IsPrimitive || type == typeof(decimal)) return Convert.ChangeType(raw, type, CultureInfo.InvariantCulture);
+                if (raw.StartsWith("(") && type.IsClass && type != typeof(string))
+                {
+                    // A [Serializable] class from its constructor's arguments, e.g. (Icon_Shield,Icon_Shield).
+                    var args = Items(raw.Substring(1, raw.Length - 2));
+                    var ctor = Array.Find(type.GetConstructors(), c => c.GetParameters().Length == args.Count);
+                    var parameters = ctor.GetParameters();
+                    var values = new object[args.Count];
+                    for (int i = 0; i < args.Count; i++) values[i] = Value(ctx, target, key, args[i], parameters[i].ParameterType, null);
+                    return ctor.Invoke(values);
+                }
                 if (raw.StartsWith("("))
                 {
                     var n = Items(raw.Substring(1, raw.Length - 2)).ConvertAll(x => float.Parse(x, CultureInfo.InvariantCulture));
