@@ -9,7 +9,8 @@ using GameEntry = BralaVik.GameEntry;
 
 /// <summary>
 /// The start's flow on the GameFramework stand-ins: the game's window managers over the UGF UI
-/// component, its data table rows, and its save data across two starts of the program.
+/// component and its data table rows (the save data across two starts of the program is in
+/// SettingsJobTests).
 /// </summary>
 [Collection("game")]
 public class FrameworkTests
@@ -59,22 +60,6 @@ public class FrameworkTests
         Assert.Null(items.GetDataRow(2));
         Assert.Equal("Shield_Effect", items.GetDataRow(1).EffectAnimation);
         Engine.Reset();
-    }
-
-    [Fact]
-    public void GoldAndStarsWonInOneStartAreShownByTheNext()
-    {
-        // Level 1 won with its tutorial's two slashes (2 stars, 30 gold on top of the 500 a new
-        // player has), then a second start of the program with the same save folder.
-        string folder = HostRun.NewSaveFolder();
-        string won = HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 3; "
-            + GameScene.TouchCommand(-4, -2.825f, 4, -1.305f) + "; wait 3; " + GameScene.TouchCommand(-4, 2.8f, 4, 1.2f) + "; wait 8; screen", folder);
-        Assert.Contains("[U_BattleSuccessUI]", won);
-
-        string again = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; screen", folder);
-        Assert.Contains("Text_Gold: 530", again);
-        Assert.Contains("Text_Star: 2", again);
-        Assert.Contains("Text_PhaseStar: 2/15", again);
     }
 
     /// <summary>
