@@ -159,7 +159,7 @@ public class BattleRuleTests
             Services.Singleton.TimeService = new UnityTimeService();
             Services.Singleton.LogService = new LogService();
             Services.Singleton.SoundService = new Sound(Sounds);
-            Services.Singleton.GameService = new Game();
+            Services.Singleton.GameService = new TutorialRuleTests.RecordingGameService();
 
             Contexts.game.SetMainContrller(new GameObject("controller").AddComponent<Controller>());
             Contexts.game.SetSlashInfo(SlashStatus.Normal, 0);
@@ -272,33 +272,5 @@ public class BattleRuleTests
         public Sound(List<string> played) { this.played = played; }
         public int PlaySound(string asset, bool loop = false) { played.Add(asset); return played.Count; }
         public bool StopSound(int serialId) { return true; }
-    }
-
-    /// <summary>
-    /// The game service with no drops, saves or tutorial.
-    /// </summary>
-    private class Game : IGameService
-    {
-        public void Save<T>(string key, object _object) { }
-        public T Load<T>(string key) { return default(T); }
-        public bool KeyExists(string key) { return false; }
-        public void SliceObstacle() { }
-        public bool CanReLive() { return false; }
-        public void NotifyUpdateUI() { }
-        public void NotifyViewMessage(GameToViewInfo info) { }
-        public int CheckCreateBonus(float removePolyArea) { return -1; }
-        public string GetLanguage(string key) { return key; }
-        public void DoItemEnableStatus(int itemID, bool enable) { }
-        public void LogTutorialEvent(int index) { }
-        public void ShowTutorialMask(TutorialInfo info) { }
-        public void HideTutorialMask(TutorialInfo info) { }
-        public void ShowTutorialText(TutorialInfo info) { }
-        public void HideTutorialText(TutorialInfo info) { }
-        public void TutorialDone() { }
-        public void ShowTutorialBuyItem(TutorialInfo info) { }
-        public void SendTutorialEvent(string operation, Dictionary<string, string> param = null) { }
-        public void PauseGame() { }
-        public void ResumeGame() { }
-        public void TriggerVibrate(Impact impact) { }
     }
 }

@@ -14,7 +14,7 @@ public class TutorialRuleTests
     /// <summary>
     /// Records what the tutorial code asks of the game service; the save holds the flags.
     /// </summary>
-    private class RecordingGameService : IGameService
+    internal class RecordingGameService : IGameService
     {
         public readonly Dictionary<string, object> Saved = new Dictionary<string, object>();
         public readonly List<TutorialInfo> Masks = new List<TutorialInfo>();
