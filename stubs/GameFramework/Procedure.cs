@@ -189,14 +189,6 @@ namespace UnityGameFramework.Runtime
         private Type m_EntranceProcedureType;
         private Fsm<IProcedureManager> m_Fsm;
 
-        public ProcedureBase CurrentProcedure
-        {
-            get
-            {
-                return m_Fsm != null ? (ProcedureBase)m_Fsm.CurrentState : null;
-            }
-        }
-
         /// <summary>
         /// The scene's list of procedures and its entrance; set before the first frame ends.
         /// </summary>

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public Vector3 position;
         public Color32 color;
-        public Vector4 uv0;
     }
 }
 
