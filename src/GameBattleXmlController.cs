@@ -17,7 +17,7 @@ public class GameBattleXmlController
         if (!string.IsNullOrEmpty(xmlReadpath) && File.Exists(xmlReadpath))
         {
             XmlReader xmlReader = new XmlTextReader(xmlReadpath);
-            var dataList = ReadLevelXmlData(xmlReadpath, levelId);
+            var dataList = ReadLevelXmlData(xmlReader, levelId);
             xmlReader.Close();
             return dataList;
         }
@@ -107,13 +107,18 @@ public class GameBattleXmlController
     public GameLevelXmlData ReadLevelXmlData(string xmlName, int levelId)
     {
         XmlReader xmlReader = null;
-        var levelRes = (TextAsset) BattleResource.GetAsset("Levels");
+        var levelRes = (TextAsset) BattleResource.GetAsset(xmlName);
         if (levelRes == null)
         {
             return null;
         }
 
         xmlReader = new XmlTextReader(new StringReader(levelRes.text)) { XmlResolver = null };
+        return ReadLevelXmlData(xmlReader, levelId);
+    }
+
+    private GameLevelXmlData ReadLevelXmlData(XmlReader xmlReader, int levelId)
+    {
         GameLevelXmlData result = null;
         while (xmlReader.Read())
         {
