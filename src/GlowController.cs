@@ -1,15 +1,10 @@
 /*
- * Keeps the GlowShapes that registered at Start; the glow post-effect that would draw their
- * renderers in CurrentColor is not rebuilt here.
+ * Where GlowShapes register at Start for the glow post-effect that draws their renderers in
+ * CurrentColor; that effect is rendering, which is not rebuilt here, so nothing is kept.
  */
-using System.Collections.Generic;
-
 public static class GlowController
 {
-    private static readonly List<GlowShape> _objects = new List<GlowShape>();
-
     public static void RegisterObject(GlowShape glowShape)
     {
-        _objects.Add(glowShape);
     }
 }

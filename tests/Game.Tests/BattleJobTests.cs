@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using BralaVik;
 using Xunit;
 
@@ -18,9 +17,9 @@ public class BattleJobTests
     {
         // Level 2's dart starts at (0,0.5) going left at 1.2 units a second: after 5.5 s it has
         // bounced off the left border and is at x = 1.2, so a cut at x = 0.6 keeps the right part.
-        string[] moved = Screens(HostRun.Play(Begin + "screen; wait 5; " + GameScene.TouchCommand(0.6f, -4.5f, 0.6f, 4.5f)
+        string[] moved = HostRun.Screens(HostRun.Play(Begin + "screen; wait 5; " + GameScene.TouchCommand(0.6f, -4.5f, 0.6f, 4.5f)
             + "; wait 0.5; screen", Played(5, 2)));
-        string[] doom = Screens(HostRun.Play(Begin + "screen; wait 9; screen", Played(10, 10)));
+        string[] doom = HostRun.Screens(HostRun.Play(Begin + "screen; wait 9; screen", Played(10, 10)));
 
         Assert.Contains("battle: Battle_Running, area left 100.0%, darts 1", moved[0]);
         Assert.Contains("area left 40.0%", moved[1]);
@@ -33,7 +32,7 @@ public class BattleJobTests
     public void ASlashAcrossTheShapeCutsOffThePieceWithoutDartsAndScores()
     {
         // Level 3: darts run along y = 0.2 and y = -0.6; a cut along y = 1.2 removes 30 %.
-        string[] screens = Screens(HostRun.Play(Begin + "screen; " + GameScene.TouchCommand(-4.5f, 1.2f, 4.5f, 1.2f)
+        string[] screens = HostRun.Screens(HostRun.Play(Begin + "screen; " + GameScene.TouchCommand(-4.5f, 1.2f, 4.5f, 1.2f)
             + "; wait 2; screen", Played(5, 3)));
 
         Assert.Contains("Text_Score: 0", screens[0]);
@@ -49,7 +48,7 @@ public class BattleJobTests
     {
         // Level 3: y = -0.2 runs between its two darts; y = 2.9 would cut off 1.7 %. Level 41: its
         // loose obstacle lies across y = 3.9.
-        string[] screens = Screens(HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, -0.2f, 4.5f, -0.2f) + "; wait 0.5; screen; "
+        string[] screens = HostRun.Screens(HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, -0.2f, 4.5f, -0.2f) + "; wait 0.5; screen; "
             + GameScene.TouchCommand(-4.5f, 2.9f, 4.5f, 2.9f) + "; wait 0.5; screen", Played(5, 3)));
         string obstacle = HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, 3.9f, 4.5f, 3.9f) + "; wait 0.5; screen", Played(45, 41));
 
@@ -69,7 +68,7 @@ public class BattleJobTests
         // after a second loss Close leads to the level list.
         string cut = GameScene.TouchCommand(-4.5f, -0.9f, 4.5f, -0.9f);
         string death = GameScene.TouchCommand(-4.5f, 0.5f, 4.5f, 0.5f);
-        string[] screens = Screens(HostRun.Play(Begin + cut + "; wait 0.5; " + death + "; screen; wait 0.4; screen; wait 2; screen; "
+        string[] screens = HostRun.Screens(HostRun.Play(Begin + cut + "; wait 0.5; " + death + "; screen; wait 0.4; screen; wait 2; screen; "
             + "click Button_Continue; wait 0.5; screen; click Button_Restart; wait 5; screen; click Button_Start; wait 0.5; "
             + death + "; wait 3; screen; click Button_Close; wait 3; screen", Played(5, 2)));
         // A new player's phase is not passed: the phase's fail screen.
@@ -99,12 +98,12 @@ public class BattleJobTests
     {
         // A new player's level 1 with its two guided slashes: 32.3 % of 30 %, 2 stars, 30 gold.
         string folder = HostRun.NewSaveFolder();
-        string[] first = Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 2; "
+        string[] first = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 2; "
             + GameScene.TouchCommand(-4, -2.825f, 4, -1.305f) + "; wait 1; " + GameScene.TouchCommand(-4, 2.8f, 4, 1.2f)
             + "; wait 0.5; screen; wait 4; screen; click Button_Next; wait 6; screen", folder));
         // Level 2 once won with 1 star: three small cuts give 2 stars (Restart is offered), then
         // one cut of 41.7 % wins again and Close returns to the level list.
-        string[] again = Screens(HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, -1.8f, 4.5f, -1.8f) + "; wait 0.3; "
+        string[] again = HostRun.Screens(HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, -1.8f, 4.5f, -1.8f) + "; wait 0.3; "
             + GameScene.TouchCommand(-4.5f, 2, 4.5f, 2) + "; wait 0.3; " + GameScene.TouchCommand(-4.5f, -1.3f, 4.5f, -1.3f)
             + "; wait 5; screen; click Button_Restart; wait 5; screen; click Button_Start; wait 0.5; "
             + GameScene.TouchCommand(-4.5f, -0.5f, 4.5f, -0.5f) + "; wait 5; screen; click Button_Close; wait 3; screen",
@@ -137,13 +136,13 @@ public class BattleJobTests
         // Level 2's timed cut (see the first test) still keeps the right part after a pause of
         // 4 s within 6 s of play; had the dart moved on in the pause, it would keep the left part.
         string timed = GameScene.TouchCommand(0.6f, -4.5f, 0.6f, 4.5f);
-        string[] paused = Screens(HostRun.Play(Begin + "wait 2.5; click Button_Pause; wait 4; screen; click Button_Resume; wait 3.3; "
+        string[] paused = HostRun.Screens(HostRun.Play(Begin + "wait 2.5; click Button_Pause; wait 4; screen; click Button_Resume; wait 3.3; "
             + timed + "; wait 0.5; screen", Played(5, 2)));
-        string[] left = Screens(HostRun.Play(Begin + "click Button_Pause; wait 1; click Button_Restart; wait 5; screen; "
+        string[] left = HostRun.Screens(HostRun.Play(Begin + "click Button_Pause; wait 1; click Button_Restart; wait 5; screen; "
             + "click Button_Start; wait 0.5; click Button_Pause; wait 1; click Button_ChooseLevel; wait 3; screen; "
             + "click Button_Level2; wait 5; click Button_Start; wait 5.5; " + timed + "; wait 0.5; screen", Played(5, 2)));
         // An unpassed phase's third level asks before leaving; its fail screen then leads to the list.
-        string[] asked = Screens(HostRun.Play(Begin + GameScene.TouchCommand(-4, -0.9f, 4, -0.9f) + "; wait 4; click Button_Next; wait 5; "
+        string[] asked = HostRun.Screens(HostRun.Play(Begin + GameScene.TouchCommand(-4, -0.9f, 4, -0.9f) + "; wait 4; click Button_Next; wait 5; "
             + "click Button_Start; wait 0.5; " + GameScene.TouchCommand(-4.5f, -0.5f, 4.5f, -0.5f) + "; wait 4; click Button_Next; wait 5; "
             + "click Button_Start; wait 0.5; click Button_Pause; wait 1; click Button_ExitLevel; wait 1; screen; click Button_Ok; wait 1; screen; "
             + "click Button_Level; wait 3; screen", Played(0, 1)));
@@ -166,7 +165,7 @@ public class BattleJobTests
     {
         // Level 5 (target 55 %, 3 stars from 27500): three cuts made while its dart is still near
         // the centre remove 30 %, 17.5 % and 12.5 %.
-        string[] screens = Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.2; "
+        string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.2; "
             + GameScene.TouchCommand(-4.5f, -1.2f, 4.5f, -1.2f) + "; " + GameScene.TouchCommand(1.5f, -4.5f, 1.5f, 4.5f) + "; "
             + GameScene.TouchCommand(-4.5f, 2, 4.5f, 2) + "; wait 5; screen; click Button_Continue; wait 2; screen", Played(5, 5, extra: 0)));
 
@@ -202,24 +201,5 @@ public class BattleJobTests
             file.Save<LevelPhaseSaveData>("params.LevelPhaseSaveData", new LevelPhaseSaveData { phaseData = phases });
             file.Save<int>("params.open_max_level_id", next - 1);
         });
-    }
-
-    /// <summary>
-    /// Each screen with what the host printed since the screen before it.
-    /// </summary>
-    private static string[] Screens(string output)
-    {
-        List<string> screens = new List<string>();
-        string since = "";
-        foreach (string block in Regex.Split(output.Replace("\r", ""), "(?m)^(?=> )"))
-        {
-            since += block;
-            if (block.StartsWith("> screen"))
-            {
-                screens.Add(since);
-                since = "";
-            }
-        }
-        return screens.ToArray();
     }
 }

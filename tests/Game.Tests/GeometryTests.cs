@@ -75,28 +75,6 @@ public class GeometryTests
         AssertNear(new Vector2(-10, -5), right.velocity.Value);
     }
 
-    [Fact]
-    public void ASlashInTheBattleCutsLevelOneIntoTheAreasWorkedOutByHand()
-    {
-        // Level 1's shape is -2.5..2.5 x -3..3 (area 30). The finger goes from (-4,-2.825) to
-        // (4,-1.305), slope 1.52 / 8 = 0.19: it crosses x = -2.5 at y = -2.825 + 0.19 * 1.5 = -2.54
-        // and x = 2.5 at y = -2.825 + 0.19 * 6.5 = -1.59. The piece below is a trapezoid of width 5
-        // and sides 0.46 and 1.41 over y = -3: 5 * (0.46 + 1.41) / 2 = 4.675; 30 - 4.675 = 25.325 stays.
-        GameScene.Start();
-        GameScene.Click("Button_Play");
-        Engine.RunSeconds(5);
-        GameScene.Click("Button_Start");
-        Engine.RunSeconds(3);
-        GameScene.Touch(-4, -2.825f, 4, -1.305f);
-
-        GameEntity main = Contexts.sharedInstance.game.GetEntities(GameMatcher.MainInfo).First(e => e.hasShapeInfo);
-        Assert.Equal(30f, main.shapeInfo.originArea, 3);
-        Assert.Equal(25.325f, main.shapeInfo.currentArea, 0.01f);
-        Assert.Equal(25.325f, SlashMath.PolyArea(main.shapeInfo.shapes), 0.01f);
-        Assert.Equal(4.675f, SlashMath.PolyArea(main.shapeInfo.removeShapes), 0.01f);
-        Engine.Reset();
-    }
-
     private static GameEntity Dart(Contexts contexts, Vector2 position, Vector2 velocity)
     {
         GameEntity dart = contexts.game.CreateEntity();

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Runs the built host as a player would: a command script on standard input and a save folder,
@@ -39,5 +41,24 @@ public static class HostRun
             }
             return output;
         }
+    }
+
+    /// <summary>
+    /// Each screen with what the host printed since the screen before it.
+    /// </summary>
+    public static string[] Screens(string output)
+    {
+        List<string> screens = new List<string>();
+        string since = "";
+        foreach (string block in Regex.Split(output.Replace("\r", ""), "(?m)^(?=> )"))
+        {
+            since += block;
+            if (block.StartsWith("> screen"))
+            {
+                screens.Add(since);
+                since = "";
+            }
+        }
+        return screens.ToArray();
     }
 }

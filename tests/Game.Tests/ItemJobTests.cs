@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.Json;
-using System.Text.RegularExpressions;
 using BralaVik;
 using Xunit;
 
@@ -26,7 +24,7 @@ public class ItemJobTests
             file.Save<int>("Item.num_3", 1);
             file.Save<bool>("tutorial_41", true);
         });
-        string[] screens = Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; screen; "
+        string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; screen; "
             + "click Button_Prop3; wait 1.5; touch " + Slash(3.9f) + "; wait 0.5; screen; "
             + "click Button_Prop1; wait 0.2; click Button_Prop1; wait 2; screen; "
             + "touch " + Slash(0) + "; wait 1.5; screen; click Button_Prop2; wait 1; screen", folder));
@@ -50,7 +48,7 @@ public class ItemJobTests
 
         // Level 59: transform turns its one unslashable dart into bamboo, so it cannot be used again.
         folder = SaveAt(59, file => file.Save<int>("Item.num_4", 1));
-        screens = Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; screen; "
+        screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; screen; "
             + "click Button_Prop4; wait 0.5; screen", folder));
         Assert.Contains("Button_Prop3, Button_Prop4\n", screens[0]);
         Assert.Contains("[sound] Effect_Battle_Item_Use_Transform", screens[1]);
@@ -63,7 +61,7 @@ public class ItemJobTests
     public void AnItemWithNoneOwnedOpensTheBuyBoxWhichSellsForGoldOnly()
     {
         string folder = SaveAt(12, file => file.Save<int>("params.Gold", 350));
-        string[] screens = Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; "
+        string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; "
             + "click Button_Prop2; wait 1; screen; click Button_Buy; wait 0.1; screen; wait 2; screen; "
             + "click Button_Prop1; wait 1; screen; click Button_Buy; wait 0.3; screen; click Button_Close; wait 1; screen", folder));
 
@@ -91,7 +89,7 @@ public class ItemJobTests
         // Level 5's tutorial drops a coin on the first cut (y=2 across the square), where the
         // cut crossed the shape: (0,2). The battle waits for the touch.
         string folder = SaveAt(5, file => file.Save<int>("params.Gold", 100));
-        string[] screens = Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; touch "
+        string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; touch "
             + Slash(2) + "; wait 1; screen; touch 540 1152; wait 0.5; screen", folder));
         Assert.Contains("Text_Tutorial: Tap the drop to collect it!", screens[0]);
         Assert.Contains("battle: Battle_Pause", screens[0]);
@@ -102,7 +100,7 @@ public class ItemJobTests
 
         // Level 31's tutorial drops a sandglass: collecting it uses it at once.
         folder = SaveAt(31, file => { });
-        screens = Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; touch "
+        screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; touch "
             + Slash(2) + "; wait 1; screen; touch 540 1152; wait 0.5; screen", folder));
         Assert.Contains("Text_Tutorial: Tap the Sandglass to slow the darts!", screens[0]);
         Assert.Contains("[sound] Effect_Battle_Item_Use_Slow", screens[1]);
@@ -115,7 +113,7 @@ public class ItemJobTests
     {
         // (The bar over the buy box following a purchase is checked with the box above.)
         string folder = SaveAt(5, file => file.Save<int>("params.Gold", 100));
-        string[] screens = Screens(HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; screen; click Button_Back; wait 2; "
+        string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; screen; click Button_Back; wait 2; "
             + "click Button_Play; wait 5; click Button_Start; wait 0.5; touch " + Slash(2) + "; wait 1; touch 540 1152; wait 1; "
             + "click Button_Pause; wait 1; click Button_ChooseLevel; wait 3; screen", folder));
 
@@ -151,24 +149,6 @@ public class ItemJobTests
         });
     }
 
-    /// <summary>
-    /// Each screen with what the host printed since the screen before it.
-    /// </summary>
-    private static string[] Screens(string output)
-    {
-        List<string> screens = new List<string>();
-        StringBuilder since = new StringBuilder();
-        foreach (string block in Regex.Split(output.Replace("\r", ""), "(?m)^(?=> )"))
-        {
-            since.Append(block);
-            if (block.StartsWith("> screen"))
-            {
-                screens.Add(since.ToString());
-                since.Clear();
-            }
-        }
-        return screens.ToArray();
-    }
 
     private static int Saved(string folder, string key)
     {

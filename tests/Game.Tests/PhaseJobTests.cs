@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using BralaVik;
@@ -13,7 +12,7 @@ using Xunit;
 public class PhaseJobTests
 {
     // Level 2 (dart at (0,0.5)): a cut along y = -0.5 removes 41.7 %, a win with 3 stars.
-    private static readonly string LevelTwoWin = Touch(-4.5f, -0.5f, 4.5f, -0.5f);
+    private static readonly string LevelTwoWin = GameScene.TouchCommand(-4.5f, -0.5f, 4.5f, -0.5f);
 
     /// <summary>
     /// A save with the given stars on levels 1.. (their tutorials done), the phases' stars, the
@@ -53,16 +52,6 @@ public class PhaseJobTests
     private static string Saved(string folder)
     {
         return File.ReadAllText(Path.Combine(folder, "ES3SettingsFile")).Replace(" ", "").Replace("\n", "");
-    }
-
-    /// <summary>
-    /// A finger from one world point to another in ten screen points (96 pixels a unit, the world
-    /// origin at the screen's centre).
-    /// </summary>
-    private static string Touch(float x0, float y0, float x1, float y1)
-    {
-        return "touch " + string.Join(" ", Enumerable.Range(0, 10).Select(i => string.Format(CultureInfo.InvariantCulture,
-            "{0:0.0} {1:0.0}", 540 + 96 * (x0 + (x1 - x0) * i / 9), 960 + 96 * (y0 + (y1 - y0) * i / 9))));
     }
 
     /// <summary>
@@ -165,9 +154,9 @@ public class PhaseJobTests
     public void FailingInAnUnpassedPhaseShowsItsProgressWhoseButtonsRestartThePhaseOrLeave()
     {
         // Level 1 won with the tutorial's two hand lines, then level 2 cut across its dart.
-        string output = HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 2; " + Touch(-4, -2.825f, 4, -1.305f)
-            + "; wait 2; " + Touch(-4, 2.8f, 4, 1.2f) + "; wait 6; click Button_Next; wait 5; click Button_Start; wait 1; "
-            + Touch(-4.5f, 0.5f, 4.5f, 0.5f) + "; wait 7; screen; click Button_Restart; wait 6; screen");
+        string output = HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 2; " + GameScene.TouchCommand(-4, -2.825f, 4, -1.305f)
+            + "; wait 2; " + GameScene.TouchCommand(-4, 2.8f, 4, 1.2f) + "; wait 6; click Button_Next; wait 5; click Button_Start; wait 1; "
+            + GameScene.TouchCommand(-4.5f, 0.5f, 4.5f, 0.5f) + "; wait 7; screen; click Button_Restart; wait 6; screen");
         string progress = ScreenAfter(output, "click Button_Next");
         string restart = ScreenAfter(output, "click Button_Restart");
         string ticks = output.Substring(output.IndexOf("Effect_UI_Failure"), output.IndexOf("> screen", output.IndexOf("Effect_UI_Failure")) - output.IndexOf("Effect_UI_Failure"));
@@ -185,7 +174,7 @@ public class PhaseJobTests
         Assert.DoesNotContain("[U_StageFailUI]", restart);
 
         // Level 1 cut across its dart: Close leaves for the level list.
-        string closed = HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 2; " + Touch(-4.5f, 0, 4.5f, 0)
+        string closed = HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 2; " + GameScene.TouchCommand(-4.5f, 0, 4.5f, 0)
             + "; wait 7; click Button_Close; wait 6; screen");
         Assert.Contains("[U_CheckpointUI]  Text_Stage: Stage 1  Text_PhaseStar: 0/15  Text_Info: START", ScreenAfter(closed, "click Button_Close").Replace("\n", ""));
         Assert.DoesNotContain("[U_BattleUI]", ScreenAfter(closed, "click Button_Close"));

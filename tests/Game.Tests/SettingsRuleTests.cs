@@ -31,10 +31,7 @@ public class SettingsRuleTests
     [Fact]
     public void AShownRewardVideoAnswersFailedOnALaterFrame()
     {
-        Engine.Reset();
-        Application.persistentDataPath = HostRun.NewSaveFolder();
-        typeof(Program).GetMethod("BuildScene", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
-        Engine.RunSeconds(2);
+        GameScene.Start();
         List<AdEventArgs> answers = new List<AdEventArgs>();
         System.EventHandler<GameEventArgs> record = (sender, e) => answers.Add((AdEventArgs) e);
         GameEntry.Event.Subscribe(AdEventArgs.EventId, record);

@@ -29,8 +29,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T Get<T>(string fieldName) => default;
-        public T GetStatic<T>(string fieldName) => default;
         public void Dispose() { }
 
         static void Answer(string message)
@@ -49,12 +47,10 @@ namespace UnityEngine
         readonly string m_ClassName;
         public AndroidJavaClass(string className) : base(className) { m_ClassName = className; }
 
-        public new T GetStatic<T>(string fieldName)
+        public T GetStatic<T>(string fieldName)
         {
             if (fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(m_ClassName + ".currentActivity");
             return default;
         }
-        public T CallStatic<T>(string methodName, params object[] args) => default;
-        public void CallStatic(string methodName, params object[] args) => Console.Out.WriteLine("[sdk] " + methodName + "(" + string.Join(", ", args) + ")");
     }
 }

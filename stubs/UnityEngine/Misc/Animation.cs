@@ -17,11 +17,9 @@ namespace UnityEngine
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public bool isPlaying => m_Playing != null;
-        public bool Play() => Play("");
         public bool Play(string name) { m_Playing = name; m_Left = clipLength; return true; }
         public void Stop() { m_Playing = null; }
         public void Stop(string name) { if (m_Playing == name) m_Playing = null; }
-        public void Rewind() { }
 
         void Update()
         {
