@@ -1,9 +1,7 @@
 // Stand-in for the MiniJSON plug-in class (global MiniJSON, jsonEncode / jsonDecode) behind
 // MiniJsonExtensions: objects decode to Hashtable, arrays to ArrayList, numbers to double (invalid
-// JSON to null); encoding takes dictionaries, lists, strings, numbers, bools, null, else ToString().
+// JSON to null); encoding is System.Text.Json's.
 using System.Collections;
-using System.Globalization;
-using System.Text;
 using System.Text.Json;
 
 public class MiniJSON
@@ -50,50 +48,6 @@ public class MiniJSON
 
     public static string jsonEncode(object json)
     {
-        var sb = new StringBuilder();
-        Encode(json, sb);
-        return sb.ToString();
-    }
-
-    static void Encode(object value, StringBuilder sb)
-    {
-        if (value == null)
-            sb.Append("null");
-        else if (value is string s)
-            sb.Append(JsonSerializer.Serialize(s));
-        else if (value is bool b)
-            sb.Append(b ? "true" : "false");
-        else if (value is IDictionary dict)
-        {
-            sb.Append('{');
-            bool first = true;
-            foreach (DictionaryEntry entry in dict)
-            {
-                if (!first)
-                    sb.Append(',');
-                first = false;
-                Encode(entry.Key.ToString(), sb);
-                sb.Append(':');
-                Encode(entry.Value, sb);
-            }
-            sb.Append('}');
-        }
-        else if (value is IEnumerable list)
-        {
-            sb.Append('[');
-            bool first = true;
-            foreach (object item in list)
-            {
-                if (!first)
-                    sb.Append(',');
-                first = false;
-                Encode(item, sb);
-            }
-            sb.Append(']');
-        }
-        else if ((value.GetType().IsPrimitive && !(value is char)) || value is decimal)
-            sb.Append(System.Convert.ToString(value, CultureInfo.InvariantCulture));
-        else
-            Encode(value.ToString(), sb);
+        return JsonSerializer.Serialize(json);
     }
 }
