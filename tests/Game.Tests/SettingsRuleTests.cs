@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using BralaVik;
 using GameFramework.Event;
 using UnityEngine;

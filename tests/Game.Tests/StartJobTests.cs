@@ -20,8 +20,9 @@ public class StartJobTests
     public void ChoosingALevelShowsThePhasesAndBackReturnsToTheStart()
     {
         string output = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; screen; click Button_Back; wait 2; screen");
-        string list = output.Substring(output.IndexOf("> screen"), output.LastIndexOf("> screen") - output.IndexOf("> screen"));
-        string back = output.Substring(output.LastIndexOf("> screen"));
+        string[] screens = HostRun.Screens(output);
+        string list = screens[0];
+        string back = screens[1];
 
         Assert.Contains("[U_CheckpointUI]", list);
         Assert.Contains("Text_Stage: Stage 1", list);
@@ -36,8 +37,9 @@ public class StartJobTests
     public void PlayGoesThroughLoadingToTheReadyScreen()
     {
         string output = HostRun.Play("wait 2; click Button_Play; wait 0.5; screen; wait 4; screen");
-        string loading = output.Substring(output.IndexOf("> screen"), output.LastIndexOf("> screen") - output.IndexOf("> screen"));
-        string battle = output.Substring(output.LastIndexOf("> screen"));
+        string[] screens = HostRun.Screens(output);
+        string loading = screens[0];
+        string battle = screens[1];
 
         Assert.Contains("[U_LoadUI]", loading);
         Assert.Contains("[U_BattleUI]", battle);
