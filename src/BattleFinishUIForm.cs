@@ -374,7 +374,7 @@ public class BattleFinishUIForm : Game.GameFramework.Extensions.UI.UGuiFormLogic
         DRPhaseUnlock data = GameEntry.DataTable.GetDataTable<DRPhaseUnlock>().GetDataRow(level.Phase);
 
         BattleWindowManager.Instance.ShowMessageBox(new LevelRewardUIContext(), data);
-        ResourceBarManager.Instance.ShowResourceBar(new ResourceBarData(BattleWindowManager.Instance, ResourceBarBackEnum.None, true));
+        ResourceBarManager.Instance.ShowResourceBar(new ResourceBarData(BattleWindowManager.Instance, ResourceBarBackEnum.None));
     }
 
     //进入下一关

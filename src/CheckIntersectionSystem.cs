@@ -266,7 +266,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
             
             //砍切面积小于最大面积的0.03就认为无效
             float area = SlashMath.PolyArea(poly1);
-            if(area > SlashMath.PolyArea(_main.shapeInfo.shapes) || SlashMath.PolyArea(poly2) < _main.shapeInfo.originArea * 0.03) {
+            if(area > SlashMath.PolyArea(_main.shapeInfo.shapes) || area < _main.shapeInfo.originArea * 0.03) {
                 return;
             }
 

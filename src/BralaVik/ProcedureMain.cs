@@ -1,7 +1,6 @@
 /*
  * Level-list procedure. It opens the level list at the level id stored under "levelId", goes to
- * loading when a level is picked, back to the start screen from the resource bar, and shows the
- * list again at the level a GameChangeToMain names.
+ * loading when a level is picked, and back to the start screen from the resource bar.
  */
 using GameFramework.Procedure;
 using GameFramework.Fsm;
@@ -20,7 +19,6 @@ namespace BralaVik
             owner = procedureOwner;
             GameEntry.Event.Subscribe(GameChangeToLoad.EventId, ChangeToLoad);
             GameEntry.Event.Subscribe(GameChangeToLogin.EventId, ChangeToLogin);
-            GameEntry.Event.Subscribe(GameChangeToMain.EventId, ChangeToMain);
             BaseWindowMananger.Instance.Push(new LevelUIContext(), owner.GetData<VarObject>("levelId").Value);
         }
 
@@ -29,7 +27,6 @@ namespace BralaVik
             base.OnLeave(procedureOwner, isShutdown);
             GameEntry.Event.Unsubscribe(GameChangeToLoad.EventId, ChangeToLoad);
             GameEntry.Event.Unsubscribe(GameChangeToLogin.EventId, ChangeToLogin);
-            GameEntry.Event.Unsubscribe(GameChangeToMain.EventId, ChangeToMain);
         }
 
         private void ChangeToLoad(object sender, GameFramework.Event.GameEventArgs e)
@@ -42,12 +39,6 @@ namespace BralaVik
         private void ChangeToLogin(object sender, GameFramework.Event.GameEventArgs e)
         {
             ChangeState<ProcedureLogin>(owner);
-        }
-
-        private void ChangeToMain(object sender, GameFramework.Event.GameEventArgs e)
-        {
-            BaseWindowMananger.Instance.Clear();
-            BaseWindowMananger.Instance.Push(new LevelUIContext(), ((GameChangeToMain) e).levelId);
         }
     }
 }

@@ -627,7 +627,7 @@ namespace BralaVik
                 DRFeedback drFeedback = null;
                 for (int i=0; i< dataTable.Count; ++i)
                 {
-                    var item = dataTable.GetAllDataRows()[i];
+                    var item = dataTable[i];
                     if(item.AreaMin < precent && item.AreaMax >= precent)
                     {
                         drFeedback = item;

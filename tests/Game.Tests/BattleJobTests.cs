@@ -44,18 +44,14 @@ public class BattleJobTests
     }
 
     [Fact]
-    public void CutsWithDartsOnBothSidesAcrossAnObstacleOrOfATinyPieceChangeNothing()
+    public void CutsWithDartsOnBothSidesOrAcrossAnObstacleChangeNothing()
     {
-        // Level 3: y = -0.2 runs between its two darts; y = 2.9 would cut off 1.7 %. Level 41: its
-        // loose obstacle lies across y = 3.9.
-        string[] screens = HostRun.Screens(HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, -0.2f, 4.5f, -0.2f) + "; wait 0.5; screen; "
-            + GameScene.TouchCommand(-4.5f, 2.9f, 4.5f, 2.9f) + "; wait 0.5; screen", Played(5, 3)));
+        // Level 3: y = -0.2 runs between its two darts. Level 41: its loose obstacle lies across y = 3.9.
+        string between = HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, -0.2f, 4.5f, -0.2f) + "; wait 0.5; screen", Played(5, 3));
         string obstacle = HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, 3.9f, 4.5f, 3.9f) + "; wait 0.5; screen", Played(45, 41));
 
-        Assert.Contains("[sound] Effect_Battle_SliceUnsuccess", screens[0]);
-        Assert.Contains("battle: Battle_Running, area left 100.0%, darts 2", screens[0]);
-        Assert.DoesNotContain("[sound] Effect_Battle_Slice", screens[1]);
-        Assert.Contains("battle: Battle_Running, area left 100.0%, darts 2", screens[1]);
+        Assert.Contains("[sound] Effect_Battle_SliceUnsuccess", between);
+        Assert.Contains("battle: Battle_Running, area left 100.0%, darts 2", between);
         Assert.Contains("[sound] Effect_Battle_SliceFail", obstacle);
         Assert.Contains("battle: Battle_Running, area left 100.0%", obstacle);
     }

@@ -33,26 +33,24 @@ public class BattleRuleTests
     }
 
     [Fact]
-    public void TheDartsDecideTheSideKeptAndACutBetweenThemOrOfATinyPieceIsRefused()
+    public void TheDartsDecideTheSideKeptWhichMustBeThreePercentOfTheShape()
     {
         // A dart below the cut keeps the smaller part.
         Battle below = new Battle(new Vector2(0, -2));
         below.Slash(-4.5f, -1, 4.5f, -1, 10);
         Assert.Equal(12, below.Area, 3);
 
-        // Darts on both sides: nothing is cut, the warning line and its sound instead.
-        Battle between = new Battle(new Vector2(0, -2), new Vector2(0, 2));
-        between.Slash(-4.5f, -1, 4.5f, -1, 10);
-        Assert.Equal(36, between.Area, 3);
-        Assert.Equal(TipsType.Waringline, between.Info.gameTips.TipInfo.ShowType);
-        Assert.Contains("Effect_Battle_SliceUnsuccess", between.Sounds);
+        // A dart in the corner: a cut that would keep 2.7 % of the shape around it is refused,
+        // one that keeps 3.6 % is made.
+        Battle corner = new Battle(new Vector2(2.8f, 2.8f));
+        corner.Slash(0.6f, 4, 4, 0.6f, 10);
+        Assert.Equal(36, corner.Area, 3);
+        corner.Slash(0.4f, 4, 4, 0.4f, 10);
+        Assert.Equal(1.28f, corner.Area, 3);
 
-        // No dart: the larger part stays. A piece under 3 % of the shape (1.7 %) is not cut off,
-        // one of 3.3 % is; a dart that can be slashed lying on the cut is cut with it.
+        // No dart: the larger part stays; a dart that can be slashed lying on the cut is cut with it.
         Battle free = new Battle();
         GameEntity bamboo = free.Dart(new Vector2(1, 2.85f), true);
-        free.Slash(-4.5f, 2.9f, 4.5f, 2.9f, 10);
-        Assert.Equal(36, free.Area, 3);
         free.Slash(-4.5f, 2.8f, 4.5f, 2.8f, 10);
         Assert.Equal(34.8f, free.Area, 3);
         Assert.True(bamboo.hasDestroyed);

@@ -122,7 +122,8 @@ public class PhaseJobTests
         Assert.Contains(Row(1, 3, 3, 3, 3, 3) + "  Text_Star: 15/15", finish.Replace("\n", ""));
         Assert.Contains("buttons: Button_Level1, Button_Level2, Button_Level3, Button_Level4, Button_Level5, Button_Get", finish);
         Assert.Contains("[U_OpenRewardUI]  Text_Tap: Tap to open  buttons: Button_OpenReward", box.Replace("\n", ""));
-        Assert.Contains("Text_Gold: 600", box);
+        Assert.Contains("[U_ResourceBarUI]\n", box);
+        Assert.DoesNotContain("Text_Gold", box);
         Assert.Contains("Text_Num: X200", opened);
         Assert.Contains("buttons: Button_OpenReward (off), Button_RewardVideo, Button_RewardGetTxt", opened);
         // The video stand-in is never ready: a tip, and the amount stays.
