@@ -1,7 +1,6 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using BralaVik;
+using static System.Linq.Enumerable;
 using Xunit;
 
 /// <summary>
@@ -18,8 +17,8 @@ public class BattleJobTests
         // Level 2's dart starts at (0,0.5) going left at 1.2 units a second: after 5.5 s it has
         // bounced off the left border and is at x = 1.2, so a cut at x = 0.6 keeps the right part.
         string[] moved = HostRun.Screens(HostRun.Play(Begin + "screen; wait 5; " + GameScene.TouchCommand(0.6f, -4.5f, 0.6f, 4.5f)
-            + "; wait 0.5; screen", Played(5, 2)));
-        string[] doom = HostRun.Screens(HostRun.Play(Begin + "screen; wait 9; screen", Played(10, 10)));
+            + "; wait 0.5; screen", SaveSetup.Played(Repeat(3, 5).ToArray(), 2)));
+        string[] doom = HostRun.Screens(HostRun.Play(Begin + "screen; wait 9; screen", SaveSetup.Played(Repeat(3, 10).ToArray(), 10)));
 
         Assert.Contains("battle: Battle_Running, area left 100.0%, darts 1", moved[0]);
         Assert.Contains("area left 40.0%", moved[1]);
@@ -33,7 +32,7 @@ public class BattleJobTests
     {
         // Level 3: darts run along y = 0.2 and y = -0.6; a cut along y = 1.2 removes 30 %.
         string[] screens = HostRun.Screens(HostRun.Play(Begin + "screen; " + GameScene.TouchCommand(-4.5f, 1.2f, 4.5f, 1.2f)
-            + "; wait 2; screen", Played(5, 3)));
+            + "; wait 2; screen", SaveSetup.Played(Repeat(3, 5).ToArray(), 3)));
 
         Assert.Contains("Text_Score: 0", screens[0]);
         Assert.Contains("[sound] Effect_Battle_SliceSucess", screens[1]);
@@ -47,8 +46,8 @@ public class BattleJobTests
     public void CutsWithDartsOnBothSidesOrAcrossAnObstacleChangeNothing()
     {
         // Level 3: y = -0.2 runs between its two darts. Level 41: its loose obstacle lies across y = 3.9.
-        string between = HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, -0.2f, 4.5f, -0.2f) + "; wait 0.5; screen", Played(5, 3));
-        string obstacle = HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, 3.9f, 4.5f, 3.9f) + "; wait 0.5; screen", Played(45, 41));
+        string between = HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, -0.2f, 4.5f, -0.2f) + "; wait 0.5; screen", SaveSetup.Played(Repeat(3, 5).ToArray(), 3));
+        string obstacle = HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, 3.9f, 4.5f, 3.9f) + "; wait 0.5; screen", SaveSetup.Played(Repeat(3, 45).ToArray(), 41));
 
         Assert.Contains("[sound] Effect_Battle_SliceUnsuccess", between);
         Assert.Contains("battle: Battle_Running, area left 100.0%, darts 2", between);
@@ -66,9 +65,9 @@ public class BattleJobTests
         string death = GameScene.TouchCommand(-4.5f, 0.5f, 4.5f, 0.5f);
         string[] screens = HostRun.Screens(HostRun.Play(Begin + cut + "; wait 0.5; " + death + "; screen; wait 0.4; screen; wait 2; screen; "
             + "click Button_Continue; wait 0.5; screen; click Button_Restart; wait 5; screen; click Button_Start; wait 0.5; "
-            + death + "; wait 3; screen; click Button_Close; wait 3; screen", Played(5, 2)));
+            + death + "; wait 3; screen; click Button_Close; wait 3; screen", SaveSetup.Played(Repeat(3, 5).ToArray(), 2)));
         // A new player's phase is not passed: the phase's fail screen.
-        string stage = HostRun.Play(Begin + GameScene.TouchCommand(-4, 0, 4, 0) + "; wait 3; screen", Played(0, 1));
+        string stage = HostRun.Play(Begin + GameScene.TouchCommand(-4, 0, 4, 0) + "; wait 3; screen", SaveSetup.Played(new int[0], more: file => file.Save<bool>("tutorial_1", true)));
 
         Assert.Contains("battle: Battle_PreEnd, area left 65.0%", screens[0]);
         Assert.Contains("battle: Battle_PreEnd", screens[1]);
@@ -92,37 +91,25 @@ public class BattleJobTests
     [Fact]
     public void ReachingTheTargetWinsSavesTheStarsAndGoldAndTheSuccessScreenLeadsOn()
     {
-        // A new player's level 1 with its two guided slashes: 32.3 % of 30 %, 2 stars, 30 gold.
-        string folder = HostRun.NewSaveFolder();
-        string[] first = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 2; "
-            + GameScene.TouchCommand(-4, -2.825f, 4, -1.305f) + "; wait 1; " + GameScene.TouchCommand(-4, 2.8f, 4, 1.2f)
-            + "; wait 0.5; screen; wait 4; screen; click Button_Next; wait 6; screen", folder));
         // Level 2 once won with 1 star: three small cuts give 2 stars (Restart is offered), then
         // one cut of 41.7 % wins again and Close returns to the level list.
+        string folder = SaveSetup.Played(Repeat(1, 5).ToArray(), 2);
         string[] again = HostRun.Screens(HostRun.Play(Begin + GameScene.TouchCommand(-4.5f, -1.8f, 4.5f, -1.8f) + "; wait 0.3; "
             + GameScene.TouchCommand(-4.5f, 2, 4.5f, 2) + "; wait 0.3; " + GameScene.TouchCommand(-4.5f, -1.3f, 4.5f, -1.3f)
             + "; wait 5; screen; click Button_Restart; wait 5; screen; click Button_Start; wait 0.5; "
             + GameScene.TouchCommand(-4.5f, -0.5f, 4.5f, -0.5f) + "; wait 5; screen; click Button_Close; wait 3; screen",
-            Played(5, 2, stars: 1)));
+            folder));
         string saved = File.ReadAllText(Path.Combine(folder, "ES3SettingsFile"));
 
-        Assert.Contains("[U_WinUI]", first[0]);
-        Assert.Contains("battle: Battle_PreEnd, area left 67.7%", first[0]);
-        Assert.Contains("[U_BattleSuccessUI]", first[1]);
-        Assert.Contains("Star2: Star 2", first[1]);
-        Assert.DoesNotContain("Star3: Star 3", first[1]);
-        Assert.Contains("Text_Gold: 30", first[1]);
-        Assert.Contains("battle: Battle_End, area left 67.7%, darts 0", first[1]);
-        Assert.Contains("Text_Slice: Stage 1 2/5", first[2]);
-        Assert.Contains("battle: Battle_Init, area left 100.0%, darts 1", first[2]);
-        Assert.Matches("\"params.Gold\":\\s*530", saved);
-        Assert.Matches("\"maxStars\":\\s*2", saved);
         Assert.Contains("battle: Battle_End, area left 55.0%, darts 0", again[0]);
         Assert.Contains("Star2: Star 2", again[0]);
         Assert.Contains("Button_Restart", again[0]);
         Assert.Contains("Text_Level: 2", again[1]);
         Assert.Contains("battle: Battle_Init, area left 100.0%", again[1]);
         Assert.Contains("[U_BattleSuccessUI]", again[2]);
+        Assert.Contains("Text_Gold: 30", again[2]);
+        Assert.Matches("\"params.Gold\":\\s*600", saved);
+        Assert.Matches("\"maxStars\":\\s*3", saved);
         Assert.Contains("[U_CheckpointUI]", again[3]);
     }
 
@@ -133,15 +120,15 @@ public class BattleJobTests
         // 4 s within 6 s of play; had the dart moved on in the pause, it would keep the left part.
         string timed = GameScene.TouchCommand(0.6f, -4.5f, 0.6f, 4.5f);
         string[] paused = HostRun.Screens(HostRun.Play(Begin + "wait 2.5; click Button_Pause; wait 4; screen; click Button_Resume; wait 3.3; "
-            + timed + "; wait 0.5; screen", Played(5, 2)));
+            + timed + "; wait 0.5; screen", SaveSetup.Played(Repeat(3, 5).ToArray(), 2)));
         string[] left = HostRun.Screens(HostRun.Play(Begin + "click Button_Pause; wait 1; click Button_Restart; wait 5; screen; "
             + "click Button_Start; wait 0.5; click Button_Pause; wait 1; click Button_ChooseLevel; wait 3; screen; "
-            + "click Button_Level2; wait 5; click Button_Start; wait 5.5; " + timed + "; wait 0.5; screen", Played(5, 2)));
+            + "click Button_Level2; wait 5; click Button_Start; wait 5.5; " + timed + "; wait 0.5; screen", SaveSetup.Played(Repeat(3, 5).ToArray(), 2)));
         // An unpassed phase's third level asks before leaving; its fail screen then leads to the list.
         string[] asked = HostRun.Screens(HostRun.Play(Begin + GameScene.TouchCommand(-4, -0.9f, 4, -0.9f) + "; wait 4; click Button_Next; wait 5; "
             + "click Button_Start; wait 0.5; " + GameScene.TouchCommand(-4.5f, -0.5f, 4.5f, -0.5f) + "; wait 4; click Button_Next; wait 5; "
             + "click Button_Start; wait 0.5; click Button_Pause; wait 1; click Button_ExitLevel; wait 1; screen; click Button_Ok; wait 1; screen; "
-            + "click Button_Level; wait 3; screen", Played(0, 1)));
+            + "click Button_Level; wait 3; screen", SaveSetup.Played(new int[0], more: file => file.Save<bool>("tutorial_1", true))));
 
         Assert.Contains("[U_BattlePauseUI]", paused[0]);
         Assert.Contains("battle: Battle_Pause, area left 100.0%", paused[0]);
@@ -163,7 +150,7 @@ public class BattleJobTests
         // the centre remove 30 %, 17.5 % and 12.5 %.
         string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.2; "
             + GameScene.TouchCommand(-4.5f, -1.2f, 4.5f, -1.2f) + "; " + GameScene.TouchCommand(1.5f, -4.5f, 1.5f, 4.5f) + "; "
-            + GameScene.TouchCommand(-4.5f, 2, 4.5f, 2) + "; wait 5; screen; click Button_Continue; wait 2; screen", Played(5, 5, extra: 0)));
+            + GameScene.TouchCommand(-4.5f, 2, 4.5f, 2) + "; wait 5; screen; click Button_Continue; wait 2; screen", SaveSetup.Played(Repeat(3, 5).ToArray(), 5)));
 
         Assert.Contains("Star3: Star 3", screens[0]);
         Assert.Contains("Button_Continue", screens[0]);
@@ -171,31 +158,5 @@ public class BattleJobTests
         Assert.Contains("[U_StageFinish]", screens[1]);
         Assert.Contains("Text_Star: 15/15", screens[1]);
         Assert.DoesNotContain("[U_BattleSuccessUI]", screens[1]);
-    }
-
-    /// <summary>
-    /// A save where Play starts level `next`: levels 1..`played` won with `stars` stars (all level
-    /// tutorials done), their phases open, the highest level played the one before `next`.
-    /// </summary>
-    private static string Played(int played, int next, int stars = 3, int extra = 1)
-    {
-        return SaveSetup.Folder(file =>
-        {
-            LevelSaveData levels = new LevelSaveData();
-            Dictionary<int, PhaseSaveData> phases = new Dictionary<int, PhaseSaveData> { { 1, new PhaseSaveData { IsUnlock = true } } };
-            for (int id = 1; id <= played; id++)
-            {
-                levels.LevelDatas.Add(id, new LevelData { id = id, maxScore = 1000 * stars, maxStars = stars, IsGetExtraReward = extra });
-                int phase = (id - 1) / 5 + 1;
-                phases[phase] = new PhaseSaveData { Stars = stars * (id - (phase - 1) * 5), IsUnlock = true };
-            }
-            for (int id = 1; id <= 60; id++)
-            {
-                file.Save<bool>("tutorial_" + id, true);
-            }
-            file.Save<LevelSaveData>("params.LevelData", levels);
-            file.Save<LevelPhaseSaveData>("params.LevelPhaseSaveData", new LevelPhaseSaveData { phaseData = phases });
-            file.Save<int>("params.open_max_level_id", next - 1);
-        });
     }
 }

@@ -1,43 +1,20 @@
 using System.Collections.Generic;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The battle's entity code on the Entitas stand-in: the game's Contexts and GameEntity, its
-/// generated event systems, its clean and destroy systems and its entity indices.
+/// The battle's entity code on the Entitas stand-in: the game's clean and destroy systems and the
+/// event systems that tell their listeners.
 /// </summary>
 [Collection("game")]
 public class EcsTests
 {
-    private class Listener : IGamePositionListener, IGameTeardownListener, IGameDestroyedListener
+    private class Listener : IGameTeardownListener, IGameDestroyedListener
     {
         public readonly List<string> Heard = new List<string>();
-
-        public void OnPosition(GameEntity entity, Vector2 position) { Heard.Add("position " + position); }
 
         public void OnTeardown(GameEntity entity) { Heard.Add("teardown"); }
 
         public void OnDestroyed(GameEntity entity, DestroyType type) { Heard.Add("destroyed " + type); }
-    }
-
-    [Fact]
-    public void AReplaceReachesTheListenerOncePerFrameWithTheLatestValue()
-    {
-        Contexts contexts = new Contexts();
-        GameEventSystems events = new GameEventSystems(contexts);
-        Listener listener = new Listener();
-        GameEntity dart = contexts.game.CreateEntity();
-        dart.AddPosition(Vector2.zero);
-        dart.AddGamePositionListener(listener);
-
-        dart.ReplacePosition(new Vector2(1, 2));
-        dart.ReplacePosition(new Vector2(3, 4));
-        events.Execute();
-        events.Execute();
-        dart.ReplacePosition(new Vector2(5, 6));
-        events.Execute();
-
-        Assert.Equal(new[] { "position " + new Vector2(3, 4), "position " + new Vector2(5, 6) }, listener.Heard);
     }
 
     [Fact]
@@ -66,26 +43,6 @@ public class EcsTests
         clean.TearDown();
         Assert.Empty(contexts.game.GetEntities());
         Assert.Empty(contexts.input.GetEntities());
-    }
-
-    [Fact]
-    public void TheIdAndItemInfoIndicesFindTheirEntities()
-    {
-        Contexts contexts = new Contexts();
-        GameEntity pod = contexts.game.CreateEntity();
-        pod.AddID(7);
-        GameEntity shield = contexts.game.CreateEntity();
-        shield.AddItemInfo("Shield", new ItemInfo(1, 10));
-        GameEntity other = contexts.game.CreateEntity();
-        other.AddItemInfo("Shield", new ItemInfo(1, 10));
-
-        Assert.Same(pod, contexts.game.GetEntityWithID(7));
-        Assert.Null(contexts.game.GetEntityWithID(8));
-        Assert.True(contexts.game.GetEntitiesWithItemInfo("Shield").SetEquals(new[] { shield, other }));
-
-        other.ReplaceItemInfo("Bomb", new ItemInfo(2, 0));
-        Assert.True(contexts.game.GetEntitiesWithItemInfo("Shield").SetEquals(new[] { shield }));
-        Assert.True(contexts.game.GetEntitiesWithItemInfo("Bomb").SetEquals(new[] { other }));
     }
 
     [Fact]

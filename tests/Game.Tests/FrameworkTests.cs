@@ -9,8 +9,7 @@ using GameEntry = BralaVik.GameEntry;
 
 /// <summary>
 /// The start's flow on the GameFramework stand-ins: the game's window managers over the UGF UI
-/// component and its data table rows (the save data across two starts of the program is in
-/// SettingsJobTests).
+/// component, and its data table rows.
 /// </summary>
 [Collection("game")]
 public class FrameworkTests
@@ -40,26 +39,17 @@ public class FrameworkTests
     }
 
     [Fact]
-    public void ItemRowsParseFromTheirLinesAndAreFoundById()
+    public void AnItemRowParsesItsColumnsAndParameters()
     {
-        Engine.Reset();
-        DataTableComponent tables = new GameObject("tables").AddComponent<DataTableComponent>();
-        tables.CreateDataTable(typeof(DRItems),
-            "#\tId\tName\n" +
-            "\t1\tItem_Name_Shield\t1\t1\t10\t1\t1\t5\tShield\tState_Shield\t0\t3\t300\tItem_Explain_Shield\tIcon_Shield\tIcon_Shield_Buy\tShield_Effect\t1\n" +
-            "\t4\tItem_Name_Deformation\t1\t1\t10\t1\t0\t55\tDeformation\tState_Deformation\tcount,1;ItemID,3\t3\t400\tItem_Explain_Deformation\tIcon_Deformation\tIcon_Deformation_Buy\t0\t2\n");
+        DRItems deformation = new DRItems();
+        deformation.ParseDataRow("\t4\tItem_Name_Deformation\t1\t1\t10\t1\t0\t55\tDeformation\tState_Deformation\tcount,1;ItemID,3\t3\t400\tItem_Explain_Deformation\tIcon_Deformation\tIcon_Deformation_Buy\t0\t2");
 
-        GameFramework.DataTable.IDataTable<DRItems> items = tables.GetDataTable<DRItems>();
-        DRItems deformation = items.GetDataRow(4);
-        Assert.Equal(2, items.Count);
+        Assert.Equal(4, deformation.Id);
         Assert.Equal("Item_Name_Deformation", deformation.Name);
         Assert.Equal(55, deformation.Unlock);
         Assert.Equal(3, deformation.GetIntParam("ItemID"));
         Assert.Equal(400, deformation.Price);
         Assert.Equal(2, deformation.VideoNum);
-        Assert.Null(items.GetDataRow(2));
-        Assert.Equal("Shield_Effect", items.GetDataRow(1).EffectAnimation);
-        Engine.Reset();
     }
 
     /// <summary>

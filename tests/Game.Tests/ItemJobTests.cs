@@ -1,15 +1,15 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using static System.Linq.Enumerable;
 using System.Text.Json;
-using BralaVik;
 using Xunit;
 
 /// <summary>
 /// The battle items from the host: the item bar, buying with gold, drops after a cut and the gold
-/// shown. Saves start at a chosen level (the ones before it played with three stars).
+/// shown. Saves start at a chosen level, its phase and those before won with three stars and
+/// their tutorials not done.
 /// </summary>
 public class ItemJobTests
 {
@@ -17,7 +17,7 @@ public class ItemJobTests
     public void OwnedItemsFromTheBarActInTheBattleAndTheirCountsGoDownAndAreSaved()
     {
         // Level 41 (tutorial done): a loose obstacle at y=3.9, one dart running along y=0.
-        string folder = SaveAt(41, file =>
+        string folder = SaveSetup.Played(Repeat(3, 45).ToArray(), 41, tutorials: false, more: file =>
         {
             file.Save<int>("Item.num_1", 2);
             file.Save<int>("Item.num_2", 1);
@@ -47,7 +47,7 @@ public class ItemJobTests
         Assert.Equal(0, Saved(folder, "Item.num_3"));
 
         // Level 59: transform turns its one unslashable dart into bamboo, so it cannot be used again.
-        folder = SaveAt(59, file => file.Save<int>("Item.num_4", 1));
+        folder = SaveSetup.Played(Repeat(3, 60).ToArray(), 59, tutorials: false, more: file => file.Save<int>("Item.num_4", 1));
         screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; screen; "
             + "click Button_Prop4; wait 0.5; screen", folder));
         Assert.Contains("Button_Prop3, Button_Prop4\n", screens[0]);
@@ -60,7 +60,7 @@ public class ItemJobTests
     [Fact]
     public void AnItemWithNoneOwnedOpensTheBuyBoxWhichSellsForGoldOnly()
     {
-        string folder = SaveAt(12, file => file.Save<int>("params.Gold", 350));
+        string folder = SaveSetup.Played(Repeat(3, 15).ToArray(), 12, tutorials: false, more: file => file.Save<int>("params.Gold", 350));
         string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; "
             + "click Button_Prop2; wait 1; screen; click Button_Buy; wait 0.1; screen; wait 2; screen; "
             + "click Button_Prop1; wait 1; screen; click Button_Buy; wait 0.3; screen; click Button_Close; wait 1; screen", folder));
@@ -88,18 +88,21 @@ public class ItemJobTests
     {
         // Level 5's tutorial drops a coin on the first cut (y=2 across the square), where the
         // cut crossed the shape: (0,2). The battle waits for the touch.
-        string folder = SaveAt(5, file => file.Save<int>("params.Gold", 100));
+        string folder = SaveSetup.Played(Repeat(3, 5).ToArray(), 5, tutorials: false, more: file => file.Save<int>("params.Gold", 100));
         string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; touch "
-            + Slash(2) + "; wait 1; screen; touch 540 1152; wait 0.5; screen", folder));
+            + Slash(2) + "; wait 1; screen; touch 540 1152; wait 0.5; screen; click Button_Pause; wait 1; click Button_ChooseLevel; wait 3; screen", folder));
+        int gold = Saved(folder, "params.Gold");
         Assert.Contains("Text_Tutorial: Tap the drop to collect it!", screens[0]);
         Assert.Contains("battle: Battle_Pause", screens[0]);
         Assert.Contains("[sound] Effect_Battle_Item_Get_Coin", screens[1]);
         Assert.DoesNotContain("Text_Tutorial", screens[1]);
         Assert.Contains("battle: Battle_Running", screens[1]);
-        Assert.InRange(Saved(folder, "params.Gold"), 101, 105);
+        Assert.InRange(gold, 101, 105);
+        // The level list's gold follows it.
+        Assert.Contains("Text_Gold: " + gold + "\n", screens[2]);
 
         // Level 31's tutorial drops a sandglass: collecting it uses it at once.
-        folder = SaveAt(31, file => { });
+        folder = SaveSetup.Played(Repeat(3, 35).ToArray(), 31, tutorials: false);
         screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; touch "
             + Slash(2) + "; wait 1; screen; touch 540 1152; wait 0.5; screen", folder));
         Assert.Contains("Text_Tutorial: Tap the Sandglass to slow the darts!", screens[0]);
@@ -107,48 +110,6 @@ public class ItemJobTests
         Assert.Contains("battle: Battle_Running", screens[1]);
         Assert.Null(SavedOrNull(folder, "Item.num_5"));
     }
-
-    [Fact]
-    public void TheGoldShownFollowsACollectedCoin()
-    {
-        // (The bar over the buy box following a purchase is checked with the box above.)
-        string folder = SaveAt(5, file => file.Save<int>("params.Gold", 100));
-        string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; screen; click Button_Back; wait 2; "
-            + "click Button_Play; wait 5; click Button_Start; wait 0.5; touch " + Slash(2) + "; wait 1; touch 540 1152; wait 1; "
-            + "click Button_Pause; wait 1; click Button_ChooseLevel; wait 3; screen", folder));
-
-        int gold = Saved(folder, "params.Gold");
-        Assert.InRange(gold, 101, 105);
-        Assert.Contains("Text_Gold: 100\n", screens[0]);
-        Assert.Contains("Text_Gold: " + gold + "\n", screens[1]);
-    }
-
-    /// <summary>
-    /// A save folder where Play starts `level`: the levels of its phase and before have three stars,
-    /// their phases are open and the highest level played is the one before.
-    /// </summary>
-    private static string SaveAt(int level, Action<ES3File> more)
-    {
-        return SaveSetup.Folder(file =>
-        {
-            int last = ((level - 1) / 5 + 1) * 5;
-            LevelSaveData levels = new LevelSaveData();
-            LevelPhaseSaveData phases = new LevelPhaseSaveData { phaseData = new Dictionary<int, PhaseSaveData>() };
-            for (int id = 1; id <= last; id++)
-            {
-                levels.LevelDatas.Add(id, new LevelData { id = id, maxStars = 3 });
-            }
-            for (int phase = 1; phase <= last / 5; phase++)
-            {
-                phases.phaseData.Add(phase, new PhaseSaveData { Stars = 15, IsUnlock = true, IsReward = true });
-            }
-            file.Save<int>("params.open_max_level_id", level - 1);
-            file.Save<LevelSaveData>("params.LevelData", levels);
-            file.Save<LevelPhaseSaveData>("params.LevelPhaseSaveData", phases);
-            more(file);
-        });
-    }
-
 
     private static int Saved(string folder, string key)
     {

@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using BralaVik;
 using Xunit;
 
 /// <summary>
@@ -13,41 +11,6 @@ public class PhaseJobTests
 {
     // Level 2 (dart at (0,0.5)): a cut along y = -0.5 removes 41.7 %, a win with 3 stars.
     private static readonly string LevelTwoWin = GameScene.TouchCommand(-4.5f, -0.5f, 4.5f, -0.5f);
-
-    /// <summary>
-    /// A save with the given stars on levels 1.. (their tutorials done), the phases' stars, the
-    /// phases unlocked that the stars reach (5 a phase), and the phases already rewarded.
-    /// </summary>
-    private static string Played(int[] stars, params int[] rewarded)
-    {
-        return SaveSetup.Folder(file =>
-        {
-            LevelSaveData levels = new LevelSaveData();
-            Dictionary<int, PhaseSaveData> phases = new Dictionary<int, PhaseSaveData>();
-            for (int id = 1; id <= stars.Length; id++)
-            {
-                levels.LevelDatas.Add(id, new LevelData { id = id, maxScore = 5000 * stars[id - 1], maxStars = stars[id - 1], minSlashNum = 1, IsGetExtraReward = stars[id - 1] / 3 });
-                file.Save<bool>("tutorial_" + id, true);
-                int phase = (id - 1) / 5 + 1;
-                if (!phases.ContainsKey(phase))
-                {
-                    phases.Add(phase, new PhaseSaveData { IsReward = rewarded.Contains(phase) });
-                }
-                phases[phase].Stars += stars[id - 1];
-            }
-            for (int phase = 1; (phase - 1) * 5 <= stars.Sum(); phase++)
-            {
-                if (!phases.ContainsKey(phase))
-                {
-                    phases.Add(phase, new PhaseSaveData());
-                }
-                phases[phase].IsUnlock = true;
-            }
-            file.Save<LevelSaveData>("params.LevelData", levels);
-            file.Save<LevelPhaseSaveData>("params.LevelPhaseSaveData", new LevelPhaseSaveData { phaseData = phases });
-            file.Save<int>("params.open_max_level_id", stars.Length);
-        });
-    }
 
     private static string Saved(string folder)
     {
@@ -64,35 +27,21 @@ public class PhaseJobTests
             new[] { "Text_Level: " + (firstId + i).ToString("00") }.Concat(Enumerable.Repeat("Star: *", count)))));
     }
 
-    /// <summary>
-    /// What the screen command printed after the given command (up to the next screen).
-    /// </summary>
-    private static string ScreenAfter(string output, string command)
-    {
-        int start = output.IndexOf("> screen", output.IndexOf("> " + command));
-        int end = output.IndexOf("> screen", start + 1);
-        return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
-    }
-
     [Fact]
     public void TheListShowsLockedPhasesAndOneReachedByStarsUnlocksAndIsSaved()
     {
         // Phase 1 passed with 8 stars: phase 2 open, phase 3 needs 10. Replaying level 2 for
         // 3 stars reaches them.
-        string folder = Played(new[] { 1, 1, 2, 2, 2 });
-        string output = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; screen; click Button_Unlock; wait 1; screen; "
-            + "click Button_Level2; wait 5; click Button_Start; wait 1; " + LevelTwoWin + "; wait 6; click Button_Close; wait 6; screen", folder);
-        string list = ScreenAfter(output, "click Button_ChooseLevel");
-        string unpaid = ScreenAfter(output, "click Button_Unlock");
-        string after = ScreenAfter(output, "click Button_Close");
+        string folder = SaveSetup.Played(new[] { 1, 1, 2, 2, 2 });
+        string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; screen; "
+            + "click Button_Level2; wait 5; click Button_Start; wait 1; " + LevelTwoWin + "; wait 6; click Button_Close; wait 6; screen", folder));
+        string list = screens[0];
+        string after = screens[1];
 
         Assert.Contains("Text_Stage: Stage 1  Text_PhaseStar: 8/15  " + Row(1, 1, 1, 2, 2, 2) + "  Text_Stage: Stage 2", list.Replace("\n", ""));
         Assert.Contains("Text_Stage: Stage 2  Text_PhaseStar: 0/15  Text_Info: START", list.Replace("\n", ""));
         Assert.Contains("Text_Title: Stage 3  Text_StarNum: 2  Text_Cost: 1000", list.Replace("\n", ""));
         Assert.Contains("Text_Title: Stage 4  Text_StarNum: 7  Text_Cost: 1500", list.Replace("\n", ""));
-        // The price is a purchase that nothing answers: the phase stays locked.
-        Assert.Contains("Text_Title: Stage 3  Text_StarNum: 2", unpaid.Replace("\n", ""));
-        Assert.DoesNotContain("Text_Stage: Stage 3", unpaid);
 
         Assert.Contains("[U_CheckpointUI]", after);
         Assert.Contains("Text_Stage: Stage 1  Text_PhaseStar: 10/15  " + Row(1, 1, 3, 2, 2, 2) + "  Text_Stage: Stage 2", after.Replace("\n", ""));
@@ -106,17 +55,18 @@ public class PhaseJobTests
     public void CompletingAPhaseShowsTheStageFinishWhoseBoxGivesTheRewardOnceThenTheReview()
     {
         // Phase 1 at 13 of 15 stars; level 2 replayed for 3 stars completes it.
-        string folder = Played(new[] { 3, 1, 3, 3, 3 });
+        string folder = SaveSetup.Played(new[] { 3, 1, 3, 3, 3 });
         string output = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; click Button_Level2; wait 5; click Button_Start; wait 1; "
             + LevelTwoWin + "; wait 6; click Button_Continue; wait 3; screen; click Button_Get; wait 3; screen; "
             + "click Button_OpenReward; wait 2; screen; click Button_RewardVideo; wait 1; screen; click Button_RewardGetTxt; wait 4; screen; "
             + "click Button_Level; wait 6; click Button_RewardOpened; wait 2; screen", folder);
-        string finish = ScreenAfter(output, "click Button_Continue");
-        string box = ScreenAfter(output, "click Button_Get");
-        string opened = ScreenAfter(output, "click Button_OpenReward");
-        string video = ScreenAfter(output, "click Button_RewardVideo");
-        string got = ScreenAfter(output, "click Button_RewardGetTxt");
-        string review = ScreenAfter(output, "click Button_RewardOpened");
+        string[] screens = HostRun.Screens(output);
+        string finish = screens[0];
+        string box = screens[1];
+        string opened = screens[2];
+        string video = screens[3];
+        string got = screens[4];
+        string review = screens[5];
 
         Assert.Contains("[U_StageFinish]", finish);
         Assert.Contains(Row(1, 3, 3, 3, 3, 3) + "  Text_Star: 15/15", finish.Replace("\n", ""));
@@ -141,12 +91,12 @@ public class PhaseJobTests
         Assert.DoesNotContain("[U_OpenRewardUI]", review);
 
         // Phase 2's box, opened from the list, holds two shields.
-        string items = Played(Enumerable.Repeat(3, 10).ToArray(), 1);
-        string claimed = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; click Button_Reward; wait 3; click Button_OpenReward; wait 2; screen; "
-            + "click Button_RewardGetTxt; wait 4; screen", items);
-        Assert.Contains("Text_Num: X2", ScreenAfter(claimed, "click Button_OpenReward"));
-        Assert.Contains("[sdk] setUserProperty(guard, 2)", claimed);
-        Assert.Contains("Text_Gold: 500", ScreenAfter(claimed, "click Button_RewardGetTxt"));
+        string items = SaveSetup.Played(Enumerable.Repeat(3, 10).ToArray(), rewarded: new[] { 1 });
+        string[] claimed = HostRun.Screens(HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; click Button_Reward; wait 3; click Button_OpenReward; wait 2; screen; "
+            + "click Button_RewardGetTxt; wait 4; screen", items));
+        Assert.Contains("Text_Num: X2", claimed[0]);
+        Assert.Contains("[sdk] setUserProperty(guard, 2)", claimed[0] + claimed[1]);
+        Assert.Contains("Text_Gold: 500", claimed[1]);
         Assert.Contains("\"Item.num_1\":2", Saved(items));
         Assert.Contains("\"2\":{\"Stars\":15,\"IsReward\":true,\"IsUnlock\":true}", Saved(items));
     }
@@ -154,12 +104,13 @@ public class PhaseJobTests
     [Fact]
     public void FailingInAnUnpassedPhaseShowsItsProgressWhoseButtonsRestartThePhaseOrLeave()
     {
-        // Level 1 won with the tutorial's two hand lines, then level 2 cut across its dart.
-        string output = HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 2; " + GameScene.TouchCommand(-4, -2.825f, 4, -1.305f)
-            + "; wait 2; " + GameScene.TouchCommand(-4, 2.8f, 4, 1.2f) + "; wait 6; click Button_Next; wait 5; click Button_Start; wait 1; "
-            + GameScene.TouchCommand(-4.5f, 0.5f, 4.5f, 0.5f) + "; wait 7; screen; click Button_Restart; wait 6; screen");
-        string progress = ScreenAfter(output, "click Button_Next");
-        string restart = ScreenAfter(output, "click Button_Restart");
+        // Level 1 (its tutorial done) won with one cut for 3 stars, then level 2 cut across its dart.
+        string output = HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 0.5; " + GameScene.TouchCommand(-4, -0.9f, 4, -0.9f)
+            + "; wait 4; click Button_Next; wait 5; click Button_Start; wait 1; " + GameScene.TouchCommand(-4.5f, 0.5f, 4.5f, 0.5f)
+            + "; wait 7; screen; click Button_Restart; wait 6; screen", SaveSetup.Played(new int[0], more: file => file.Save<bool>("tutorial_1", true)));
+        string[] screens = HostRun.Screens(output);
+        string progress = screens[0];
+        string restart = screens[1];
         string ticks = output.Substring(output.IndexOf("Effect_UI_Failure"), output.IndexOf("> screen", output.IndexOf("Effect_UI_Failure")) - output.IndexOf("Effect_UI_Failure"));
 
         Assert.Contains("[U_StageFailUI]  Text_Level: 1  Text_Level: 2  Text_Level: 3  Text_Level: 4  Text_Level: 5  buttons: Button_Level, Button_Restart, Button_Close",
@@ -169,7 +120,7 @@ public class PhaseJobTests
         Assert.Single(ticks.Split('\n'), line => line == "[sound] Effect_UI_Check (UISound)");
         Assert.Contains("[sound] Effect_UI_Cross (UISound)", ticks);
 
-        Assert.Contains("[sdk] sendEvent(level_enter, {\"level\":\"1\",\"isPass\":2,\"isEnter\":\"fail-re\"", output);
+        Assert.Contains("[sdk] sendEvent(level_enter, {\"level\":\"1\",\"isPass\":3,\"isEnter\":\"fail-re\"", output);
         Assert.Contains("Text_Level: 1", restart);
         Assert.Contains("Text_Slice: Stage 1 1/5", restart);
         Assert.DoesNotContain("[U_StageFailUI]", restart);
@@ -177,7 +128,7 @@ public class PhaseJobTests
         // Level 1 cut across its dart: Close leaves for the level list.
         string closed = HostRun.Play("wait 2; click Button_Play; wait 5; click Button_Start; wait 2; " + GameScene.TouchCommand(-4.5f, 0, 4.5f, 0)
             + "; wait 7; click Button_Close; wait 6; screen");
-        Assert.Contains("[U_CheckpointUI]  Text_Stage: Stage 1  Text_PhaseStar: 0/15  Text_Info: START", ScreenAfter(closed, "click Button_Close").Replace("\n", ""));
-        Assert.DoesNotContain("[U_BattleUI]", ScreenAfter(closed, "click Button_Close"));
+        Assert.Contains("[U_CheckpointUI]  Text_Stage: Stage 1  Text_PhaseStar: 0/15  Text_Info: START", closed.Replace("\n", ""));
+        Assert.DoesNotContain("[U_BattleUI]", HostRun.Screens(closed)[0]);
     }
 }

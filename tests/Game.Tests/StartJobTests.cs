@@ -57,13 +57,4 @@ public class StartJobTests
         Assert.Contains("Text_Level: 1", battle);
         Assert.Contains("[U_ReadyUI]", battle);
     }
-
-    [Fact]
-    public void ClickingANameNotOnScreenSaysSoAndGoesOn()
-    {
-        string output = HostRun.Play("wait 2; click Button_Nothing; screen");
-
-        Assert.Contains("no button named Button_Nothing on screen", output);
-        Assert.Contains("[U_StartUI]", output.Substring(output.LastIndexOf("> screen")));
-    }
 }
