@@ -1,4 +1,5 @@
-// The Game context's entity: the component API for the 52 components of GameComponentsLookup,
+// The Game context's entity: of the component API for the 52 components of GameComponentsLookup, the
+// members that the I*Entity interfaces below require or that src/ and host/ call (ReplaceItemInfo: only the tests),
 // written in the form Entitas.CodeGeneration gives RenderEntity and GameInfoEntity.
 public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDestroyFrameEntity, IDestroyedEntity, IEffectStatusEntity, IPositionEntity, ITeardownEntity, IViewEntity {
 
@@ -47,19 +48,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     public CutInfoComponent cutInfo { get { return (CutInfoComponent)GetComponent(GameComponentsLookup.CutInfo); } }
     public bool hasCutInfo { get { return HasComponent(GameComponentsLookup.CutInfo); } }
 
-    public void AddCutInfo(iSlash.ShapePoint[] newShapePoints1, iSlash.ShapePoint[] newShapePoints2, UnityEngine.Vector2 newPoint1, UnityEngine.Vector2 newPoint2, bool newUsingFirstShape, bool newFirstShapeIsToTheRightOfCut, float newCutInterval) {
-        var index = GameComponentsLookup.CutInfo;
-        var component = CreateComponent<CutInfoComponent>(index);
-        component.shapePoints1 = newShapePoints1;
-        component.shapePoints2 = newShapePoints2;
-        component.point1 = newPoint1;
-        component.point2 = newPoint2;
-        component.usingFirstShape = newUsingFirstShape;
-        component.firstShapeIsToTheRightOfCut = newFirstShapeIsToTheRightOfCut;
-        component.cutInterval = newCutInterval;
-        AddComponent(index, component);
-    }
-
     public void ReplaceCutInfo(iSlash.ShapePoint[] newShapePoints1, iSlash.ShapePoint[] newShapePoints2, UnityEngine.Vector2 newPoint1, UnityEngine.Vector2 newPoint2, bool newUsingFirstShape, bool newFirstShapeIsToTheRightOfCut, float newCutInterval) {
         var index = GameComponentsLookup.CutInfo;
         var component = CreateComponent<CutInfoComponent>(index);
@@ -73,19 +61,8 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         ReplaceComponent(index, component);
     }
 
-    public void RemoveCutInfo() {
-        RemoveComponent(GameComponentsLookup.CutInfo);
-    }
-
     public CutInfoListenerComponent cutInfoListener { get { return (CutInfoListenerComponent)GetComponent(GameComponentsLookup.CutInfoListener); } }
     public bool hasCutInfoListener { get { return HasComponent(GameComponentsLookup.CutInfoListener); } }
-
-    public void AddCutInfoListener(System.Collections.Generic.List<ICutInfoListener> newValue) {
-        var index = GameComponentsLookup.CutInfoListener;
-        var component = CreateComponent<CutInfoListenerComponent>(index);
-        component.value = newValue;
-        AddComponent(index, component);
-    }
 
     public void ReplaceCutInfoListener(System.Collections.Generic.List<ICutInfoListener> newValue) {
         var index = GameComponentsLookup.CutInfoListener;
@@ -117,8 +94,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     }
 
     public DardToBambooComponent dardToBamboo { get { return (DardToBambooComponent)GetComponent(GameComponentsLookup.DardToBamboo); } }
-    public bool hasDardToBamboo { get { return HasComponent(GameComponentsLookup.DardToBamboo); } }
-
     public void AddDardToBamboo(int newToDartID) {
         var index = GameComponentsLookup.DardToBamboo;
         var component = CreateComponent<DardToBambooComponent>(index);
@@ -126,27 +101,8 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplaceDardToBamboo(int newToDartID) {
-        var index = GameComponentsLookup.DardToBamboo;
-        var component = CreateComponent<DardToBambooComponent>(index);
-        component.ToDartID = newToDartID;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveDardToBamboo() {
-        RemoveComponent(GameComponentsLookup.DardToBamboo);
-    }
-
     public DartColorComponent dartColor { get { return (DartColorComponent)GetComponent(GameComponentsLookup.DartColor); } }
     public bool hasDartColor { get { return HasComponent(GameComponentsLookup.DartColor); } }
-
-    public void AddDartColor(UnityEngine.Color newColor, float newIntervalTime) {
-        var index = GameComponentsLookup.DartColor;
-        var component = CreateComponent<DartColorComponent>(index);
-        component.Color = newColor;
-        component.IntervalTime = newIntervalTime;
-        AddComponent(index, component);
-    }
 
     public void ReplaceDartColor(UnityEngine.Color newColor, float newIntervalTime) {
         var index = GameComponentsLookup.DartColor;
@@ -156,19 +112,8 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         ReplaceComponent(index, component);
     }
 
-    public void RemoveDartColor() {
-        RemoveComponent(GameComponentsLookup.DartColor);
-    }
-
     public DartColorListenerComponent dartColorListener { get { return (DartColorListenerComponent)GetComponent(GameComponentsLookup.DartColorListener); } }
     public bool hasDartColorListener { get { return HasComponent(GameComponentsLookup.DartColorListener); } }
-
-    public void AddDartColorListener(System.Collections.Generic.List<IDartColorListener> newValue) {
-        var index = GameComponentsLookup.DartColorListener;
-        var component = CreateComponent<DartColorListenerComponent>(index);
-        component.value = newValue;
-        AddComponent(index, component);
-    }
 
     public void ReplaceDartColorListener(System.Collections.Generic.List<IDartColorListener> newValue) {
         var index = GameComponentsLookup.DartColorListener;
@@ -200,8 +145,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     }
 
     public DartDoomComponent dartDoom { get { return (DartDoomComponent)GetComponent(GameComponentsLookup.DartDoom); } }
-    public bool hasDartDoom { get { return HasComponent(GameComponentsLookup.DartDoom); } }
-
     public void AddDartDoom(float newExplodeTime, float newElapsedExplodeTime, DoomDartStatus newStatus) {
         var index = GameComponentsLookup.DartDoom;
         var component = CreateComponent<DartDoomComponent>(index);
@@ -211,22 +154,7 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplaceDartDoom(float newExplodeTime, float newElapsedExplodeTime, DoomDartStatus newStatus) {
-        var index = GameComponentsLookup.DartDoom;
-        var component = CreateComponent<DartDoomComponent>(index);
-        component.ExplodeTime = newExplodeTime;
-        component.ElapsedExplodeTime = newElapsedExplodeTime;
-        component.Status = newStatus;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveDartDoom() {
-        RemoveComponent(GameComponentsLookup.DartDoom);
-    }
-
     public DartDragonChildComponent dartDragonChild { get { return (DartDragonChildComponent)GetComponent(GameComponentsLookup.DartDragonChild); } }
-    public bool hasDartDragonChild { get { return HasComponent(GameComponentsLookup.DartDragonChild); } }
-
     public void AddDartDragonChild(int newMotherComponentID, float newDistance) {
         var index = GameComponentsLookup.DartDragonChild;
         var component = CreateComponent<DartDragonChildComponent>(index);
@@ -235,48 +163,8 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplaceDartDragonChild(int newMotherComponentID, float newDistance) {
-        var index = GameComponentsLookup.DartDragonChild;
-        var component = CreateComponent<DartDragonChildComponent>(index);
-        component.MotherComponentID = newMotherComponentID;
-        component.Distance = newDistance;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveDartDragonChild() {
-        RemoveComponent(GameComponentsLookup.DartDragonChild);
-    }
-
-    static readonly DartDragonComponent dartDragonComponent = new DartDragonComponent();
-
-    public bool isDartDragon {
-        get { return HasComponent(GameComponentsLookup.DartDragon); }
-        set {
-            if (value != isDartDragon) {
-                var index = GameComponentsLookup.DartDragon;
-                if (value) {
-                    var componentPool = GetComponentPool(index);
-                    var component = componentPool.Count > 0
-                            ? componentPool.Pop()
-                            : dartDragonComponent;
-
-                    AddComponent(index, component);
-                } else {
-                    RemoveComponent(index);
-                }
-            }
-        }
-    }
-
     public DartEffectComponent dartEffect { get { return (DartEffectComponent)GetComponent(GameComponentsLookup.DartEffect); } }
     public bool hasDartEffect { get { return HasComponent(GameComponentsLookup.DartEffect); } }
-
-    public void AddDartEffect(string newEffectNodeName) {
-        var index = GameComponentsLookup.DartEffect;
-        var component = CreateComponent<DartEffectComponent>(index);
-        component.EffectNodeName = newEffectNodeName;
-        AddComponent(index, component);
-    }
 
     public void ReplaceDartEffect(string newEffectNodeName) {
         var index = GameComponentsLookup.DartEffect;
@@ -285,19 +173,8 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         ReplaceComponent(index, component);
     }
 
-    public void RemoveDartEffect() {
-        RemoveComponent(GameComponentsLookup.DartEffect);
-    }
-
     public DartEffectListenerComponent dartEffectListener { get { return (DartEffectListenerComponent)GetComponent(GameComponentsLookup.DartEffectListener); } }
     public bool hasDartEffectListener { get { return HasComponent(GameComponentsLookup.DartEffectListener); } }
-
-    public void AddDartEffectListener(System.Collections.Generic.List<IDartEffectListener> newValue) {
-        var index = GameComponentsLookup.DartEffectListener;
-        var component = CreateComponent<DartEffectListenerComponent>(index);
-        component.value = newValue;
-        AddComponent(index, component);
-    }
 
     public void ReplaceDartEffectListener(System.Collections.Generic.List<IDartEffectListener> newValue) {
         var index = GameComponentsLookup.DartEffectListener;
@@ -329,8 +206,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     }
 
     public DartFissionChildComponent dartFissionChild { get { return (DartFissionChildComponent)GetComponent(GameComponentsLookup.DartFissionChild); } }
-    public bool hasDartFissionChild { get { return HasComponent(GameComponentsLookup.DartFissionChild); } }
-
     public void AddDartFissionChild(float newFissionSpeed, int newMotherComponentID) {
         var index = GameComponentsLookup.DartFissionChild;
         var component = CreateComponent<DartFissionChildComponent>(index);
@@ -339,21 +214,7 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplaceDartFissionChild(float newFissionSpeed, int newMotherComponentID) {
-        var index = GameComponentsLookup.DartFissionChild;
-        var component = CreateComponent<DartFissionChildComponent>(index);
-        component.FissionSpeed = newFissionSpeed;
-        component.MotherComponentID = newMotherComponentID;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveDartFissionChild() {
-        RemoveComponent(GameComponentsLookup.DartFissionChild);
-    }
-
     public DartFissionComponent dartFission { get { return (DartFissionComponent)GetComponent(GameComponentsLookup.DartFission); } }
-    public bool hasDartFission { get { return HasComponent(GameComponentsLookup.DartFission); } }
-
     public void AddDartFission(float newCalcTime, float newFissionTime, float newRecoveryTime, int newFissionChildCount, int newRecoveryChildCount, float newFissionIntervalTime, float newRecoveryIntervalTime, int[] newFissionChildComponentIDs, FissionDartStatus newStatus) {
         var index = GameComponentsLookup.DartFission;
         var component = CreateComponent<DartFissionComponent>(index);
@@ -369,26 +230,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplaceDartFission(float newCalcTime, float newFissionTime, float newRecoveryTime, int newFissionChildCount, int newRecoveryChildCount, float newFissionIntervalTime, float newRecoveryIntervalTime, int[] newFissionChildComponentIDs, FissionDartStatus newStatus) {
-        var index = GameComponentsLookup.DartFission;
-        var component = CreateComponent<DartFissionComponent>(index);
-        component.CalcTime = newCalcTime;
-        component.FissionTime = newFissionTime;
-        component.RecoveryTime = newRecoveryTime;
-        component.FissionChildCount = newFissionChildCount;
-        component.RecoveryChildCount = newRecoveryChildCount;
-        component.FissionIntervalTime = newFissionIntervalTime;
-        component.RecoveryIntervalTime = newRecoveryIntervalTime;
-        component.FissionChildComponentIDs = newFissionChildComponentIDs;
-        component.Status = newStatus;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveDartFission() {
-        RemoveComponent(GameComponentsLookup.DartFission);
-    }
-
-    public DartFissionRecoveryComponent dartFissionRecovery { get { return (DartFissionRecoveryComponent)GetComponent(GameComponentsLookup.DartFissionRecovery); } }
     public bool hasDartFissionRecovery { get { return HasComponent(GameComponentsLookup.DartFissionRecovery); } }
 
     public void AddDartFissionRecovery(int newComponentID) {
@@ -396,17 +237,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         var component = CreateComponent<DartFissionRecoveryComponent>(index);
         component.ComponentID = newComponentID;
         AddComponent(index, component);
-    }
-
-    public void ReplaceDartFissionRecovery(int newComponentID) {
-        var index = GameComponentsLookup.DartFissionRecovery;
-        var component = CreateComponent<DartFissionRecoveryComponent>(index);
-        component.ComponentID = newComponentID;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveDartFissionRecovery() {
-        RemoveComponent(GameComponentsLookup.DartFissionRecovery);
     }
 
     static readonly DartIgnoreObstacleComponent dartIgnoreObstacleComponent = new DartIgnoreObstacleComponent();
@@ -453,10 +283,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         ReplaceComponent(index, component);
     }
 
-    public void RemoveDartInfo() {
-        RemoveComponent(GameComponentsLookup.DartInfo);
-    }
-
     static readonly DartMoveComponent dartMoveComponent = new DartMoveComponent();
 
     public bool isDartMove {
@@ -486,17 +312,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         var component = CreateComponent<DartSlashComponent>(index);
         component.CanSlash = newCanSlash;
         AddComponent(index, component);
-    }
-
-    public void ReplaceDartSlash(bool newCanSlash) {
-        var index = GameComponentsLookup.DartSlash;
-        var component = CreateComponent<DartSlashComponent>(index);
-        component.CanSlash = newCanSlash;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveDartSlash() {
-        RemoveComponent(GameComponentsLookup.DartSlash);
     }
 
     public DestroyedComponent destroyed { get { return (DestroyedComponent)GetComponent(GameComponentsLookup.Destroyed); } }
@@ -573,18 +388,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplaceElectric(int newPodComponentID1, int newPodComponentID2) {
-        var index = GameComponentsLookup.Electric;
-        var component = CreateComponent<ElectricComponent>(index);
-        component.PodComponentID1 = newPodComponentID1;
-        component.PodComponentID2 = newPodComponentID2;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveElectric() {
-        RemoveComponent(GameComponentsLookup.Electric);
-    }
-
     public ElectricPodComponent electricPod { get { return (ElectricPodComponent)GetComponent(GameComponentsLookup.ElectricPod); } }
     public bool hasElectricPod { get { return HasComponent(GameComponentsLookup.ElectricPod); } }
 
@@ -595,65 +398,11 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplaceElectricPod(float newRadius) {
-        var index = GameComponentsLookup.ElectricPod;
-        var component = CreateComponent<ElectricPodComponent>(index);
-        component.radius = newRadius;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveElectricPod() {
-        RemoveComponent(GameComponentsLookup.ElectricPod);
-    }
-
     public GameColorListenerComponent gameColorListener { get { return (GameColorListenerComponent)GetComponent(GameComponentsLookup.GameColorListener); } }
     public bool hasGameColorListener { get { return HasComponent(GameComponentsLookup.GameColorListener); } }
 
-    public void AddGameColorListener(System.Collections.Generic.List<IGameColorListener> newValue) {
-        var index = GameComponentsLookup.GameColorListener;
-        var component = CreateComponent<GameColorListenerComponent>(index);
-        component.value = newValue;
-        AddComponent(index, component);
-    }
-
-    public void ReplaceGameColorListener(System.Collections.Generic.List<IGameColorListener> newValue) {
-        var index = GameComponentsLookup.GameColorListener;
-        var component = CreateComponent<GameColorListenerComponent>(index);
-        component.value = newValue;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveGameColorListener() {
-        RemoveComponent(GameComponentsLookup.GameColorListener);
-    }
-
-    public void AddGameColorListener(IGameColorListener value) {
-        var listeners = hasGameColorListener
-            ? gameColorListener.value
-            : new System.Collections.Generic.List<IGameColorListener>();
-        listeners.Add(value);
-        ReplaceGameColorListener(listeners);
-    }
-
-    public void RemoveGameColorListener(IGameColorListener value, bool removeComponentWhenEmpty = true) {
-        var listeners = gameColorListener.value;
-        listeners.Remove(value);
-        if (removeComponentWhenEmpty && listeners.Count == 0) {
-            RemoveGameColorListener();
-        } else {
-            ReplaceGameColorListener(listeners);
-        }
-    }
-
     public GameDestroyedListenerComponent gameDestroyedListener { get { return (GameDestroyedListenerComponent)GetComponent(GameComponentsLookup.GameDestroyedListener); } }
     public bool hasGameDestroyedListener { get { return HasComponent(GameComponentsLookup.GameDestroyedListener); } }
-
-    public void AddGameDestroyedListener(System.Collections.Generic.List<IGameDestroyedListener> newValue) {
-        var index = GameComponentsLookup.GameDestroyedListener;
-        var component = CreateComponent<GameDestroyedListenerComponent>(index);
-        component.value = newValue;
-        AddComponent(index, component);
-    }
 
     public void ReplaceGameDestroyedListener(System.Collections.Generic.List<IGameDestroyedListener> newValue) {
         var index = GameComponentsLookup.GameDestroyedListener;
@@ -687,13 +436,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     public GameEffectStatusListenerComponent gameEffectStatusListener { get { return (GameEffectStatusListenerComponent)GetComponent(GameComponentsLookup.GameEffectStatusListener); } }
     public bool hasGameEffectStatusListener { get { return HasComponent(GameComponentsLookup.GameEffectStatusListener); } }
 
-    public void AddGameEffectStatusListener(System.Collections.Generic.List<IGameEffectStatusListener> newValue) {
-        var index = GameComponentsLookup.GameEffectStatusListener;
-        var component = CreateComponent<GameEffectStatusListenerComponent>(index);
-        component.value = newValue;
-        AddComponent(index, component);
-    }
-
     public void ReplaceGameEffectStatusListener(System.Collections.Generic.List<IGameEffectStatusListener> newValue) {
         var index = GameComponentsLookup.GameEffectStatusListener;
         var component = CreateComponent<GameEffectStatusListenerComponent>(index);
@@ -725,13 +467,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
 
     public GamePositionListenerComponent gamePositionListener { get { return (GamePositionListenerComponent)GetComponent(GameComponentsLookup.GamePositionListener); } }
     public bool hasGamePositionListener { get { return HasComponent(GameComponentsLookup.GamePositionListener); } }
-
-    public void AddGamePositionListener(System.Collections.Generic.List<IGamePositionListener> newValue) {
-        var index = GameComponentsLookup.GamePositionListener;
-        var component = CreateComponent<GamePositionListenerComponent>(index);
-        component.value = newValue;
-        AddComponent(index, component);
-    }
 
     public void ReplaceGamePositionListener(System.Collections.Generic.List<IGamePositionListener> newValue) {
         var index = GameComponentsLookup.GamePositionListener;
@@ -765,13 +500,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     public GameTeardownListenerComponent gameTeardownListener { get { return (GameTeardownListenerComponent)GetComponent(GameComponentsLookup.GameTeardownListener); } }
     public bool hasGameTeardownListener { get { return HasComponent(GameComponentsLookup.GameTeardownListener); } }
 
-    public void AddGameTeardownListener(System.Collections.Generic.List<IGameTeardownListener> newValue) {
-        var index = GameComponentsLookup.GameTeardownListener;
-        var component = CreateComponent<GameTeardownListenerComponent>(index);
-        component.value = newValue;
-        AddComponent(index, component);
-    }
-
     public void ReplaceGameTeardownListener(System.Collections.Generic.List<IGameTeardownListener> newValue) {
         var index = GameComponentsLookup.GameTeardownListener;
         var component = CreateComponent<GameTeardownListenerComponent>(index);
@@ -802,24 +530,11 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     }
 
     public IDComponent iD { get { return (IDComponent)GetComponent(GameComponentsLookup.ID); } }
-    public bool hasID { get { return HasComponent(GameComponentsLookup.ID); } }
-
     public void AddID(int newID) {
         var index = GameComponentsLookup.ID;
         var component = CreateComponent<IDComponent>(index);
         component.ID = newID;
         AddComponent(index, component);
-    }
-
-    public void ReplaceID(int newID) {
-        var index = GameComponentsLookup.ID;
-        var component = CreateComponent<IDComponent>(index);
-        component.ID = newID;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveID() {
-        RemoveComponent(GameComponentsLookup.ID);
     }
 
     static readonly IgnoreObstructComponent ignoreObstructComponent = new IgnoreObstructComponent();
@@ -844,8 +559,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     }
 
     public ItemBonusComponent itemBonus { get { return (ItemBonusComponent)GetComponent(GameComponentsLookup.ItemBonus); } }
-    public bool hasItemBonus { get { return HasComponent(GameComponentsLookup.ItemBonus); } }
-
     public void AddItemBonus(int newTableID, UnityEngine.Vector2 newInitPosition) {
         var index = GameComponentsLookup.ItemBonus;
         var component = CreateComponent<ItemBonusComponent>(index);
@@ -854,21 +567,7 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplaceItemBonus(int newTableID, UnityEngine.Vector2 newInitPosition) {
-        var index = GameComponentsLookup.ItemBonus;
-        var component = CreateComponent<ItemBonusComponent>(index);
-        component.TableID = newTableID;
-        component.InitPosition = newInitPosition;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveItemBonus() {
-        RemoveComponent(GameComponentsLookup.ItemBonus);
-    }
-
     public ItemInfoComponent itemInfo { get { return (ItemInfoComponent)GetComponent(GameComponentsLookup.ItemInfo); } }
-    public bool hasItemInfo { get { return HasComponent(GameComponentsLookup.ItemInfo); } }
-
     public void AddItemInfo(string newID, ItemInfo newInfo) {
         var index = GameComponentsLookup.ItemInfo;
         var component = CreateComponent<ItemInfoComponent>(index);
@@ -883,10 +582,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         component.ID = newID;
         component.Info = newInfo;
         ReplaceComponent(index, component);
-    }
-
-    public void RemoveItemInfo() {
-        RemoveComponent(GameComponentsLookup.ItemInfo);
     }
 
     static readonly ItemPowerBladeComponent itemPowerBladeComponent = new ItemPowerBladeComponent();
@@ -911,8 +606,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     }
 
     public MainContrllerComponent mainContrller { get { return (MainContrllerComponent)GetComponent(GameComponentsLookup.MainContrller); } }
-    public bool hasMainContrller { get { return HasComponent(GameComponentsLookup.MainContrller); } }
-
     public void AddMainContrller(BaseController newController) {
         var index = GameComponentsLookup.MainContrller;
         var component = CreateComponent<MainContrllerComponent>(index);
@@ -925,10 +618,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         var component = CreateComponent<MainContrllerComponent>(index);
         component.Controller = newController;
         ReplaceComponent(index, component);
-    }
-
-    public void RemoveMainContrller() {
-        RemoveComponent(GameComponentsLookup.MainContrller);
     }
 
     static readonly MainInfoComponent mainInfoComponent = new MainInfoComponent();
@@ -953,8 +642,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     }
 
     public MainShapeComponent mainShape { get { return (MainShapeComponent)GetComponent(GameComponentsLookup.MainShape); } }
-    public bool hasMainShape { get { return HasComponent(GameComponentsLookup.MainShape); } }
-
     public void AddMainShape(iSlash.ShapePoint[] newOriginVetices) {
         var index = GameComponentsLookup.MainShape;
         var component = CreateComponent<MainShapeComponent>(index);
@@ -969,10 +656,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         ReplaceComponent(index, component);
     }
 
-    public void RemoveMainShape() {
-        RemoveComponent(GameComponentsLookup.MainShape);
-    }
-
     public ObstacleInfoComponent obstacleInfo { get { return (ObstacleInfoComponent)GetComponent(GameComponentsLookup.ObstacleInfo); } }
     public bool hasObstacleInfo { get { return HasComponent(GameComponentsLookup.ObstacleInfo); } }
 
@@ -981,17 +664,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         var component = CreateComponent<ObstacleInfoComponent>(index);
         component.Info = newInfo;
         AddComponent(index, component);
-    }
-
-    public void ReplaceObstacleInfo(ObstacleInfo newInfo) {
-        var index = GameComponentsLookup.ObstacleInfo;
-        var component = CreateComponent<ObstacleInfoComponent>(index);
-        component.Info = newInfo;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveObstacleInfo() {
-        RemoveComponent(GameComponentsLookup.ObstacleInfo);
     }
 
     public PathInfoComponent pathInfo { get { return (PathInfoComponent)GetComponent(GameComponentsLookup.PathInfo); } }
@@ -1006,22 +678,7 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplacePathInfo(float newSpeed, float newRotateValue, RotateType newType) {
-        var index = GameComponentsLookup.PathInfo;
-        var component = CreateComponent<PathInfoComponent>(index);
-        component.Speed = newSpeed;
-        component.RotateValue = newRotateValue;
-        component.Type = newType;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemovePathInfo() {
-        RemoveComponent(GameComponentsLookup.PathInfo);
-    }
-
     public PathMoveComponent pathMove { get { return (PathMoveComponent)GetComponent(GameComponentsLookup.PathMove); } }
-    public bool hasPathMove { get { return HasComponent(GameComponentsLookup.PathMove); } }
-
     public void AddPathMove(float newSpeed, System.Collections.Generic.List<UnityEngine.Vector2> newPath, int newCurrTargetPathIndex, MoveFromToStatus newStatus) {
         var index = GameComponentsLookup.PathMove;
         var component = CreateComponent<PathMoveComponent>(index);
@@ -1030,20 +687,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         component.CurrTargetPathIndex = newCurrTargetPathIndex;
         component.Status = newStatus;
         AddComponent(index, component);
-    }
-
-    public void ReplacePathMove(float newSpeed, System.Collections.Generic.List<UnityEngine.Vector2> newPath, int newCurrTargetPathIndex, MoveFromToStatus newStatus) {
-        var index = GameComponentsLookup.PathMove;
-        var component = CreateComponent<PathMoveComponent>(index);
-        component.Speed = newSpeed;
-        component.Path = newPath;
-        component.CurrTargetPathIndex = newCurrTargetPathIndex;
-        component.Status = newStatus;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemovePathMove() {
-        RemoveComponent(GameComponentsLookup.PathMove);
     }
 
     public PositionComponent position { get { return (PositionComponent)GetComponent(GameComponentsLookup.Position); } }
@@ -1084,19 +727,8 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         ReplaceComponent(index, component);
     }
 
-    public void RemoveRotate() {
-        RemoveComponent(GameComponentsLookup.Rotate);
-    }
-
     public RotateListenerComponent rotateListener { get { return (RotateListenerComponent)GetComponent(GameComponentsLookup.RotateListener); } }
     public bool hasRotateListener { get { return HasComponent(GameComponentsLookup.RotateListener); } }
-
-    public void AddRotateListener(System.Collections.Generic.List<IRotateListener> newValue) {
-        var index = GameComponentsLookup.RotateListener;
-        var component = CreateComponent<RotateListenerComponent>(index);
-        component.value = newValue;
-        AddComponent(index, component);
-    }
 
     public void ReplaceRotateListener(System.Collections.Generic.List<IRotateListener> newValue) {
         var index = GameComponentsLookup.RotateListener;
@@ -1128,8 +760,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     }
 
     public SettingsComponent settings { get { return (SettingsComponent)GetComponent(GameComponentsLookup.Settings); } }
-    public bool hasSettings { get { return HasComponent(GameComponentsLookup.Settings); } }
-
     public void AddSettings(float newBaseHeight, float newBevelHeight, float newBevelInset, float newCornerBevel, float newUpperHeight, float newUpperInset) {
         var index = GameComponentsLookup.Settings;
         var component = CreateComponent<SettingsComponent>(index);
@@ -1140,22 +770,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         component.UpperHeight = newUpperHeight;
         component.UpperInset = newUpperInset;
         AddComponent(index, component);
-    }
-
-    public void ReplaceSettings(float newBaseHeight, float newBevelHeight, float newBevelInset, float newCornerBevel, float newUpperHeight, float newUpperInset) {
-        var index = GameComponentsLookup.Settings;
-        var component = CreateComponent<SettingsComponent>(index);
-        component.BaseHeight = newBaseHeight;
-        component.BevelHeight = newBevelHeight;
-        component.BevelInset = newBevelInset;
-        component.CornerBevel = newCornerBevel;
-        component.UpperHeight = newUpperHeight;
-        component.UpperInset = newUpperInset;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveSettings() {
-        RemoveComponent(GameComponentsLookup.Settings);
     }
 
     public ShapeHurtComponent shapeHurt { get { return (ShapeHurtComponent)GetComponent(GameComponentsLookup.ShapeHurt); } }
@@ -1169,20 +783,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         component.IntervalTime = newIntervalTime;
         component.Status = newStatus;
         AddComponent(index, component);
-    }
-
-    public void ReplaceShapeHurt(float newStartTime, float newDuration, float newIntervalTime, ObstacleStatus newStatus) {
-        var index = GameComponentsLookup.ShapeHurt;
-        var component = CreateComponent<ShapeHurtComponent>(index);
-        component.StartTime = newStartTime;
-        component.Duration = newDuration;
-        component.IntervalTime = newIntervalTime;
-        component.Status = newStatus;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveShapeHurt() {
-        RemoveComponent(GameComponentsLookup.ShapeHurt);
     }
 
     public ShapeInfoComponent shapeInfo { get { return (ShapeInfoComponent)GetComponent(GameComponentsLookup.ShapeInfo); } }
@@ -1208,13 +808,7 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         ReplaceComponent(index, component);
     }
 
-    public void RemoveShapeInfo() {
-        RemoveComponent(GameComponentsLookup.ShapeInfo);
-    }
-
     public SlashInfoComponent slashInfo { get { return (SlashInfoComponent)GetComponent(GameComponentsLookup.SlashInfo); } }
-    public bool hasSlashInfo { get { return HasComponent(GameComponentsLookup.SlashInfo); } }
-
     public void AddSlashInfo(SlashStatus newStatus, float newFirstIntersectionTime) {
         var index = GameComponentsLookup.SlashInfo;
         var component = CreateComponent<SlashInfoComponent>(index);
@@ -1229,10 +823,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         component.Status = newStatus;
         component.FirstIntersectionTime = newFirstIntersectionTime;
         ReplaceComponent(index, component);
-    }
-
-    public void RemoveSlashInfo() {
-        RemoveComponent(GameComponentsLookup.SlashInfo);
     }
 
     static readonly TeardownComponent teardownComponent = new TeardownComponent();
@@ -1257,8 +847,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
     }
 
     public TutorialComponent tutorial { get { return (TutorialComponent)GetComponent(GameComponentsLookup.Tutorial); } }
-    public bool hasTutorial { get { return HasComponent(GameComponentsLookup.Tutorial); } }
-
     public void AddTutorial(int newLevelID, int newTutorialIndex, System.Collections.Generic.List<TutorialInfo> newTutorialLists) {
         var index = GameComponentsLookup.Tutorial;
         var component = CreateComponent<TutorialComponent>(index);
@@ -1277,29 +865,12 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         ReplaceComponent(index, component);
     }
 
-    public void RemoveTutorial() {
-        RemoveComponent(GameComponentsLookup.Tutorial);
-    }
-
     public TutorialNextComponent tutorialNext { get { return (TutorialNextComponent)GetComponent(GameComponentsLookup.TutorialNext); } }
-    public bool hasTutorialNext { get { return HasComponent(GameComponentsLookup.TutorialNext); } }
-
     public void AddTutorialNext(System.Collections.Generic.Dictionary<string, string> newParam) {
         var index = GameComponentsLookup.TutorialNext;
         var component = CreateComponent<TutorialNextComponent>(index);
         component.Param = newParam;
         AddComponent(index, component);
-    }
-
-    public void ReplaceTutorialNext(System.Collections.Generic.Dictionary<string, string> newParam) {
-        var index = GameComponentsLookup.TutorialNext;
-        var component = CreateComponent<TutorialNextComponent>(index);
-        component.Param = newParam;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveTutorialNext() {
-        RemoveComponent(GameComponentsLookup.TutorialNext);
     }
 
     public TutorialStepComponent tutorialStep { get { return (TutorialStepComponent)GetComponent(GameComponentsLookup.TutorialStep); } }
@@ -1312,20 +883,7 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         AddComponent(index, component);
     }
 
-    public void ReplaceTutorialStep(TutorialInfo newInfo) {
-        var index = GameComponentsLookup.TutorialStep;
-        var component = CreateComponent<TutorialStepComponent>(index);
-        component.Info = newInfo;
-        ReplaceComponent(index, component);
-    }
-
-    public void RemoveTutorialStep() {
-        RemoveComponent(GameComponentsLookup.TutorialStep);
-    }
-
     public VelocityComponent velocity { get { return (VelocityComponent)GetComponent(GameComponentsLookup.Velocity); } }
-    public bool hasVelocity { get { return HasComponent(GameComponentsLookup.Velocity); } }
-
     public void AddVelocity(UnityEngine.Vector2 newValue) {
         var index = GameComponentsLookup.Velocity;
         var component = CreateComponent<VelocityComponent>(index);
@@ -1338,9 +896,5 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         var component = CreateComponent<VelocityComponent>(index);
         component.Value = newValue;
         ReplaceComponent(index, component);
-    }
-
-    public void RemoveVelocity() {
-        RemoveComponent(GameComponentsLookup.Velocity);
     }
 }
