@@ -1,5 +1,5 @@
 // The Game context's entity: of the component API for the 52 components of GameComponentsLookup, the
-// members that the I*Entity interfaces below require or that src/ and host/ call (ReplaceItemInfo: only the tests),
+// members that the I*Entity interfaces below require or that src/ and host/ call,
 // written in the form Entitas.CodeGeneration gives RenderEntity and GameInfoEntity.
 public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDestroyFrameEntity, IDestroyedEntity, IEffectStatusEntity, IPositionEntity, ITeardownEntity, IViewEntity {
 
@@ -574,14 +574,6 @@ public sealed class GameEntity : Entitas.Entity, IAssetEntity, IColorEntity, IDe
         component.ID = newID;
         component.Info = newInfo;
         AddComponent(index, component);
-    }
-
-    public void ReplaceItemInfo(string newID, ItemInfo newInfo) {
-        var index = GameComponentsLookup.ItemInfo;
-        var component = CreateComponent<ItemInfoComponent>(index);
-        component.ID = newID;
-        component.Info = newInfo;
-        ReplaceComponent(index, component);
     }
 
     static readonly ItemPowerBladeComponent itemPowerBladeComponent = new ItemPowerBladeComponent();
