@@ -2,7 +2,8 @@
  * The program: does Unity's part for the game. It builds the scene that the Unity scene would
  * hold (the UnityGameFramework components, the game's entry, localization and SDK components, the
  * UI root canvas and the procedures), then runs frames of 1/60 s and takes the player's commands
- * from standard input, one a line: wait S, click NAME, touch X Y [X Y ...], screen, quit.
+ * from standard input, one a line: wait S, click NAME [N], pick NAME N, touch X Y [X Y ...], screen,
+ * quit.
  */
 using System;
 using System.Collections.Generic;
@@ -43,7 +44,10 @@ public static class Program
                     Engine.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
                     break;
                 case "click":
-                    Click(string.Join(" ", words.Skip(1)));
+                    Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
+                    break;
+                case "pick":
+                    Pick(words[1], int.Parse(words[2]));
                     break;
                 case "touch":
                     Touch(words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray());
@@ -111,28 +115,48 @@ public static class Program
             .Where(form => form.gameObject.activeInHierarchy);
     }
 
-    private static void Click(string name)
+    /// <summary>
+    /// The active buttons and toggles of a form, in the order the screen lists them.
+    /// </summary>
+    private static IEnumerable<Selectable> Buttons(UIForm form)
     {
-        foreach (UIForm form in OpenForms().Reverse())
-        {
-            Button button = form.GetComponentsInChildren<Button>()
-                .FirstOrDefault(b => b.name == name && b.IsInteractable());
-            if (button != null)
-            {
-                button.onClick.Invoke();
-                return;
-            }
+        return form.GetComponentsInChildren<Selectable>().Where(b => b is Button || b is Toggle);
+    }
 
-            Toggle toggle = form.GetComponentsInChildren<Toggle>()
-                .FirstOrDefault(t => t.name == name && t.IsInteractable());
-            if (toggle != null)
-            {
-                toggle.isOn = !toggle.isOn;
-                return;
-            }
+    /// <summary>
+    /// Clicks the Nth interactable button (or toggle) of that name, in the order the screen lists them.
+    /// </summary>
+    private static void Click(string name, int n)
+    {
+        Selectable chosen = OpenForms().SelectMany(Buttons).Where(b => b.name == name && b.IsInteractable()).Skip(n - 1).FirstOrDefault();
+        if (chosen is Button button)
+        {
+            button.onClick.Invoke();
+        }
+        else if (chosen is Toggle toggle)
+        {
+            toggle.isOn = !toggle.isOn;
+        }
+        else
+        {
+            Console.WriteLine("no button named " + name + (n > 1 ? " (" + n + ")" : "") + " on screen");
+        }
+    }
+
+    /// <summary>
+    /// Sets the dropdown of that name to its Nth option, as a player's choice does.
+    /// </summary>
+    private static void Pick(string name, int n)
+    {
+        TMPro.TMP_Dropdown dropdown = OpenForms().SelectMany(form => form.GetComponentsInChildren<TMPro.TMP_Dropdown>())
+            .FirstOrDefault(d => d.name == name && d.IsInteractable());
+        if (dropdown == null || n < 1 || n > dropdown.options.Count)
+        {
+            Console.WriteLine("no dropdown named " + name + " with an option " + n + " on screen");
+            return;
         }
 
-        Console.WriteLine("no button named " + name + " on screen");
+        dropdown.value = n - 1;
     }
 
     /// <summary>
@@ -154,8 +178,9 @@ public static class Program
     }
 
     /// <summary>
-    /// Each open form with its active texts and buttons (a toggle with its state, "(off)" when it
-    /// cannot be pressed), then the battle's state line.
+    /// Each open form with its active texts, buttons (a toggle with its state, "(off)" when it
+    /// cannot be pressed) and dropdowns (their options, the chosen one marked), then the battle's
+    /// state line.
     /// </summary>
     private static void PrintScreen()
     {
@@ -171,12 +196,17 @@ public static class Program
                 }
             }
 
-            string[] buttons = form.GetComponentsInChildren<Selectable>()
-                .Where(b => b is Button || b is Toggle)
+            string[] buttons = Buttons(form)
                 .Select(b => b.name + (b is Toggle t ? (t.isOn ? " [on]" : " [ ]") : "") + (b.IsInteractable() ? "" : " (off)")).ToArray();
             if (buttons.Length > 0)
             {
                 Console.WriteLine("  buttons: " + string.Join(", ", buttons));
+            }
+
+            foreach (TMPro.TMP_Dropdown dropdown in form.GetComponentsInChildren<TMPro.TMP_Dropdown>())
+            {
+                Console.WriteLine("  dropdown " + dropdown.name + ": " + string.Join(", ",
+                    dropdown.options.Select((option, i) => option.text + (i == dropdown.value ? " [chosen]" : ""))));
             }
         }
 

@@ -1,12 +1,16 @@
 // Stand-in for I2 Localization's Localize component: writes its term's translation, with `{[NAME]}`
-// parameters filled in, into the Text or TextMeshProUGUI on its GameObject, when enabled and at once
-// when the term is set. A term with no translation leaves the text as it is.
+// parameters filled in, into the Text or TextMeshProUGUI on its GameObject, when enabled, at once
+// when the term is set, and on every enabled one when the language changes (LocalizeAll). A term
+// with no translation leaves the text as it is.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace I2.Loc
 {
     public class Localize : MonoBehaviour
     {
+        static readonly List<Localize> s_Enabled = new List<Localize>();
+
         [SerializeField]
         private string mTerm = "";
 
@@ -18,7 +22,19 @@ namespace I2.Loc
 
         void OnEnable()
         {
+            s_Enabled.Add(this);
             OnLocalize();
+        }
+
+        void OnDisable()
+        {
+            s_Enabled.Remove(this);
+        }
+
+        internal static void LocalizeAll()
+        {
+            foreach (Localize localize in s_Enabled.ToArray())
+                localize.OnLocalize();
         }
 
         public void SetTerm(string primary)

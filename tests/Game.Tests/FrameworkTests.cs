@@ -120,7 +120,7 @@ public static class GameScene
 
     public static void Click(string button)
     {
-        Host("Click", button);
+        Host("Click", button, 1);
     }
 
     /// <summary>

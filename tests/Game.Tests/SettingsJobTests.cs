@@ -37,6 +37,28 @@ public class SettingsJobTests
     }
 
     [Fact]
+    public void ChoosingChineseTranslatesTheScreensAndPricesAndIsKeptUntilEnglishIsChosen()
+    {
+        string folder = HostRun.NewSaveFolder();
+        string[] first = HostRun.Screens(HostRun.Play("wait 2; click Button_Setting; wait 1; screen; pick Dropdown_Language 2; screen; "
+            + "click Button_Close; wait 1; click Button_ChooseLevel; wait 2; screen", folder));
+        string[] second = HostRun.Screens(HostRun.Play("wait 2; screen; click Button_Setting; wait 1; pick Dropdown_Language 1; screen", folder));
+
+        Assert.Contains("dropdown Dropdown_Language: English [chosen], Chinese", first[0]);
+        Assert.Contains("Text_Play: 开始游戏", first[1]);
+        Assert.Contains("Text_MusicOn: 音乐：开", first[1]);
+        Assert.Contains("Text_Language: 中文", first[1]);
+        Assert.Contains("dropdown Dropdown_Language: 英文, 中文 [chosen]", first[1]);
+        // A locked stage's price in Chinese is its RmbPrice.
+        Assert.Contains("Text_Title: 第 2 章\n  Text_StarNum: 5\n  Text_Cost: 6\n", first[2]);
+        Assert.Contains("Text_Info: 开始", first[2]);
+        Assert.Contains("Text_Play: 开始游戏", second[0]);
+        Assert.Contains("Text_Play: Play", second[1]);
+        Assert.Contains("Text_Language: English", second[1]);
+        Assert.Contains("dropdown Dropdown_Language: English [chosen], Chinese", second[1]);
+    }
+
+    [Fact]
     public void TheShopTipShowsItsTextAndClosesItself()
     {
         string[] screens = HostRun.Screens(HostRun.Play("wait 2; click Button_Shop; wait 0.5; screen; wait 2; screen"));

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -48,13 +49,15 @@ public class StartJobTests
     }
 
     [Fact]
-    public void PickingLevelOneFromTheListOpensItsBattle()
+    public void PickingALevelOfAPassedStageFromTheListOpensItsBattle()
     {
-        string output = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; click Button_Start; wait 5; screen");
+        // Stages 1 and 2 passed: each lists its five levels; the second Button_Level2 is level 7.
+        string output = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; click Button_Level2 2; wait 5; screen",
+            SaveSetup.Played(Enumerable.Repeat(3, 10).ToArray()));
         string battle = output.Substring(output.LastIndexOf("> screen"));
 
         Assert.Contains("[U_BattleUI]", battle);
-        Assert.Contains("Text_Level: 1", battle);
+        Assert.Contains("Text_Level: 7", battle);
         Assert.Contains("[U_ReadyUI]", battle);
     }
 }
