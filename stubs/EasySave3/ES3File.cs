@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class ES3
 {
-    public enum EncryptionType { None, AES }
+    public enum EncryptionType { AES }
 }
 
 public class ES3Settings
@@ -55,12 +55,6 @@ public class ES3File
     public void Save<T>(string key, T value)
     {
         Data[key] = JsonSerializer.SerializeToElement(value, typeof(T), Options);
-    }
-
-    /// <summary>The value is stored as T when it is one, otherwise as its own type.</summary>
-    public void Save<T>(string key, object value)
-    {
-        Data[key] = JsonSerializer.SerializeToElement(value, value is T || value == null ? typeof(T) : value.GetType(), Options);
     }
 
     /// <summary>Throws KeyNotFoundException when the key is absent.</summary>

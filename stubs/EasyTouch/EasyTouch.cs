@@ -11,11 +11,6 @@ namespace HedgehogTeam.EasyTouch
         public int fingerIndex;
         /// <summary>Screen pixels.</summary>
         public Vector2 position;
-        public Vector2 startPosition;
-        /// <summary>Move since the previous event of this finger.</summary>
-        public Vector2 deltaPosition;
-        /// <summary>Seconds (real time) since the finger went down.</summary>
-        public float actionTime;
         /// <summary>The GameObject whose 2D collider is under the finger, or null.</summary>
         public GameObject pickedObject;
     }
@@ -32,8 +27,7 @@ namespace HedgehogTeam.EasyTouch
 
         class Finger
         {
-            public Vector2 start, position, lastRaised;
-            public float startTime;
+            public Vector2 position;
             public bool began, ended;
         }
 
@@ -42,7 +36,7 @@ namespace HedgehogTeam.EasyTouch
 
         /// <summary>
         /// Host: one finger event before Engine.Step(). Began starts the finger (raising On_TouchStart
-        /// then On_TouchDown), Moved/Stationary move it (On_TouchDown), Ended lifts it (On_TouchUp).
+        /// then On_TouchDown), Moved moves it (On_TouchDown), Ended lifts it (On_TouchUp).
         /// </summary>
         public static void SimulateTouch(TouchPhase phase, Vector2 screenPosition, int fingerIndex = 0)
         {
@@ -57,7 +51,7 @@ namespace HedgehogTeam.EasyTouch
             Finger finger;
             if (phase == TouchPhase.Began || !s_Fingers.TryGetValue(fingerIndex, out finger))
             {
-                finger = new Finger { start = screenPosition, lastRaised = screenPosition, startTime = Time.realtimeSinceStartup, began = true };
+                finger = new Finger { began = true };
                 s_Fingers[fingerIndex] = finger;
             }
             finger.position = screenPosition;
@@ -93,12 +87,8 @@ namespace HedgehogTeam.EasyTouch
             {
                 fingerIndex = fingerIndex,
                 position = finger.position,
-                startPosition = finger.start,
-                deltaPosition = finger.position - finger.lastRaised,
-                actionTime = Time.realtimeSinceStartup - finger.startTime,
                 pickedObject = Pick(finger.position)
             };
-            finger.lastRaised = finger.position;
             return gesture;
         }
 

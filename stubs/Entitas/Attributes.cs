@@ -7,10 +7,7 @@ namespace Entitas.CodeGeneration.Attributes {
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Struct)]
     public class ContextAttribute : Attribute {
 
-        public readonly string contextName;
-
         public ContextAttribute(string contextName) {
-            this.contextName = contextName;
         }
     }
 
@@ -22,10 +19,7 @@ namespace Entitas.CodeGeneration.Attributes {
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
     public class EventAttribute : Attribute {
 
-        public readonly EventTarget eventTarget;
-
         public EventAttribute(EventTarget eventTarget) {
-            this.eventTarget = eventTarget;
         }
     }
 
@@ -44,10 +38,7 @@ namespace Entitas.CodeGeneration.Attributes {
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
     public class DontGenerateAttribute : Attribute {
 
-        public readonly bool generateIndex;
-
         public DontGenerateAttribute(bool generateIndex = true) {
-            this.generateIndex = generateIndex;
         }
     }
 

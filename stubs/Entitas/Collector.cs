@@ -8,7 +8,6 @@ namespace Entitas {
 
     public interface ICollector {
         int count { get; }
-        void Activate();
         void Deactivate();
         void ClearCollectedEntities();
         IEnumerable<TCast> GetCollectedEntities<TCast>() where TCast : class;

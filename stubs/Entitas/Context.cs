@@ -8,18 +8,14 @@ using System.Linq;
 namespace Entitas {
 
     public interface IContexts {
-        IContext[] allContexts { get; }
     }
 
     public interface IContext {
-        ContextInfo contextInfo { get; }
         void DestroyAllEntities();
         void Reset();
     }
 
     public interface IContext<TEntity> : IContext where TEntity : class, IEntity {
-        TEntity CreateEntity();
-        TEntity[] GetEntities();
         IGroup<TEntity> GetGroup(IMatcher<TEntity> matcher);
     }
 

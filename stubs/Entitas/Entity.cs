@@ -20,12 +20,10 @@ namespace Entitas {
 
         public readonly string name;
         public readonly string[] componentNames;
-        public readonly Type[] componentTypes;
 
         public ContextInfo(string name, string[] componentNames, Type[] componentTypes) {
             this.name = name;
             this.componentNames = componentNames;
-            this.componentTypes = componentTypes;
         }
     }
 
@@ -65,9 +63,7 @@ namespace Entitas {
 
     public interface IEntity {
         ContextInfo contextInfo { get; }
-        int creationIndex { get; }
         bool isEnabled { get; }
-        int retainCount { get; }
         bool HasComponent(int index);
         IComponent GetComponent(int index);
         void Retain(object owner);

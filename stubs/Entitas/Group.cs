@@ -1,13 +1,11 @@
 // Stand-in for Entitas's groups (IGroup<T>, Group<T>): the entities of a context that match one
 // matcher, updated at once whenever a component of interest is added, replaced or removed.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace Entitas {
 
     public interface IGroup<TEntity> where TEntity : class, IEntity {
-        int count { get; }
         TEntity[] GetEntities();
         List<TEntity> GetEntities(List<TEntity> buffer);
         TEntity GetSingleEntity();
@@ -31,8 +29,6 @@ namespace Entitas {
         internal Group(IMatcher<TEntity> matcher) {
             this.matcher = matcher;
         }
-
-        public int count { get { return _entities.Count; } }
 
         public TEntity[] GetEntities() {
             return _entitiesCache ?? (_entitiesCache = _entities.ToArray());

@@ -1,5 +1,5 @@
 // Stand-in for Entitas's matchers (IMatcher<T>, IAllOfMatcher<T>, IAnyOfMatcher<T>, Matcher<T>) and
-// triggers (GroupEvent, TriggerOnEvent<T>, Added/Removed/AddedOrRemoved): which component indices an
+// triggers (GroupEvent, TriggerOnEvent<T>, Added/AddedOrRemoved): which component indices an
 // entity must have all of, any of, or none of. Two matchers with the same indices are equal, so a
 // context keeps one group for both.
 using System.Collections.Generic;
@@ -124,10 +124,6 @@ namespace Entitas {
 
         public static TriggerOnEvent<TEntity> Added<TEntity>(this IMatcher<TEntity> matcher) where TEntity : class, IEntity {
             return new TriggerOnEvent<TEntity>(matcher, GroupEvent.Added);
-        }
-
-        public static TriggerOnEvent<TEntity> Removed<TEntity>(this IMatcher<TEntity> matcher) where TEntity : class, IEntity {
-            return new TriggerOnEvent<TEntity>(matcher, GroupEvent.Removed);
         }
 
         public static TriggerOnEvent<TEntity> AddedOrRemoved<TEntity>(this IMatcher<TEntity> matcher) where TEntity : class, IEntity {

@@ -25,9 +25,7 @@ namespace Entitas {
     }
 
     public interface IReactiveSystem : IExecuteSystem {
-        void Activate();
         void Deactivate();
-        void Clear();
     }
 
     static class ReactiveRun {
@@ -80,16 +78,8 @@ namespace Entitas {
         protected abstract bool Filter(TEntity entity);
         protected abstract void Execute(List<TEntity> entities);
 
-        public void Activate() {
-            _collectors[0].Activate();
-        }
-
         public void Deactivate() {
             _collectors[0].Deactivate();
-        }
-
-        public void Clear() {
-            _collectors[0].ClearCollectedEntities();
         }
 
         public void Execute() {
@@ -112,21 +102,9 @@ namespace Entitas {
         protected abstract bool Filter(TEntity entity);
         protected abstract void Execute(List<TEntity> entities);
 
-        public void Activate() {
-            foreach (var collector in _collectors) {
-                collector.Activate();
-            }
-        }
-
         public void Deactivate() {
             foreach (var collector in _collectors) {
                 collector.Deactivate();
-            }
-        }
-
-        public void Clear() {
-            foreach (var collector in _collectors) {
-                collector.ClearCollectedEntities();
             }
         }
 
@@ -182,25 +160,13 @@ namespace Entitas {
             }
         }
 
-        public void ActivateReactiveSystems() {
-            SetReactiveSystemsActive(true);
-        }
-
         public void DeactivateReactiveSystems() {
-            SetReactiveSystemsActive(false);
-        }
-
-        void SetReactiveSystemsActive(bool active) {
             foreach (var system in _executeSystems) {
                 if (system is IReactiveSystem reactiveSystem) {
-                    if (active) {
-                        reactiveSystem.Activate();
-                    } else {
-                        reactiveSystem.Deactivate();
-                    }
+                    reactiveSystem.Deactivate();
                 }
                 if (system is Systems systems) {
-                    systems.SetReactiveSystemsActive(active);
+                    systems.DeactivateReactiveSystems();
                 }
             }
         }

@@ -96,10 +96,6 @@ namespace UnityGameFramework.Runtime
 {
     public sealed class VarObject : GameFramework.Variable
     {
-        public VarObject()
-        {
-        }
-
         public VarObject(object value)
         {
             Value = value;

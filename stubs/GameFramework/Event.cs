@@ -1,6 +1,6 @@
 // Stand-in for GameFramework's GameEventArgs and UnityGameFramework.Runtime's EventComponent.
 // Fire queues an event; the component's Update dispatches the queue in order (events fired by a
-// handler meanwhile are dispatched in the same pass). FireNow dispatches at once. An id may have
+// handler meanwhile are dispatched in the same pass). An id may have
 // many handlers; subscribing the same handler twice throws as the framework does. A dispatch
 // calls the handlers subscribed when it starts (one added meanwhile waits for the next event, one
 // removed meanwhile is still called). An event nobody handles is dropped.
@@ -70,16 +70,6 @@ namespace UnityGameFramework.Runtime
             }
 
             m_Events.Enqueue(new KeyValuePair<object, GameEventArgs>(sender, e));
-        }
-
-        public void FireNow(object sender, GameEventArgs e)
-        {
-            if (e == null)
-            {
-                throw new GameFrameworkException("Event is invalid.");
-            }
-
-            Dispatch(sender, e);
         }
 
         private void Update()

@@ -2,7 +2,8 @@
 // the game calls them from files that do not import UnityGameFramework.Runtime), and for the
 // types the game's copies of UGF's web-request event args and AvoidJIT name:
 // GameFramework.WebRequest's event args, UGF's internal WWWFormInfo and GameFramework.Network's
-// Packet. Nothing sends web requests or packets here.
+// Packet. Nothing sends web requests or packets here, so nothing makes those event args or a
+// WWWFormInfo.
 using UnityEngine;
 
 public static class UnityExtension
@@ -58,13 +59,6 @@ namespace GameFramework.WebRequest
 {
     public sealed class WebRequestStartEventArgs
     {
-        public WebRequestStartEventArgs(int serialId, string webRequestUri, object userData)
-        {
-            SerialId = serialId;
-            WebRequestUri = webRequestUri;
-            UserData = userData;
-        }
-
         public int SerialId { get; private set; }
 
         public string WebRequestUri { get; private set; }
@@ -74,16 +68,6 @@ namespace GameFramework.WebRequest
 
     public sealed class WebRequestSuccessEventArgs
     {
-        private readonly byte[] m_WebResponseBytes;
-
-        public WebRequestSuccessEventArgs(int serialId, string webRequestUri, byte[] webResponseBytes, object userData)
-        {
-            SerialId = serialId;
-            WebRequestUri = webRequestUri;
-            m_WebResponseBytes = webResponseBytes;
-            UserData = userData;
-        }
-
         public int SerialId { get; private set; }
 
         public string WebRequestUri { get; private set; }
@@ -92,20 +76,12 @@ namespace GameFramework.WebRequest
 
         public byte[] GetWebResponseBytes()
         {
-            return m_WebResponseBytes;
+            return null;
         }
     }
 
     public sealed class WebRequestFailureEventArgs
     {
-        public WebRequestFailureEventArgs(int serialId, string webRequestUri, string errorMessage, object userData)
-        {
-            SerialId = serialId;
-            WebRequestUri = webRequestUri;
-            ErrorMessage = errorMessage;
-            UserData = userData;
-        }
-
         public int SerialId { get; private set; }
 
         public string WebRequestUri { get; private set; }
@@ -120,11 +96,6 @@ namespace UnityGameFramework.Runtime
 {
     internal sealed class WWWFormInfo
     {
-        public WWWFormInfo(object userData)
-        {
-            UserData = userData;
-        }
-
         public object UserData { get; private set; }
     }
 }

@@ -6,7 +6,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GameFramework;
 using GameFramework.Fsm;
 using GameFramework.Procedure;
 using UnityEngine;
@@ -20,12 +19,6 @@ namespace GameFramework.Fsm
         void SetData<TData>(string name, TData data) where TData : Variable;
 
         TData GetData<TData>(string name) where TData : Variable;
-
-        Variable GetData(string name);
-
-        bool HasData(string name);
-
-        bool RemoveData(string name);
     }
 
     /// <summary>
@@ -141,16 +134,6 @@ namespace GameFramework.Fsm
         {
             Variable data;
             return m_Datas.TryGetValue(name, out data) ? data : null;
-        }
-
-        public bool HasData(string name)
-        {
-            return m_Datas.ContainsKey(name);
-        }
-
-        public bool RemoveData(string name)
-        {
-            return m_Datas.Remove(name);
         }
 
         private FsmState<T> GetState(Type stateType)

@@ -31,11 +31,6 @@ namespace GameFramework.Sound
 
     public interface ISoundGroup
     {
-        string Name
-        {
-            get;
-        }
-
         bool Mute
         {
             get;

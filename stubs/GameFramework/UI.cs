@@ -1,5 +1,6 @@
 // Stand-in for UnityGameFramework.Runtime's UI: UIComponent, UIForm, UIFormLogic,
-// UIGroupHelperBase and OpenUIFormSuccessEventArgs (and GameFramework.UI's IUIGroup).
+// UIGroupHelperBase and OpenUIFormSuccessEventArgs (and GameFramework.UI's IUIGroup, bare here: it
+// keeps that namespace, which the game imports).
 // Groups are children of UIInstanceRoot, each carrying the group helper. OpenUIForm returns a new
 // serial id at once; on a later frame the form opens: a closed instance of the same asset is
 // reused, or the view is instantiated under its group (OnInit once per instance), then OnOpen,
@@ -19,15 +20,6 @@ namespace GameFramework.UI
 {
     public interface IUIGroup
     {
-        string Name
-        {
-            get;
-        }
-
-        int Depth
-        {
-            get;
-        }
     }
 }
 
@@ -113,17 +105,6 @@ namespace UnityGameFramework.Runtime
         {
             get;
             internal set;
-        }
-
-        /// <summary>
-        /// The group the form is open in; null while it is closed.
-        /// </summary>
-        public IUIGroup UIGroup
-        {
-            get
-            {
-                return m_Group;
-            }
         }
 
         public UIFormLogic Logic

@@ -1,18 +1,14 @@
 // Stand-in for the 2D slicer plug-in (Slicer2D, Vector2f, Pair2f, Slice2D): nothing is cut on
-// screen. A slice gives back new piece GameObjects (each with a MeshFilter) beside the sliced object,
-// two for a line cut and four for an explosion; the sliced object itself is left to its owner.
+// screen, so the point and line a slice is given (Vector2f, Pair2f) keep nothing. A slice gives
+// back new piece GameObjects (each with a MeshFilter) beside the sliced object, two for a line cut
+// and four for an explosion; the sliced object itself is left to its owner.
 using System.Collections.Generic;
 using UnityEngine;
 
 public struct Vector2f
 {
-    public float x;
-    public float y;
-
     public Vector2f(float x, float y)
     {
-        this.x = x;
-        this.y = y;
     }
 
     public Vector2f(Vector2 v) : this(v.x, v.y)
@@ -22,13 +18,8 @@ public struct Vector2f
 
 public struct Pair2f
 {
-    public Vector2f A;
-    public Vector2f B;
-
     public Pair2f(Vector2f a, Vector2f b)
     {
-        A = a;
-        B = b;
     }
 }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Vectrosity
 {
-    public enum LineType { Continuous, Discrete, Points }
+    public enum LineType { Continuous }
 
     public class VectorLine
     {

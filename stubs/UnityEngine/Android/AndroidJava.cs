@@ -1,13 +1,13 @@
 // Stand-in for UnityEngine.AndroidJavaClass / AndroidJavaObject: the device without ads or billing.
 // UnityPlayer.currentActivity is the device; ready checks answer false, a reward video answers
-// onRewardVideoFailed and a payment onPayCancel (by SendMessage to the listener object, next frame);
-// getPayConfig answers ""; other calls print "[sdk] method(args)". Nothing ever answers paid or rewarded.
+// onRewardVideoFailed (by SendMessage to the listener object, next frame); getPayConfig answers "";
+// other calls print "[sdk] method(args)". Nothing ever answers paid or rewarded.
 using System;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         static string s_Listener;
 
@@ -19,7 +19,6 @@ namespace UnityEngine
             if (methodName == "setListenerObject") { s_Listener = args.Length > 0 ? args[0] as string : null; return; }
             Console.Out.WriteLine("[sdk] " + methodName + "(" + string.Join(", ", args.Select(a => a?.ToString() ?? "null")) + ")");
             if (m == "showrewardad") Answer("onRewardVideoFailed");
-            else if (m.Contains("pay") || m.Contains("purchase")) Answer("onPayCancel");
         }
 
         public T Call<T>(string methodName, params object[] args)
@@ -28,8 +27,6 @@ namespace UnityEngine
             if (!methodName.StartsWith("is")) Call(methodName, args);
             return default;
         }
-
-        public void Dispose() { }
 
         static void Answer(string message)
         {

@@ -5,8 +5,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-
     public static class Application
     {
         static string s_Persistent;
@@ -25,12 +23,7 @@ namespace UnityEngine
         }
         public static string dataPath => Path.Combine(UnityEditor.AssetDatabase.Root, "Assets");
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isPlaying => true;
-        public static string version => "1.0";
-        public static string identifier => "com.game.slice";
         public static void OpenURL(string url) => Console.Out.WriteLine("[url] " + url);
-        public static void Quit() { }
     }
 
     public static class Screen

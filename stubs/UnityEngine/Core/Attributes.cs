@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's attributes (SerializeField, RequireComponent, Tooltip...). Only
 // SerializeField and RequireComponent carry meaning here (Instantiate copies, AddComponent adds).
+// FormerlySerializedAs only keeps the namespace UnityEngine.Serialization, which src imports.
 using System;
 
 namespace UnityEngine
@@ -11,10 +12,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal readonly Type m_Type0, m_Type1, m_Type2;
+        internal readonly Type m_Type0, m_Type1;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
         public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 }
 

@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly Assembly s_Stubs = typeof(Object).Assembly;
         static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original, Transform parent, bool worldStays)
         {
             if ((object)original == null || original.m_Destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -31,13 +31,7 @@ namespace UnityEngine
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             root.name = src.name + "(Clone)";
             var t = root.m_Transform;
-            if (pos.HasValue)
-            {
-                t.SetParent(parent, false);
-                t.position = pos.Value;
-                t.rotation = rot.Value;
-            }
-            else if (parent == null) { t.localPosition = src.transform.position; t.localRotation = src.transform.rotation; }
+            if (parent == null) { t.localPosition = src.transform.position; t.localRotation = src.transform.rotation; }
             else if (worldStays)
             {
                 t.localPosition = src.transform.position;

@@ -28,7 +28,6 @@ namespace UnityEngine
         internal enum Wait { Frame, Seconds, Realtime, EndOfFrame, Nested, Done }
 
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Routine;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal Wait m_Wait;
         internal float m_Until;
@@ -38,7 +37,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Routine = routine;
             m_Stack.Push(routine);
         }
 

@@ -9,12 +9,8 @@ namespace UnityEngine
         static readonly bool s_Verbose = Environment.GetEnvironmentVariable("GAME_LOG") == "1";
 
         public static void Log(object message) { if (s_Verbose) Console.Out.WriteLine("[log] " + message); }
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) { if (s_Verbose) Console.Out.WriteLine("[log] warning: " + message); }
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.Error.WriteLine("[error] " + message);
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Console.Error.WriteLine("[error] " + exception);
-        public static void LogException(Exception exception, Object context) => LogException(exception);
     }
 }

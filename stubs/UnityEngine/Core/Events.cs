@@ -1,7 +1,7 @@
-// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent(<T...>) with runtime listeners
-// (AddListener/RemoveListener/RemoveAllListeners) and persistent listeners (set by views: a target component
-// and a public method name, optionally one constant argument). Invoke calls persistent ones first; an
-// exception in a listener is logged (as Unity's event system does) and ends that Invoke.
+// Stand-in for UnityEngine.Events: UnityAction delegates and UnityEvent(<T0>) with runtime listeners
+// (AddListener/RemoveListener; RemoveAllListeners on UnityEvent) and persistent listeners (set by views:
+// a target component and a public method name, optionally one constant argument). Invoke calls persistent
+// ones first; an exception in a listener is logged (as Unity's event system does) and ends that Invoke.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,8 +10,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 
     [Serializable]
@@ -25,7 +23,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string method, object arg, bool hasArg)
             => m_Persistent.Add(new Persistent { target = target, method = method, arg = arg, hasArg = hasArg });
 
-        public abstract void RemoveAllListeners();
         protected abstract void ClearRuntime();
 
         protected void InvokePersistent(object[] dynamicArgs)
@@ -46,7 +43,7 @@ namespace UnityEngine.Events
                 // A method taking event data (an EventTrigger's listener) gets a click at the pointer.
                 object[] args = ps.Length == 0 ? null
                     : p.hasArg ? new[] { ConvertArg(p.arg, ps[0].ParameterType) }
-                    : ps.Length > dynamicArgs.Length ? new object[] { new EventSystems.PointerEventData(EventSystems.EventSystem.current) { position = Input.mousePosition } }
+                    : ps.Length > dynamicArgs.Length ? new object[] { new EventSystems.PointerEventData(EventSystems.EventSystem.current) }
                     : dynamicArgs;
                 Engine.Call(p.target, m, args);
             }
@@ -76,7 +73,7 @@ namespace UnityEngine.Events
         List<UnityAction> m_Calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
-        public override void RemoveAllListeners() => m_Calls.Clear();
+        public void RemoveAllListeners() => m_Calls.Clear();
         protected override void ClearRuntime() => m_Calls = new List<UnityAction>();
         public void Invoke()
         {
@@ -92,28 +89,11 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
-        public override void RemoveAllListeners() => m_Calls.Clear();
         protected override void ClearRuntime() => m_Calls = new List<UnityAction<T0>>();
         public void Invoke(T0 arg0)
         {
             InvokePersistent(new object[] { arg0 });
             try { foreach (var c in m_Calls.ToArray()) c(arg0); }
-            catch (Exception e) { Debug.LogException(e); }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        List<UnityAction<T0, T1>> m_Calls = new List<UnityAction<T0, T1>>();
-        public void AddListener(UnityAction<T0, T1> call) => m_Calls.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => m_Calls.Remove(call);
-        public override void RemoveAllListeners() => m_Calls.Clear();
-        protected override void ClearRuntime() => m_Calls = new List<UnityAction<T0, T1>>();
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            InvokePersistent(new object[] { arg0, arg1 });
-            try { foreach (var c in m_Calls.ToArray()) c(arg0, arg1); }
             catch (Exception e) { Debug.LogException(e); }
         }
     }

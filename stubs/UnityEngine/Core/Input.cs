@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Input: no real device; the touch stand-in sets mousePosition.
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended, Canceled }
 
     public static class Input
     {

@@ -1,8 +1,5 @@
-// Stand-in for UnityEngine.Object: names, fake-null (a destroyed object equals null), Instantiate, Destroy,
-// DontDestroyOnLoad and FindObjectOfType over the live scene.
-using System;
-using System.Collections.Generic;
-
+// Stand-in for UnityEngine.Object: names, fake-null (a destroyed object equals null), Instantiate, Destroy
+// and DontDestroyOnLoad.
 namespace UnityEngine
 {
 
@@ -36,40 +33,15 @@ namespace UnityEngine
             return c;
         }
 
-        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, true, position, rotation);
+        public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false);
+        public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays);
 
         /// <summary>Destroys at the end of this frame (or t seconds of game time later).</summary>
         public static void Destroy(Object obj, float t = 0f) => Engine.ScheduleDestroy(obj, t);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) { }
-
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type)
-        {
-            foreach (var o in FindObjectsOfType(type)) return o;
-            return null;
-        }
-        public static T[] FindObjectsOfType<T>() where T : Object => Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o);
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var list = new List<Object>();
-            foreach (var go in Engine.s_Objects.ToArray())
-            {
-                if (!go || !go.activeInHierarchy) continue;
-                if (type.IsAssignableFrom(typeof(GameObject))) { list.Add(go); continue; }
-                foreach (var c in go.m_Components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) list.Add(c);
-            }
-            return list.ToArray();
-        }
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.RectTransform: anchors, pivot, sizeDelta and anchoredPosition, which it keeps (so
 // it survives re-parenting without worldPositionStays, as in Unity); localPosition = the anchor point in the
 // parent's rect + anchoredPosition. rect follows from them (a root Canvas covers the screen). No layout runs.
-using System;
 
 namespace UnityEngine
 {
@@ -41,11 +40,11 @@ namespace UnityEngine
             set { var r = AnchorReference; m_Anchored = new Vector2(value.x - r.x, value.y - r.y); m_Z = value.z; }
         }
 
-        public Vector2 anchoredPosition { get => m_Anchored; set { m_Anchored = value; hasChanged = true; } }
+        public Vector2 anchoredPosition { get => m_Anchored; set => m_Anchored = value; }
         public Vector3 anchoredPosition3D
         {
             get => new Vector3(m_Anchored.x, m_Anchored.y, m_Z);
-            set { m_Anchored = value; m_Z = value.z; hasChanged = true; }
+            set { m_Anchored = value; m_Z = value.z; }
         }
 
         public Rect rect

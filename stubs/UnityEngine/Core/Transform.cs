@@ -38,7 +38,6 @@ namespace UnityEngine
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public int childCount => m_Children.Count;
-        public bool hasChanged { get; set; }
 
         public Transform GetChild(int index) => m_Children[index];
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
@@ -92,9 +91,9 @@ namespace UnityEngine
 
         // A RectTransform keeps its anchored position instead and derives this from it.
         internal virtual Vector3 LocalPos { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Vector3 localPosition { get => LocalPos; set { LocalPos = value; hasChanged = true; } }
-        public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value; hasChanged = true; } }
-        public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; hasChanged = true; } }
+        public Vector3 localPosition { get => LocalPos; set => LocalPos = value; }
+        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
+        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
         public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
         public Vector3 position
@@ -122,11 +121,6 @@ namespace UnityEngine
         {
             var q = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
             return Unscale(Quaternion.Inverse(m_LocalRotation) * (q - LocalPos));
-        }
-        public Vector3 TransformVector(Vector3 v)
-        {
-            var q = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
-            return m_Parent == null ? q : m_Parent.TransformVector(q);
         }
         public Vector3 InverseTransformVector(Vector3 v)
         {

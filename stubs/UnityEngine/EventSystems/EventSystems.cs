@@ -1,18 +1,10 @@
 // Stand-in for UnityEngine.EventSystems: UIBehaviour (base of the UI components, which all carry a
 // RectTransform), event data and EventSystem. No input is routed through them; the host clicks Buttons.
-using UnityEngine;
-
 namespace UnityEngine.EventSystems
 {
     [RequireComponent(typeof(RectTransform))]
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
-        protected virtual void OnEnable() { }
-        protected virtual void Start() { }
-        protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
-        public virtual bool IsActive() => isActiveAndEnabled;
     }
 
 
@@ -20,8 +12,6 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem) { }
         public BaseInputModule currentInputModule { get; } = new BaseInputModule();
-        public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public class BaseInput : UIBehaviour { public virtual Vector2 mousePosition => Input.mousePosition; }
@@ -32,8 +22,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position { get; set; }
-        public Vector2 delta { get; set; }
     }
 
     public class EventSystem : UIBehaviour

@@ -19,9 +19,7 @@ namespace UnityEngine
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
         public static float Min(float a, float b) => a < b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
-        public static int Max(int a, int b) => a > b ? a : b;
         public static int FloorToInt(float f) => (int)Math.Floor(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
@@ -37,7 +35,6 @@ namespace UnityEngine
         static System.Random rng = new System.Random(12345);
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
-        public static float value => (float)rng.NextDouble();
         public static int Range(int min, int max) => min < max ? rng.Next(min, max) : (min > max ? max + 1 + rng.Next(min - max) : min);
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         public static Vector2 insideUnitCircle

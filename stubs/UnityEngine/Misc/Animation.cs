@@ -1,11 +1,11 @@
 // Stand-in for UnityEngine's legacy Animation and LayerMask. An Animation plays nothing; a view may give it
-// clipLength and onEnd (spec/views.md): Play then calls onEnd after clipLength seconds of game time, unless
+// clipLength and onEnd (Assets/VIEWS.md): Play then calls onEnd after clipLength seconds of game time, unless
 // it loops. LayerMask knows Unity's built-in layers only.
 using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+    public enum WrapMode { Loop = 2, PingPong = 4 }
 
     public sealed class Animation : MonoBehaviour
     {
@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool isPlaying => m_Playing != null;
         public bool Play(string name) { m_Playing = name; m_Left = clipLength; return true; }
         public void Stop() { m_Playing = null; }
         public void Stop(string name) { if (m_Playing == name) m_Playing = null; }
@@ -35,9 +34,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-        public int value { get; set; }
-        public static implicit operator int(LayerMask m) => m.value;
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         public static int NameToLayer(string name) => System.Array.IndexOf(s_Names, name);
     }
 }

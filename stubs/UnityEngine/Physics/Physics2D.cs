@@ -1,14 +1,11 @@
 // Stand-in for UnityEngine's 2-D physics: colliders as shapes for point picking (Physics2D.OverlapPoint) and a
 // Rigidbody2D that keeps what is set (no simulation).
-using UnityEngine;
-
 namespace UnityEngine
 {
     public abstract class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
         internal abstract bool Contains(Vector2 worldPoint);
-        public bool OverlapPoint(Vector2 point) => Contains(point);
     }
 
     public class CircleCollider2D : Collider2D
@@ -23,14 +20,12 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
     public sealed class Rigidbody2D : Component
     {
-        public Vector2 velocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public bool isKinematic { get; set; }
-        public bool simulated { get; set; } = true;
         public void AddForceAtPosition(Vector2 force, Vector2 position, ForceMode2D mode = ForceMode2D.Force) { }
     }
 

@@ -12,7 +12,6 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float depth { get; set; }
         public float aspect => (float)Screen.width / Screen.height;
         public int pixelHeight => Screen.height;
 
@@ -61,7 +60,6 @@ namespace UnityEngine
             var dir = orthographic ? transform.forward : (near - transform.position).normalized;
             return new Ray(near, dir);
         }
-        public void Render() { }
     }
 
     public struct Ray

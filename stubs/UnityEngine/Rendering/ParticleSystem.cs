@@ -5,16 +5,15 @@ using System;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemSimulationSpace { Local, World, Custom }
+    public enum ParticleSystemSimulationSpace { World }
 
     public sealed class ParticleSystem : Component
     {
         public struct MinMaxCurve
         {
-            public float constantMin { get; set; }
             public float constantMax { get; set; }
-            public MinMaxCurve(float constant) : this() { constantMin = constantMax = constant; }
-            public MinMaxCurve(float min, float max) : this() { constantMin = min; constantMax = max; }
+            public MinMaxCurve(float constant) : this() { constantMax = constant; }
+            public MinMaxCurve(float min, float max) : this() { constantMax = max; }
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
 

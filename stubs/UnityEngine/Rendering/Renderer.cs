@@ -11,8 +11,6 @@ namespace UnityEngine
         Material[] m_Shared = new Material[0];
         bool m_Instanced;
 
-        public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
         public bool receiveShadows { get; set; } = true;
 
@@ -72,12 +70,10 @@ namespace UnityEngine
     public class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name; }
-        public Material material { get; set; }
     }
 }
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+    public enum ShadowCastingMode { Off, On }
 }

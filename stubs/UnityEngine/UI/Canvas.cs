@@ -21,7 +21,7 @@ namespace UnityEngine
         public bool blocksRaycasts { get; set; } = true;
     }
 
-    public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
+    public interface ICanvasRaycastFilter { }
 }
 
 namespace UnityEngine.UI

@@ -5,12 +5,9 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         float m_FillAmount = 1f;
 
         public Sprite sprite { get; set; }
-        public Type type { get; set; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 
@@ -19,8 +16,6 @@ namespace UnityEngine.UI
         string m_Text = "";
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get; set; }
-        public int fontSize { get; set; } = 14;
-        public float preferredWidth => TextSize.Width(m_Text, fontSize);
     }
 
     // A plain estimate of text extents (no font metrics exist): half an em a character.

@@ -48,17 +48,15 @@ namespace UnityEngine.UI
     {
         [Serializable] public class SliderEvent : UnityEvent<float> { }
 
-        float m_Value, m_Min, m_Max = 1f;
+        float m_Value;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-        public float minValue { get => m_Min; set { m_Min = value; this.value = m_Value; } }
-        public float maxValue { get => m_Max; set { m_Max = value; this.value = m_Value; } }
-        /// <summary>Clamped to [minValue, maxValue], as Unity's slider does.</summary>
+        /// <summary>Clamped to [0, 1], Unity's slider's default range.</summary>
         public float value
         {
             get => m_Value;
             set
             {
-                float v = Mathf.Clamp(value, Math.Min(m_Min, m_Max), Math.Max(m_Min, m_Max));
+                float v = Mathf.Clamp01(value);
                 if (m_Value == v) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);
