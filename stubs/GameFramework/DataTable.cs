@@ -1,7 +1,7 @@
 // Stand-in for GameFramework's data tables (IDataRow, IDataTable) and UnityGameFramework.Runtime's
 // DataTableComponent. CreateDataTable parses a table's text at once: one row per line through the
 // row's ParseDataRow, empty lines and lines starting with '#' skipped, rows kept by their Id and in
-// file order. GetDataRow(id) answers null for a missing id.
+// file order. GetDataRow(id) and the indexer (by id) answer null for a missing id.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +23,11 @@ namespace GameFramework.DataTable
     public interface IDataTable<T> : IEnumerable<T>
     {
         int Count
+        {
+            get;
+        }
+
+        T this[int id]
         {
             get;
         }
@@ -49,6 +54,14 @@ namespace GameFramework.DataTable
             get
             {
                 return m_Rows.Count;
+            }
+        }
+
+        public T this[int id]
+        {
+            get
+            {
+                return GetDataRow(id);
             }
         }
 
