@@ -111,7 +111,7 @@ public class PhaseJobTests
         string[] screens = HostRun.Screens(output);
         string progress = screens[0];
         string restart = screens[1];
-        string ticks = output.Substring(output.IndexOf("Effect_UI_Failure"), output.IndexOf("> screen", output.IndexOf("Effect_UI_Failure")) - output.IndexOf("Effect_UI_Failure"));
+        string ticks = progress.Substring(progress.IndexOf("Effect_UI_Failure"));
 
         Assert.Contains("[U_StageFailUI]  Text_Level: 1  Text_Level: 2  Text_Level: 3  Text_Level: 4  Text_Level: 5  buttons: Button_Level, Button_Restart, Button_Close",
             progress.Replace("\n", ""));

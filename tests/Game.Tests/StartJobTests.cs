@@ -54,7 +54,7 @@ public class StartJobTests
         // Stages 1 and 2 passed: each lists its five levels; the second Button_Level2 is level 7.
         string output = HostRun.Play("wait 2; click Button_ChooseLevel; wait 2; click Button_Level2 2; wait 5; screen",
             SaveSetup.Played(Enumerable.Repeat(3, 10).ToArray()));
-        string battle = output.Substring(output.LastIndexOf("> screen"));
+        string battle = HostRun.Screens(output)[0];
 
         Assert.Contains("[U_BattleUI]", battle);
         Assert.Contains("Text_Level: 7", battle);
