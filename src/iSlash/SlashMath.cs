@@ -583,11 +583,11 @@ namespace iSlash
 					return percent;
 				}else{
 					
-					// Going backward, it sums from index count − i upward, lowers percent with a
-					// floor at 0, and reports the sum negated.
-					i = count - i;
+					// Going backward, it sums from the segment behind percent downward, lowers
+					// percent with a floor at 0, and reports the sum negated.
+					i = Mathf.CeilToInt(count*percent) - 1;
 					
-					for( ; i<count;i++)
+					for( ; i>=0;i--)
 					{
 						per -= step;
 						if(per < 0f)

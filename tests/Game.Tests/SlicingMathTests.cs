@@ -39,4 +39,14 @@ public class SlicingMathTests
         Assert.Equal(1f, point.y, 4);
         Assert.False(SlashMath.SegmentsIntersection(new Vector2(0, 0), new Vector2(4, 4), new Vector2(2, 0), new Vector2(5, 0), out _));
     }
+
+    [Fact]
+    public void WalkingASplineBackwardSumsTheSegmentsBehind()
+    {
+        // Four segments of lengths 1, 2, 3 and 4, a quarter of the range each. Back from 0.75 by
+        // 3: the segment behind (0.5..0.75) is 3 long, so one quarter back is enough.
+        float percent = SlashMath.SplinePercentWithConstantSpeed(new float[] { 1, 2, 3, 4 }, 0.75f, -3, out float travelled);
+        Assert.Equal(0.5f, percent, 4);
+        Assert.Equal(-3f, travelled, 4);
+    }
 }
