@@ -8,6 +8,6 @@ public class AssyCompView {
     {
         Size = meshFilter.mesh.bounds.size;
         Center = meshFilter.mesh.bounds.center;
-        Pivot = new Vector3((Center.x + Size.x * 0.5f) / Size.x, (Center.y + Size.y * 0.5f) / Size.y, (Center.z + Size.z * 0.5f) / Size.z);
+        Pivot = new Vector3(Size.x > 0f ? (Size.x * 0.5f - Center.x) / Size.x : 0.5f, Size.y > 0f ? (Size.y * 0.5f - Center.y) / Size.y : 0.5f, Size.z > 0f ? (Size.z * 0.5f - Center.z) / Size.z : 0.5f);
     }
 }

@@ -130,7 +130,9 @@ public class MeshCreator : MonoBehaviour
             else
             {
                 Vector3 prevBevelPoint = Vector3.MoveTowards(baseVertices[i], MCHelper.Prev(baseVertices, i), bevelDistance);
+                Vector3 nextBevelPoint = Vector3.MoveTowards(baseVertices[i], MCHelper.Next(baseVertices, i), bevelDistance);
                 subVertices.Add(new MCShape.MCVertex(prevBevelPoint));
+                subVertices.Add(new MCShape.MCVertex(nextBevelPoint));
             }
         }
 

@@ -75,6 +75,35 @@ public class GeometryTests
         AssertNear(new Vector2(-10, -5), right.velocity.Value);
     }
 
+    [Fact]
+    public void AnObstaclesMeshBevelsEachConvexCornerOnBothEdgesAndFindsItsOrigin()
+    {
+        // The rectangle x 1..3, y -1..3 on the mesh's own settings: each right angle is bevelled
+        // 0.04 / sin 45° / 2 = 0.0283 along both its edges. Its top face lies 0.15 deep, so the
+        // origin is at -0.5, 0.25 and 1 of the mesh's width, height and depth from their least.
+        MeshCreator creator = new GameObject("Shape").AddComponent<MeshCreator>();
+        Vector3[] corners = { new Vector3(1, 3, 0), new Vector3(3, 3, 0), new Vector3(3, -1, 0), new Vector3(1, -1, 0) };
+        creator.Create((Vector3[])corners.Clone());
+        float bevel = 0.04f / Mathf.Sin(Mathf.PI / 4) / 2;
+        Assert.Equal(8, creator.subVertices.Count);
+        foreach (Vector3 corner in corners)
+        {
+            Assert.Contains(creator.subVertices, v => (v.pos - corner - new Vector3(Mathf.Sign(2 - corner.x) * bevel, 0, 0)).magnitude < 1e-4f);
+            Assert.Contains(creator.subVertices, v => (v.pos - corner - new Vector3(0, Mathf.Sign(1 - corner.y) * bevel, 0)).magnitude < 1e-4f);
+        }
+
+        AssyCompView assy = new AssyCompView();
+        assy.Init(creator.GetComponent<MeshFilter>());
+        AssertNear(new Vector2(-0.5f, 0.25f), assy.Pivot);
+        Assert.Equal(1f, assy.Pivot.z, 4);
+
+        // An iron edge's settings give a flat mesh: the origin lies in the middle of no depth.
+        creator.settings = new MeshCreatorSettings(0, 0, 0, 0, 0, 0);
+        creator.Create((Vector3[])corners.Clone());
+        assy.Init(creator.GetComponent<MeshFilter>());
+        Assert.Equal(0.5f, assy.Pivot.z, 4);
+    }
+
     private static GameEntity Dart(Contexts contexts, Vector2 position, Vector2 velocity)
     {
         GameEntity dart = contexts.game.CreateEntity();
