@@ -81,7 +81,7 @@ public class MeshCreatorSettings
 
 	public string GetXMLString()
 	{
-		if(upperHeight == -1 && upperInset == -1 && bevelHeight == -1 && bevelInset == -1 && cornerBevel == -1)
+		if(upperHeight == -1 && upperInset == -1 && bevelHeight == -1 && bevelInset == -1 && baseHeight == -1 && cornerBevel == -1)
 		{
 			return string.Empty;
 		}

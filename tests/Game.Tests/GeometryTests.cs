@@ -104,6 +104,14 @@ public class GeometryTests
         Assert.Equal(0.5f, assy.Pivot.z, 4);
     }
 
+    [Fact]
+    public void MeshSettingsWithOnlyABaseHeightKeepItThroughTheirXml()
+    {
+        XmlDocument xml = new XmlDocument();
+        xml.LoadXml(new MeshCreatorSettings { baseHeight = 0.2f }.GetXMLString());
+        Assert.Equal(0.2f, new MeshCreatorSettings(xml.DocumentElement.ChildNodes).baseHeight);
+    }
+
     private static GameEntity Dart(Contexts contexts, Vector2 position, Vector2 velocity)
     {
         GameEntity dart = contexts.game.CreateEntity();
