@@ -97,7 +97,7 @@ public class DartView : MonoBehaviour, IView, IGamePositionListener, IGameDestro
             GameObject prefab = (GameObject)BattleResource.GetAsset("P_DartSplitEffect");
             GameObject dartSplitEffect = GameObject.Instantiate(prefab) as GameObject;
             dartSplitEffect.transform.SetParent(this.gameObject.transform.parent);
-            dartSplitEffect.transform.localPosition = new Vector3(this.gameObject.transform.position.x, this.gameObject.transform.position.y, ZCollection.EffectZ);
+            dartSplitEffect.transform.localPosition = new Vector3(this.gameObject.transform.localPosition.x, this.gameObject.transform.localPosition.y, ZCollection.EffectZ);
             _sliceCompComponent.Slice(this.gameObject);
         }
         Destroyed();

@@ -39,7 +39,7 @@ public class RemoveEntityView : MonoBehaviour
             moveEffect = (GameObject)BattleResource.GetAsset("P_MoveEffect");
         }
         GameObject go = UnityEngine.Object.Instantiate(moveEffect) as GameObject;
-        go.transform.localPosition = gameObject.transform.localPosition;
+        go.transform.position = gameObject.transform.position;
         go.transform.parent = gameObject.transform.parent;
         MoveToMoneny mtm = go.GetComponent<MoveToMoneny>();
         mtm.Init(this);

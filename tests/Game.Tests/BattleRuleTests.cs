@@ -131,6 +131,33 @@ public class BattleRuleTests
         Engine.Reset();
     }
 
+    [Fact]
+    public void ACutOffPieceAndABombedDartBurstWhereTheyLieWhileTheShapeShakes()
+    {
+        // Level 1's hint cut while the shape's container stands 0.15 to the right, as a shake
+        // leaves it: the particles start in the container where the piece is, at the shape's place;
+        // then its dart is bombed: the burst starts in the dart's container where the dart is.
+        GameScene.Start();
+        GameScene.Click("Button_Play");
+        Engine.RunSeconds(5);
+        GameScene.Click("Button_Start");
+        Engine.RunSeconds(0.5f);
+        GameObject.Find("ShapeContainer").transform.position = new Vector3(0.15f, 0, 0);
+        GameScene.Touch(-4, -2.825f, 4, -1.305f);
+        Engine.Step();
+
+        Transform particles = GameObject.Find("P_MoveEffect(Clone)").transform;
+        Assert.Equal(GameObject.Find("ShapeContainer").transform, particles.parent);
+        Assert.Equal(GameObject.Find("MainShape1(Clone)").transform.localPosition, particles.localPosition);
+
+        Transform dart = GameObject.Find("P_Dart(Clone)").transform;
+        Contexts.sharedInstance.game.GetGroup(GameMatcher.DartInfo).GetSingleEntity().AddDestroyed(DestroyType.BombDestroy);
+        Engine.Step();
+        Vector3 burst = GameObject.Find("P_DartSplitEffect(Clone)").transform.localPosition;
+        Assert.Equal(new Vector2(dart.localPosition.x, dart.localPosition.y), new Vector2(burst.x, burst.y));
+        Engine.Reset();
+    }
+
     /// <summary>
     /// The battle systems that take the finger, on their own contexts: the real touch input (the
     /// battle camera 96 pixels a unit), the slash and the cut systems, the square and its darts.
