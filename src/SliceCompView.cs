@@ -66,6 +66,9 @@ public class SliceCompView {
 
         foreach (GameObject g in gos)
         {
+            Object.Destroy(g.GetComponent<DartView>());
+            Object.Destroy(g.GetComponent<NodeAutoRotate>());
+            Object.Destroy(g.GetComponentInChildren<PigeonCoopToolkit.Effects.Trails.SmoothTrail>());
             var rb = g.GetComponent<Rigidbody2D>();
             if (rb == null)
             {

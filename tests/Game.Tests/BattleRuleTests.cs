@@ -151,10 +151,16 @@ public class BattleRuleTests
         Assert.Equal(GameObject.Find("MainShape1(Clone)").transform.localPosition, particles.localPosition);
 
         Transform dart = GameObject.Find("P_Dart(Clone)").transform;
+        Transform darts = dart.parent;
         Contexts.sharedInstance.game.GetGroup(GameMatcher.DartInfo).GetSingleEntity().AddDestroyed(DestroyType.BombDestroy);
         Engine.Step();
         Vector3 burst = GameObject.Find("P_DartSplitEffect(Clone)").transform.localPosition;
         Assert.Equal(new Vector2(dart.localPosition.x, dart.localPosition.y), new Vector2(burst.x, burst.y));
+        // Beside the burst, its four pieces fall bare: no dart view, spin or trail goes with them.
+        Assert.Equal(5, darts.childCount);
+        Assert.Empty(darts.GetComponentsInChildren<DartView>());
+        Assert.Empty(darts.GetComponentsInChildren<NodeAutoRotate>());
+        Assert.Empty(darts.GetComponentsInChildren<PigeonCoopToolkit.Effects.Trails.SmoothTrail>());
         Engine.Reset();
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for the 2D slicer plug-in (Slicer2D, Vector2f, Pair2f, Slice2D): nothing is cut on
 // screen, so the point and line a slice is given (Vector2f, Pair2f) keep nothing. A slice gives
-// back new piece GameObjects (each with a MeshFilter) beside the sliced object, two for a line cut
-// and four for an explosion; the sliced object itself is left to its owner.
+// back new piece GameObjects beside the sliced object, copies of it with all its components (and
+// a MeshFilter), two for a line cut and four for an explosion; the sliced object itself is left
+// to its owner.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,11 +46,11 @@ public class Slicer2D : MonoBehaviour
         var result = new Slice2D();
         for (int i = 0; i < count; i++)
         {
-            var piece = new GameObject(name + " (piece " + i + ")");
-            piece.transform.SetParent(transform.parent, false);
+            var piece = Instantiate(gameObject, transform.parent);
+            piece.name = name + " (piece " + i + ")";
             piece.transform.position = transform.position;
             piece.transform.rotation = transform.rotation;
-            piece.AddComponent<MeshFilter>();
+            if (piece.GetComponent<MeshFilter>() == null) piece.AddComponent<MeshFilter>();
             result.gameObjects.Add(piece);
         }
         return result;
