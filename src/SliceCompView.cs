@@ -38,7 +38,7 @@ public class SliceCompView {
             {
                 rb.isKinematic = false;
                 rb.gravityScale = 1f;
-                var center = g.GetComponent<MeshFilter>().mesh.bounds.center;
+                var center = g.transform.TransformPoint(g.GetComponent<MeshFilter>().mesh.bounds.center);
                 var forcePosition = new Vector2(center.x, center.y);
                 rb.AddForceAtPosition(new Vector2(5f, 0f), forcePosition);
             }
@@ -78,7 +78,7 @@ public class SliceCompView {
             {
                 rb.isKinematic = false;
                 rb.gravityScale = 1f;
-                var center = g.GetComponent<MeshFilter>().mesh.bounds.center;
+                var center = g.transform.TransformPoint(g.GetComponent<MeshFilter>().mesh.bounds.center);
                 var forcePosition = new Vector2(center.x, center.y);
                 rb.AddForceAtPosition(new Vector2(115f, 0f), forcePosition);
             }
