@@ -170,6 +170,7 @@ public class MeshCreator : MonoBehaviour
         int[] indices3;
 
         MeshFilter meshFilter = GetComponent<MeshFilter>() as MeshFilter;
+        Destroy(meshFilter.mesh);
         meshFilter.mesh = null;
 
         Mesh m = meshFilter.mesh;
