@@ -43,7 +43,7 @@ public class ShapeUtils
 			}
 		}
 
-		if (pos > 0)
+		if (_tmpDistances.Count > 0)
 			_tmpDistances.Clear();
 	}
 
