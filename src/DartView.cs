@@ -31,8 +31,8 @@ public class DartView : MonoBehaviour, IView, IGamePositionListener, IGameDestro
 
         var position = e.position.Position;
         transform.position = position;
-        gameObject.AddComponent<Slicer2D>(); 
-        gameObject.AddComponent<CircleCollider2D>();
+        if (GetComponent<Slicer2D>() == null) gameObject.AddComponent<Slicer2D>(); 
+        if (GetComponent<CircleCollider2D>() == null) gameObject.AddComponent<CircleCollider2D>();
 
         var spriteRenderer = GetComponent<SpriteRenderer>();
         if (spriteRenderer != null)
