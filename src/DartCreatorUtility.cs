@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using BralaVik;
 using static BralaVik.Logic;
@@ -62,8 +63,8 @@ public static class DartCreatorUtility {
                     var pathArray = dartXmlData.Param.Split(';');
                     foreach (var pointString in pathArray) {
                         var pointPathArray = pointString.Split(',');
-                        var x = float.Parse(pointPathArray[0]);
-                        var y = float.Parse(pointPathArray[1]);
+                        var x = float.Parse(pointPathArray[0], CultureInfo.InvariantCulture);
+                        var y = float.Parse(pointPathArray[1], CultureInfo.InvariantCulture);
                         path.Add(new Vector2(x, y));
                     }
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml;
 using System.Text;
@@ -56,12 +57,12 @@ namespace BralaVik
                 if (Id > 0)
                     writer.WriteElementString("id", Id.ToString());
                 //写入飞镖的角度
-                writer.WriteElementString("angle", Angle.ToString());
+                writer.WriteElementString("angle", Angle.ToString(CultureInfo.InvariantCulture));
                 //写入旋转速度
                 if (RotateSpeed > 0.0f)
-                    writer.WriteElementString("rotateSpeed", RotateSpeed.ToString());
+                    writer.WriteElementString("rotateSpeed", RotateSpeed.ToString(CultureInfo.InvariantCulture));
 
-                string pos = string.Format("{0},{1}", Position.x, Position.y);
+                string pos = string.Format(CultureInfo.InvariantCulture, "{0},{1}", Position.x, Position.y);
                 writer.WriteElementString("pos", pos); //写入位置
 
                 if(!string.IsNullOrEmpty(Param))
@@ -81,25 +82,25 @@ namespace BralaVik
                 {
                     if (reader.Name == "id")
                     {
-                        Id = int.Parse(reader.ReadElementString());
+                        Id = int.Parse(reader.ReadString());
                     }
                     else if (reader.Name == "angle")
                     {
-                        Angle = float.Parse(reader.ReadElementString());
+                        Angle = float.Parse(reader.ReadString(), CultureInfo.InvariantCulture);
                     }
                     else if (reader.Name == "rotateSpeed")
                     {
-                        RotateSpeed = float.Parse(reader.ReadElementString());
+                        RotateSpeed = float.Parse(reader.ReadString(), CultureInfo.InvariantCulture);
                     }
                     else if (reader.Name == "pos")
                     {
-                        string str = reader.ReadElementString();
+                        string str = reader.ReadString();
                         string[] array = str.Split(new string[] { "," }, StringSplitOptions.None);
-                        Position = new Vector2(float.Parse(array[0]), float.Parse(array[1]));
+                        Position = new Vector2(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture));
                     }
                     else if(reader.Name == "param")
                     {
-                        Param = reader.ReadElementString();
+                        Param = reader.ReadString();
                     }
 
                     if (reader.Name == "dart")
@@ -148,7 +149,7 @@ namespace BralaVik
                     foreach (var point in ShapePoints)
                     {
                         int v = (int)point.type;
-                        sb.Append(point.x).Append(",").Append(point.y).Append(",").Append(v);
+                        sb.Append(point.x.ToString(CultureInfo.InvariantCulture)).Append(",").Append(point.y.ToString(CultureInfo.InvariantCulture)).Append(",").Append(v);
                         if (i < ShapePoints.Count - 1)
                         {
                             sb.Append(",");
@@ -160,12 +161,12 @@ namespace BralaVik
                     writer.WriteElementString("points", sb.ToString());
                     if (HurtDelayTime > 0.0f)
                     {
-                        writer.WriteElementString("hurtDelay", HurtDelayTime.ToString());
+                        writer.WriteElementString("hurtDelay", HurtDelayTime.ToString(CultureInfo.InvariantCulture));
                     }
 
                     if (HurtIntervalTime > 0.0f)
                     {
-                        writer.WriteElementString("hurtInterval", HurtIntervalTime.ToString());
+                        writer.WriteElementString("hurtInterval", HurtIntervalTime.ToString(CultureInfo.InvariantCulture));
                     }
 
                     writer.WriteEndElement();
@@ -178,7 +179,7 @@ namespace BralaVik
                 {
                     if (reader.Name == "points")
                     {
-                        string str = reader.ReadElementString();
+                        string str = reader.ReadString();
                         string[] array = str.Split(new string[] { "," }, StringSplitOptions.None);
                         iSlash.ShapePoint[] pointArray = new iSlash.ShapePoint[array.Length / 3];
                         int i = 0;
@@ -187,18 +188,18 @@ namespace BralaVik
                         {
                             iSlash.ShapePointType type = iSlash.ShapePointType.Normal;
                             type = (iSlash.ShapePointType)int.Parse(array[a + 2]);
-                            pointArray[i] = new iSlash.ShapePoint(float.Parse(array[a + 0]), float.Parse(array[a + 1]), type, i, 0);
+                            pointArray[i] = new iSlash.ShapePoint(float.Parse(array[a + 0], CultureInfo.InvariantCulture), float.Parse(array[a + 1], CultureInfo.InvariantCulture), type, i, 0);
                             i++;
                         }
                         ShapePoints = pointArray.ToList();
                     }
                     else if (reader.Name == "hurtDelay")
                     {
-                        HurtDelayTime = float.Parse(reader.ReadElementString());
+                        HurtDelayTime = float.Parse(reader.ReadString(), CultureInfo.InvariantCulture);
                     }
                     else if (reader.Name == "hurtInterval")
                     {
-                        HurtIntervalTime = float.Parse(reader.ReadElementString());
+                        HurtIntervalTime = float.Parse(reader.ReadString(), CultureInfo.InvariantCulture);
                     }
 
                     if (reader.Name == "shape")
@@ -282,9 +283,9 @@ namespace BralaVik
                 writer.WriteStartElement("obstacle");
                 if (Id > 0)
                     writer.WriteElementString("id", Id.ToString());
-                string pos = string.Format("{0},{1}", Position.x, Position.y);
+                string pos = string.Format(CultureInfo.InvariantCulture, "{0},{1}", Position.x, Position.y);
                 writer.WriteElementString("pos", pos);
-                writer.WriteElementString("angle", Angle.ToString());
+                writer.WriteElementString("angle", Angle.ToString(CultureInfo.InvariantCulture));
                 writer.WriteElementString("type", ((int)type).ToString());
                 writer.WriteElementString("unBind", UnBind.ToString());
 
@@ -295,7 +296,7 @@ namespace BralaVik
 
                     foreach (var point in ShapePoints)
                     {
-                        sb.Append(point.x).Append(",").Append(point.y);
+                        sb.Append(point.x.ToString(CultureInfo.InvariantCulture)).Append(",").Append(point.y.ToString(CultureInfo.InvariantCulture));
                         if (i < ShapePoints.Count - 1)
                         {
                             sb.Append(",");
@@ -308,12 +309,12 @@ namespace BralaVik
 
                 if (HurtDelayTime > 0.0f)
                 {
-                    writer.WriteElementString("hurtDelay", HurtDelayTime.ToString());
+                    writer.WriteElementString("hurtDelay", HurtDelayTime.ToString(CultureInfo.InvariantCulture));
                 }
 
                 if (HurtIntervalTime > 0.0f)
                 {
-                    writer.WriteElementString("hurtInterval", HurtIntervalTime.ToString());
+                    writer.WriteElementString("hurtInterval", HurtIntervalTime.ToString(CultureInfo.InvariantCulture));
                 }
 
                 writer.WriteEndElement();
@@ -327,47 +328,47 @@ namespace BralaVik
                     string str = reader.Name;
                     if (str == "id")
                     {
-                        Id = int.Parse(reader.ReadElementString());
+                        Id = int.Parse(reader.ReadString());
                     }
                     else if (str == "pos")
                     {
-                        string pos = reader.ReadElementString();
+                        string pos = reader.ReadString();
                         string[] array = pos.Split(new string[] { "," }, StringSplitOptions.None);
-                        Position = new Vector2(float.Parse(array[0]), float.Parse(array[1]));
+                        Position = new Vector2(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture));
                     }
                     else if (str == "angle")
                     {
-                        Angle = float.Parse(reader.ReadElementString());
+                        Angle = float.Parse(reader.ReadString(), CultureInfo.InvariantCulture);
                     }
                     else if (str == "type")
                     {
-                        type = (RotateType)Enum.Parse(typeof(RotateType), reader.ReadElementString());
+                        type = (RotateType)Enum.Parse(typeof(RotateType), reader.ReadString());
                     }
                     else if (str == "unBind")
                     {
-                        UnBind = int.Parse(reader.ReadElementString());
+                        UnBind = int.Parse(reader.ReadString());
                     }
                     else if (str == "points")
                     {
-                        string points = reader.ReadElementString();
+                        string points = reader.ReadString();
                         string[] pointArray = points.Split(new string[] { "," }, StringSplitOptions.None);
                         ShapePoints = new List<iSlash.ShapePoint>();
                         int i = 0;
                         for (int a = 0; a < pointArray.Length; a += 2)
                         {
                             iSlash.ShapePointType type = iSlash.ShapePointType.Normal;
-                            Vector3 point = new Vector3(float.Parse(pointArray[a + 0]), float.Parse(pointArray[a + 1]), 0.0f);
+                            Vector3 point = new Vector3(float.Parse(pointArray[a + 0], CultureInfo.InvariantCulture), float.Parse(pointArray[a + 1], CultureInfo.InvariantCulture), 0.0f);
                             ShapePoints.Add(new iSlash.ShapePoint(point.x, point.y, type, i, 0));
                             i++;
                         }
                     }
                     else if (str == "hurtDelay")
                     {
-                        HurtDelayTime = float.Parse(reader.ReadElementString());
+                        HurtDelayTime = float.Parse(reader.ReadString(), CultureInfo.InvariantCulture);
                     }
                     else if (str == "hurtInterval")
                     {
-                        HurtIntervalTime = float.Parse(reader.ReadElementString());
+                        HurtIntervalTime = float.Parse(reader.ReadString(), CultureInfo.InvariantCulture);
                     }
                     else if(str == "obstacle")
                     {
@@ -400,27 +401,27 @@ namespace BralaVik
                     string str = reader.Name;
                     if (str == "asset")
                     {
-                        AssetName = reader.ReadElementString();
+                        AssetName = reader.ReadString();
                     }
                     else if (str == "status")
                     {
-                        Status = (MoveFromToStatus)Enum.Parse(typeof(MoveFromToStatus), reader.ReadElementString());
+                        Status = (MoveFromToStatus)Enum.Parse(typeof(MoveFromToStatus), reader.ReadString());
                     }
                     else if (str == "radius")
                     {
-                        Radius = float.Parse(reader.ReadElementString());
+                        Radius = float.Parse(reader.ReadString(), CultureInfo.InvariantCulture);
                     }
                     else if (str == "speed")
                     {
-                        Speed = float.Parse(reader.ReadElementString());
+                        Speed = float.Parse(reader.ReadString(), CultureInfo.InvariantCulture);
                     }
                     else if (str == "index")
                     {
-                        PathIndex = int.Parse(reader.ReadElementString());
+                        PathIndex = int.Parse(reader.ReadString());
                     }
                     else if (str == "ignoreObs")
                     {
-                        IgnoreObstruct = int.Parse(reader.ReadElementString());
+                        IgnoreObstruct = int.Parse(reader.ReadString());
                     }
                     else if (str == "node")
                     {
@@ -433,8 +434,8 @@ namespace BralaVik
             {
                 writer.WriteElementString("asset", AssetName.ToString());
                 writer.WriteElementString("status", ((int)Status).ToString());
-                writer.WriteElementString("radius", Radius.ToString());
-                writer.WriteElementString("speed", Speed.ToString());
+                writer.WriteElementString("radius", Radius.ToString(CultureInfo.InvariantCulture));
+                writer.WriteElementString("speed", Speed.ToString(CultureInfo.InvariantCulture));
                 writer.WriteElementString("index", PathIndex.ToString());
                 writer.WriteElementString("ignoreObs", IgnoreObstruct.ToString());
                 writer.WriteEndElement();
@@ -486,13 +487,13 @@ namespace BralaVik
                     }
                     else if (str == "paths")
                     {
-                        string pos = reader.ReadElementString();
+                        string pos = reader.ReadString();
                         string[] pathsStr = pos.Split(new char[] { ';' });
                         Vector2[] path = new Vector2[pathsStr.Length];
                         for (int i = 0; i < pathsStr.Length; i++)
                         {
                             string[] array = pathsStr[i].Split(new char[] { ',' });
-                            path[i] = new Vector2(float.Parse(array[0]), float.Parse(array[1]));
+                            path[i] = new Vector2(float.Parse(array[0], CultureInfo.InvariantCulture), float.Parse(array[1], CultureInfo.InvariantCulture));
                         }
                         if (PathsHead1 == null)
                         {
@@ -516,7 +517,7 @@ namespace BralaVik
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < path.Length; i++)
                 {
-                    sb.AppendFormat("{0},{1}", path[i].x, path[i].y);
+                    sb.AppendFormat(CultureInfo.InvariantCulture, "{0},{1}", path[i].x, path[i].y);
                     if (i < path.Length - 1)
                     {
                         sb.Append(";");
@@ -569,16 +570,16 @@ namespace BralaVik
 
             public string ColorToString(Color c)
             {
-                return string.Format("{0},{1},{2},{3}", c.r, c.g, c.b, c.a);
+                return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", c.r, c.g, c.b, c.a);
             }
 
             public Color StringToColor(string color)
             {
                 string[] array = color.Split(new char[] { ',' });
-                float r = float.Parse(array[0]);
-                float b = float.Parse(array[1]);
-                float g = float.Parse(array[2]);
-                float a = float.Parse(array[3]);
+                float r = float.Parse(array[0], CultureInfo.InvariantCulture);
+                float b = float.Parse(array[1], CultureInfo.InvariantCulture);
+                float g = float.Parse(array[2], CultureInfo.InvariantCulture);
+                float a = float.Parse(array[3], CultureInfo.InvariantCulture);
                 return new Color(r, b, g, a);
             }
 
@@ -588,15 +589,15 @@ namespace BralaVik
                 {
                     if (reader.Name == "btop")
                     {
-                        BackgroundTopColor = StringToColor(reader.ReadElementString());
+                        BackgroundTopColor = StringToColor(reader.ReadString());
                     }
                     else if (reader.Name == "bbottom")
                     {
-                        BackgroundBottomColor = StringToColor(reader.ReadElementString());
+                        BackgroundBottomColor = StringToColor(reader.ReadString());
                     }
                     else if (reader.Name == "bmain")
                     {
-                        BackgroundMainShapeColor = StringToColor(reader.ReadElementString());
+                        BackgroundMainShapeColor = StringToColor(reader.ReadString());
                     }
 
                     if (reader.Name == "levelcolor")
