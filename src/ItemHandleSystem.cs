@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Entitas;
 using static BralaVik.GameBattleXmlData;
@@ -83,7 +84,7 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
         else if (info.ID == (int)ItemType.SlowTime)
         {
             _soundService.PlaySound("Effect_Battle_Item_Use_Slow", false);
-            SlowDown(float.Parse(_dataService.GetItemParam(entity.itemInfo.Info.ID,"timeSpeed")));
+            SlowDown(float.Parse(_dataService.GetItemParam(entity.itemInfo.Info.ID,"timeSpeed"), CultureInfo.InvariantCulture));
         }
         else if(info.ID == (int)ItemType.Shield)
         {
@@ -118,7 +119,7 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
             {
                 MainController.ChangeSlowEffect(false);
             }
-            SlowDown(float.Parse(_dataService.GetItemParam(entity.itemInfo.Info.ID,"timeSpeed")));
+            SlowDown(float.Parse(_dataService.GetItemParam(entity.itemInfo.Info.ID,"timeSpeed"), CultureInfo.InvariantCulture));
 
         }
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 public static class TutorialOperation
 {
@@ -50,12 +51,12 @@ public struct TutorialInfo
 
     public float GetFloatParam(string key)
     {
-        return float.Parse(param[key]);
+        return float.Parse(param[key], CultureInfo.InvariantCulture);
     }
 
     public double GetDoubleParam(string key)
     {
-        return double.Parse(param[key]);
+        return double.Parse(param[key], CultureInfo.InvariantCulture);
     }
 
     public bool GetBoolParam(string key)

@@ -4,6 +4,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using GameFramework.Event;
 
 public class TutorialEventArgs : GameEventArgs
@@ -47,12 +48,12 @@ public class TutorialEventArgs : GameEventArgs
     
     public float GetFloatParam(string key)
     {
-        return float.Parse(param[key]);
+        return float.Parse(param[key], CultureInfo.InvariantCulture);
     }
 
     public double GetDoubleParam(string key)
     {
-        return double.Parse(param[key]);
+        return double.Parse(param[key], CultureInfo.InvariantCulture);
     }
     public bool GetBoolParam(string key)
     {

@@ -8,6 +8,7 @@ using GameFramework;
 using GameFramework.DataTable;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using BralaVik;
 using LitJson;
 using UnityEngine;
@@ -97,8 +98,8 @@ namespace BralaVik
             Id = int.Parse(data[index++]);
             Type = int.Parse(data[index++]);
             Image= data[index++];
-            Radius = float.Parse(data[index++]);
-            Speed = float.Parse(data[index++]);
+            Radius = float.Parse(data[index++], CultureInfo.InvariantCulture);
+            Speed = float.Parse(data[index++], CultureInfo.InvariantCulture);
             // A flag is true only for the exact value 1; any other integer reads as false.
             CanSlash = int.Parse(data[index++]) == 1;
             IgnoreObstacle = int.Parse(data[index++]) == 1;
@@ -132,12 +133,12 @@ namespace BralaVik
 
         public float GetFloatParam(string key)
         {
-            return float.Parse(Params[key]);
+            return float.Parse(Params[key], CultureInfo.InvariantCulture);
         }
 
         public double GetDoubleParam(string key)
         {
-            return double.Parse(Params[key]);
+            return double.Parse(Params[key], CultureInfo.InvariantCulture);
         }
 
         public bool GetBoolParam(string key)

@@ -7,6 +7,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using GameFramework;
 using GameFramework.DataTable;
 using LitJson;
@@ -244,12 +245,12 @@ namespace BralaVik
 
         public float GetFloatParam(string key)
         {
-            return float.Parse(Params[key]);
+            return float.Parse(Params[key], CultureInfo.InvariantCulture);
         }
 
         public double GetDoubleParam(string key)
         {
-            return double.Parse(Params[key]);
+            return double.Parse(Params[key], CultureInfo.InvariantCulture);
         }
 
         public bool GetBoolParam(string key)

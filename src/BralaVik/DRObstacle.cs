@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using GameFramework.DataTable;
 using LitJson;
 using UnityEngine;
@@ -100,12 +101,12 @@ namespace BralaVik
 
         public float GetFloatParam(string key)
         {
-            return float.Parse(Params[key]);
+            return float.Parse(Params[key], CultureInfo.InvariantCulture);
         }
 
         public double GetDoubleParam(string key)
         {
-            return double.Parse(Params[key]);
+            return double.Parse(Params[key], CultureInfo.InvariantCulture);
         }
 
         public bool GetBoolParam(string key)

@@ -7,6 +7,7 @@ using GameFramework;
 using GameFramework.DataTable;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using UnityEngine;
 
@@ -45,7 +46,7 @@ namespace BralaVik
         {
             string val = null;
             Params.TryGetValue(key, out val);
-            return float.Parse(val);
+            return float.Parse(val, CultureInfo.InvariantCulture);
         }
 
         public static bool ContainsVal(string key, string val)

@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using GameFramework.DataTable;
 using LitJson;
 using UnityEngine;
@@ -90,8 +91,8 @@ namespace BralaVik
             Id = int.Parse(data[index++]);
             Name = data[index++];
             Stars = int.Parse(data[index++]);
-            Price = float.Parse(data[index++]);
-            RmbPrice = float.Parse(data[index++]);
+            Price = float.Parse(data[index++], CultureInfo.InvariantCulture);
+            RmbPrice = float.Parse(data[index++], CultureInfo.InvariantCulture);
             var reward = data[index++];
             // An empty reward column leaves Reward null. Otherwise only the first two numbers are
             // kept: 2,50 gives {2, 50}, extra numbers are ignored, and a single number throws on

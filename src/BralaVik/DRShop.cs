@@ -5,6 +5,7 @@
 using GameFramework;
 using GameFramework.DataTable;
 using System.Collections.Generic;
+using System.Globalization;
 using BralaVik;
 using LitJson;
 using UnityEngine;
@@ -68,12 +69,12 @@ namespace BralaVik
             Name = data[index++];
             Image = data[index++];
             Gold =int.Parse(data[index++]);
-            // float.Parse follows the current culture, so a decimal point in the table is
-            // interpreted by the device's number format.
-            DollarPrice = float.Parse(data[index++]);
-            DollarSale = float.Parse(data[index++]);
-            RmbPrice = float.Parse(data[index++]);
-            RmbSale = float.Parse(data[index++]);
+            // Read with the invariant culture, so a decimal point in the table means the same on
+            // every device.
+            DollarPrice = float.Parse(data[index++], CultureInfo.InvariantCulture);
+            DollarSale = float.Parse(data[index++], CultureInfo.InvariantCulture);
+            RmbPrice = float.Parse(data[index++], CultureInfo.InvariantCulture);
+            RmbSale = float.Parse(data[index++], CultureInfo.InvariantCulture);
             // WebItemID stays a string, so ids containing letters or leading zeros are kept
             // unchanged.
             WebItemID = data[index++];

@@ -5,6 +5,7 @@
 using GameFramework;
 using GameFramework.DataTable;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 using UnityEngine;
 
@@ -63,7 +64,7 @@ namespace BralaVik
             AssetName= data[index++];
             Priority = int.Parse(data[index++]);
             // Volume is stored as written; nothing here clamps it to a range.
-            Volume = float.Parse(data[index++]);
+            Volume = float.Parse(data[index++], CultureInfo.InvariantCulture);
         }
 
         private void AvoidJIT()

@@ -1,5 +1,6 @@
 using static BralaVik.Constant;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 namespace BralaVik
 {
@@ -24,7 +25,7 @@ namespace BralaVik
                     var item = gears[i].Split(new string[] { "," }, System.StringSplitOptions.None);
                     if (item.Length > 2)
                     {
-                        var pos = new Vector2(float.Parse(item[1]), float.Parse(item[2]));
+                        var pos = new Vector2(float.Parse(item[1], CultureInfo.InvariantCulture), float.Parse(item[2], CultureInfo.InvariantCulture));
                         var dartId = int.Parse(item[0]);
                         var dataTable = GameEntry.DataTable.GetDataTable<DRDarts>();
                         var drDart = dataTable.GetDataRow(dartId);

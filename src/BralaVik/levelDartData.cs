@@ -3,6 +3,7 @@
  * The Get*Param helpers read the parameter dictionary the same way DRDarts does.
  */
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace BralaVik
@@ -39,7 +40,7 @@ namespace BralaVik
 
         public float GetFloatParam(string key)
         {
-            return float.Parse(Params[key]);
+            return float.Parse(Params[key], CultureInfo.InvariantCulture);
         }
     }
 }

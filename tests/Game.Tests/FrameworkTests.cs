@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using BralaVik;
@@ -9,7 +10,7 @@ using GameEntry = BralaVik.GameEntry;
 
 /// <summary>
 /// The start's flow on the GameFramework stand-ins: the game's window managers over the UGF UI
-/// component, and its data table rows.
+/// component, and its data table rows under any locale.
 /// </summary>
 [Collection("game")]
 public class FrameworkTests
@@ -50,6 +51,32 @@ public class FrameworkTests
         Assert.Equal(3, deformation.GetIntParam("ItemID"));
         Assert.Equal(400, deformation.Price);
         Assert.Equal(2, deformation.VideoNum);
+    }
+
+    [Fact]
+    public void TablesReadTheirDecimalPointsUnderACommaDecimalLocale()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            GameScene.Start();
+            levelDartData doom = Logic.Sharpes.GetDartDatas(new[] { "4,0.5,-1.5" })[0];
+            DRUISound click = new DRUISound();
+            click.ParseDataRow("\t1\tClick\tEffect_UI_Button\t1\t0.5");
+
+            Assert.Equal(new Vector2(0.5f, -1.5f), doom.DartPosition);
+            Assert.Equal(0.35f, doom.DartRadius);
+            Assert.Equal(1.5f, doom.GetFloatParam("ElapsedExplodeTime"));
+            Assert.Equal(0.99f, GameEntry.DataTable.GetDataTable<DRShop>().GetDataRow(1).DollarPrice);
+            Assert.Equal(0.7f, DRParam.GetFloatParam("Level_PlayerPercent"));
+            Assert.Equal(0.5f, click.Volume);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+            Engine.Reset();
+        }
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using BralaVik;
 using UnityEngine;
@@ -56,7 +57,17 @@ public class TutorialRuleTests
             }),
         });
 
-        Assert.True(check.IsCorrectSlice(new Vector2(-2.5f, -2.825f), new Vector2(2.5f, -1.875f)));
+        // The hint's numbers read the same on a device whose locale writes a decimal comma.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Assert.True(check.IsCorrectSlice(new Vector2(-2.5f, -2.825f), new Vector2(2.5f, -1.875f)));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.True(check.IsCorrectSlice(new Vector2(2.5f, -0.2f), new Vector2(-2.5f, -3f)));
         Assert.False(check.IsCorrectSlice(new Vector2(-2.5f, -2.54f), new Vector2(2.5f, 0f)));
         Assert.False(check.IsCorrectSlice(new Vector2(-0.9f, -2.54f), new Vector2(2.5f, -1.59f)));
