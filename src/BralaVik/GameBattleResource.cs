@@ -2,10 +2,10 @@
  * Preloads a queue of level assets one at a time through the framework resource component, keeps
  * the loaded objects by object name for lookup, and unloads them when a level ends. Callers first
  * register paths with AddCurrentLevelPreloadAsset or AddLevelCommonPreloadAsset, then call
- * StartPreLoadAsset. Each success callback dequeues and loads the next path, so loads run strictly
- * in sequence and the completion callback fires once the queue is empty. mAssetNameDict remembers
- * every registered path and whether it survives UnloadLevel. The unload methods derive the object
- * name from each path's file name.
+ * StartPreLoadAsset. Each success or failure callback dequeues and loads the next path, so loads run
+ * strictly in sequence and the completion callback fires once the queue is empty. mAssetNameDict
+ * remembers every registered path until it is unloaded, and whether it survives UnloadLevel. The
+ * unload methods derive the object name from each path's file name.
  */
 using System;
 using System.Collections.Generic;
@@ -116,7 +116,7 @@ namespace BralaVik
         /// </summary>
         public void UnloadLevel()
         {
-            foreach (var asset in mAssetNameDict)
+            foreach (var asset in new List<KeyValuePair<string, bool>>(mAssetNameDict))
             {
                 if (asset.Value == false)
                 {
@@ -125,6 +125,7 @@ namespace BralaVik
                     int point = asset.Key.LastIndexOf(".");
                     string assetName = asset.Key.Substring(lastIndexOf+1, point - lastIndexOf - 1);
                     RemoveAsset(assetName);
+                    mAssetNameDict.Remove(asset.Key);
                 }
             }
         }
@@ -156,12 +157,13 @@ namespace BralaVik
         }
 
         /// <summary>
-        /// Only logs. PreloadAsset is not called from here, so a failed asset stops the chain and
-        /// the completion callback does not fire.
+        /// Logs and goes on with the queue, so a failed asset is left out (GetAsset returns null
+        /// for it) and the completion callback still fires.
         /// </summary>
         private void LoadAssetFailure(string assetName, LoadResourceStatus status, string errorMessage, object userData)
         {
             Log.Error(assetName);
+            PreloadAsset();
         }
 
         private void LoadAssetSuccess(string assetName, object asset, float duration, object userdata)
@@ -238,9 +240,9 @@ namespace BralaVik
             {
                 RemoveAsset(assetName);
             }
-            // mAssetNameDict is left as it is. Its paths still count toward progress and are still
-            // skipped by AddPreloadAsset.
+            // The registry is cleared too, so the same paths can be registered and queued again.
             mAssetDict.Clear();
+            mAssetNameDict.Clear();
         }
 
         public bool HasAsset(String assetName)

@@ -10,7 +10,8 @@ using GameEntry = BralaVik.GameEntry;
 
 /// <summary>
 /// The start's flow on the GameFramework stand-ins: the game's window managers over the UGF UI
-/// component, and its data table rows under any locale.
+/// component, its data table rows under any locale, and the battle's preload through the resource
+/// component.
 /// </summary>
 [Collection("game")]
 public class FrameworkTests
@@ -77,6 +78,29 @@ public class FrameworkTests
             CultureInfo.CurrentCulture = culture;
             Engine.Reset();
         }
+    }
+
+    [Fact]
+    public void ThePreloadGoesOnPastAFailedAssetAndALevelsAssetsLoadAgainAfterItsUnload()
+    {
+        GameScene.Start();
+        GameBattleResource resource = GameBattleResource.BattleResource;
+        string levels = Utility.Asset.GetBattleLevelDataAsset("Levels");
+        bool done = false;
+        resource.UnloadAllLevel();
+        resource.AddCurrentLevelPreloadAsset(Utility.Asset.GetBattleLevelDataAsset("Missing"));
+        resource.AddCurrentLevelPreloadAsset(levels);
+        resource.StartPreLoadAsset(null, () => done = true);
+        Engine.RunSeconds(1);
+        Assert.True(done);
+
+        resource.UnloadLevel();
+        resource.AddCurrentLevelPreloadAsset(levels);
+        resource.StartPreLoadAsset(null, null);
+        Engine.RunSeconds(1);
+        Assert.NotNull(resource.GetAsset("Levels"));
+        resource.UnloadAllLevel();
+        Engine.Reset();
     }
 
     /// <summary>
