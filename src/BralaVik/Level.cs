@@ -95,7 +95,7 @@ namespace BralaVik
             /// <returns></returns>
             public static int GetPhaseMinLevel(int phase)
             {
-                var levels = phaseLevels[phase];
+                var levels = GetPhaseLevels(phase);
                 var levelMin = levels[0].Id;
                 for (int i = 0; i < levels.Count; i++)
                 {
@@ -114,7 +114,7 @@ namespace BralaVik
             /// <returns></returns>
             public static int GetPhaseMaxLevel(int phase)
             {
-                var levels = phaseLevels[phase];
+                var levels = GetPhaseLevels(phase);
                 var levelMax = levels[0].Id;
                 for (int i = 0; i < levels.Count; i++)
                 {
@@ -390,7 +390,7 @@ namespace BralaVik
                 {
                     status = "unpass";
                 }
-                else if (currentStars < maxStars)
+                else if (currentStars < maxStars || !Common.IsRewardPhase(phase))
                 {
                     status = "unreward";
                 }

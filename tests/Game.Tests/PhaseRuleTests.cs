@@ -69,6 +69,9 @@ public class PhaseRuleTests
             { 2, new PhaseSaveData { Stars = 2, IsUnlock = true } },
             { 3, new PhaseSaveData { IsUnlock = true } },
         }, 7);
+        // The level list is built on its first use, which may be a phase's bounds.
+        typeof(Logic.Level).GetField("phaseLevels", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Assert.True(Logic.Level.IsFinalStageLevel(10));
 
         Assert.Equal(PhaseStateEnum.Pass, Logic.Level.GetPhaseState(1));
         Assert.Equal(PhaseStateEnum.Battle, Logic.Level.GetPhaseState(2));
@@ -90,7 +93,7 @@ public class PhaseRuleTests
         Assert.True(Logic.Common.CanRewardPhase(1));
         Assert.False(Logic.Common.CanRewardPhase(2));
         Assert.True(Logic.Common.HasPhaseReward());
-        Assert.Equal("reward", Logic.Level.GetStagestatus(1));
+        Assert.Equal("unreward", Logic.Level.GetStagestatus(1));
 
         Logic.Level.RewardPhase(1);
 
