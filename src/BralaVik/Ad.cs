@@ -62,7 +62,7 @@ namespace BralaVik
             private string RealDayTime()
             {
                 System.DateTime now = System.DateTime.Today;
-                return string.Format("{0}{1}{2}", now.Year, now.Month, now.Day);
+                return string.Format("{0}{1:D2}{2:D2}", now.Year, now.Month, now.Day);
             }
 
             private float RealGameTime()

@@ -388,7 +388,7 @@ namespace BralaVik
                             if (!phaseSave.IsUnlock && allPhases[i].Stars <= allLevelStars)
                             {
                                 phaseSave.IsUnlock = true;
-                                GameEntry.Sdk.SendEvent("stage_unlock", "stage", newPhaseIndex.ToString(), "type", "star", "level", MaxLevelId.ToString());
+                                GameEntry.Sdk.SendEvent("stage_unlock", "stage", allPhases[i].Id.ToString(), "type", "star", "level", MaxLevelId.ToString());
                             }
                         }
                         else if (allPhases[i].Stars <= allLevelStars)

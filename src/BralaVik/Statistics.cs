@@ -379,7 +379,7 @@ namespace BralaVik
                 {
                     var item = list[i];
                     calcWeight += item.Weight;
-                    if (random <= calcWeight)
+                    if (random < calcWeight)
                     {
                         realItem = item;
                         break;
