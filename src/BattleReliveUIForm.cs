@@ -229,12 +229,12 @@ public class BattleReliveUIForm : UGuiFormLogic
 	{
 		if (isPlayAd)
 			return;
-		isPlayAd = true;
 		if (!GameEntry.Sdk.IsRewardVideoReady())
 		{
 			TipWindowManager.Instance.ShowTip(new TipUIContext(), "Tips_VideoUnready");
 			return;
 		}
+		isPlayAd = true;
 		PauseTimeDown();
 		GameEntry.Sdk.ShowRewardAD();
 	}
@@ -249,6 +249,7 @@ public class BattleReliveUIForm : UGuiFormLogic
         }
         if (!args.isSuccess)
         {
+			isPlayAd = false;
 			ContinueTimeDown();
 			TipWindowManager.Instance.ShowTip(new TipUIContext(), "Tips_VideoUnready");
 			return;

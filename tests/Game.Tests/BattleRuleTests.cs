@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using BralaVik;
 using HedgehogTeam.EasyTouch;
 using iSlash;
@@ -128,6 +129,25 @@ public class BattleRuleTests
         Assert.Contains(GameEntry.UI.GetAllLoadedUIForms(), form => form.UIFormAssetName.Contains(UINameConst.TipMessageUI));
         Assert.Contains(GameEntry.UI.GetAllLoadedUIForms(), form => form.UIFormAssetName.Contains(UINameConst.BattleVideoRewardUI));
         Assert.Equal(gold, Common.Gold);
+        Engine.Reset();
+    }
+
+    [Fact]
+    public void TheReliveOffersVideoSaysItIsNotReadyOnEachTap()
+    {
+        // Nothing opens the relive offer here, and its video button shows only when a video is
+        // ready: it is opened as a box and its button's handler called, as on a device whose
+        // video was ready when the box opened.
+        GameScene.Start();
+        Statistics.instance.init(new GameObject("controller").AddComponent<Controller>(), 5);
+        SlashUIFramework.BattleWindowManager.Instance.ShowMessageBox(new BattleReliveUIContext(), GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(5));
+        Engine.RunSeconds(1);
+        BattleReliveUIForm relive = (BattleReliveUIForm)GameEntry.UI.GetAllLoadedUIForms().Single(form => form.UIFormAssetName.Contains(UINameConst.LifeItemsUI)).Logic;
+        relive.OnVideoButtonClick();
+        relive.OnVideoButtonClick();
+        Engine.RunSeconds(0.5f);
+
+        Assert.Equal(2, GameEntry.UI.GetAllLoadedUIForms().Count(form => form.UIFormAssetName.Contains(UINameConst.TipMessageUI)));
         Engine.Reset();
     }
 
