@@ -98,7 +98,7 @@ namespace BralaVik
 					return mItemEffects[i].mItemObj.transform.position;
 				}
 			}
-			return mItemEffectObjects[mItemEffects.Count].transform.position;
+			return mItemEffectObjects[Math.Min(mItemEffects.Count, mItemEffectObjects.Length - 1)].transform.position;
 		}
 
 
@@ -148,7 +148,7 @@ namespace BralaVik
 
 		void OnDisable()
 		{
-            for (int i = 0; i < mItemEffects.Count; i++)
+            for (int i = mItemEffects.Count - 1; i > -1; i--)
             {
                 RemoveItemEffect(mItemEffects[i]);
             }

@@ -99,7 +99,7 @@ namespace BralaVik
 
 		protected void SetIcon()
 		{
-			if (mEffectIcon != null)
+			if (mEffectIcon != null && mItem != null)
 			{
 				mEffectIcon.sprite = GameAtalasResource.Instance.GetSprite("GeneralUI", mItem.StateIcon);
 			}

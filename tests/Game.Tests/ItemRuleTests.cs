@@ -175,6 +175,26 @@ public class ItemRuleTests
         Assert.InRange(frames, 8 * 60 - 1, 8 * 60 + 1);
     }
 
+    [Fact]
+    public void TheStripRedrawsASlotWhoseItemIsDoneAndAnItemWithNoSlotLeftFliesToTheLast()
+    {
+        Board board = Battle(41, 40, 1);
+        Logic.Items.CleanPermanentItem();
+
+        // A broken shield's slot is redrawn, as the strip does when another slot goes.
+        PermanentItemEffect broken = new PermanentItemEffect(board, Slot(), Logic.Items.GetDrItems(1));
+        broken.RefreshItemObject(Slot());
+
+        // A strip of one slot, held by the power blade: a shield's effect flies to that slot.
+        GameObject strip = new GameObject("ItemEffects");
+        Slot().transform.SetParent(strip.transform);
+        strip.transform.GetChild(0).position = new Vector3(1, 2, 0);
+        BattleItemUIEffects effects = strip.AddComponent<BattleItemUIEffects>();
+        Engine.Step();
+        effects.TakeEffectItem(board, Logic.Items.GetDrItems(3));
+        Assert.Equal(new Vector3(1, 2, 0), effects.GetItemEffectPosition(1));
+    }
+
     /// <summary>
     /// One slot of the effect strip: its fill image, the icon and the count.
     /// </summary>
