@@ -113,7 +113,7 @@ namespace SlashUIFramework
 
             _waitToAddStack.Push(nextContext);
             MaskUIController.Instance.ShowMask();
-            GameEntry.UI.OpenUIForm(Utility.Asset.GetUIFormAsset(nextContext.Name), _formGroupName, new UIWindowData(this, true, userData));
+            nextContext.SerialID = GameEntry.UI.OpenUIForm(Utility.Asset.GetUIFormAsset(nextContext.Name), _formGroupName, new UIWindowData(this, true, userData));
         }
 
         /// <summary>
@@ -181,9 +181,9 @@ namespace SlashUIFramework
         public void Pop()
         {
             // Example with [A, B]: B moves to the leaving stack, leaving [A], and A's form opens
-            // again with push false. OnOpenSuccess then closes B and stores A's new serial id. An
-            // empty stack returns at once.
-            if (_contextStack.Count < 1)
+            // again with push false. OnOpenSuccess then closes B and stores A's new serial id. A
+            // stack of one screen or none returns at once, leaving its screen open.
+            if (_contextStack.Count < 2)
             {
                 return;
             }
@@ -236,14 +236,14 @@ namespace SlashUIFramework
         /// <summary>
         /// Closes every form this manager still holds, whether pending, stacked, leaving or a box,
         /// and empties all lists. HasUIForm skips ids whose forms are already closed, such as
-        /// covered screens.
+        /// covered screens; a pending screen still loading is dropped before it opens.
         /// </summary>
         public void Clear()
         {
             while (_waitToAddStack.Count > 0)
             {
                 UIContext context = _waitToAddStack.Pop();
-                if (GameEntry.UI.HasUIForm(context.SerialID))
+                if (GameEntry.UI.HasUIForm(context.SerialID) || GameEntry.UI.IsLoadingUIForm(context.SerialID))
                 {
                     GameEntry.UI.CloseUIForm(context.SerialID);
                 }

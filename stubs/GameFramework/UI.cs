@@ -2,10 +2,11 @@
 // UIGroupHelperBase and OpenUIFormSuccessEventArgs (and GameFramework.UI's IUIGroup, bare here: it
 // keeps that namespace, which the game imports).
 // Groups are children of UIInstanceRoot, each carrying the group helper. OpenUIForm returns a new
-// serial id at once; on a later frame the form opens: a closed instance of the same asset is
-// reused, or the view is instantiated under its group (OnInit once per instance), then OnOpen,
-// the group's depth/cover/reveal callbacks, and OpenUIFormSuccessEventArgs is fired (queued) with
-// the caller's user data. Open forms get OnUpdate every frame. CloseUIForm gives OnCover/OnPause,
+// serial id at once; on a later frame (IsLoadingUIForm until then) the form opens: a closed
+// instance of the same asset is reused, or the view is instantiated under its group (OnInit once
+// per instance), then OnOpen, the group's depth/cover/reveal callbacks, and
+// OpenUIFormSuccessEventArgs is fired (queued) with the caller's user data. Open forms get
+// OnUpdate every frame. CloseUIForm gives OnCover/OnPause,
 // OnClose (the object is deactivated) and keeps the instance for reuse. Covered forms are not
 // paused (the forms are opened without pausing the ones they cover).
 using System;
@@ -285,6 +286,11 @@ namespace UnityGameFramework.Runtime
         public bool HasUIForm(int serialId)
         {
             return GetUIForm(serialId) != null;
+        }
+
+        public bool IsLoadingUIForm(int serialId)
+        {
+            return m_Requests.Exists(r => r.SerialId == serialId);
         }
 
         public UIForm GetUIForm(int serialId)

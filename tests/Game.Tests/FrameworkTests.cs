@@ -32,9 +32,20 @@ public class FrameworkTests
         manager.Pop();
         int again = StepUntilOpen(UINameConst.StartUI, second, leaving: second);
 
+        // Pop on the one screen left keeps it open.
+        manager.Pop();
+        Engine.RunSeconds(1);
+        Assert.True(GameEntry.UI.HasUIForm(again));
+
         // The reopened form's id went onto the stack: Clear closes it.
         manager.Clear();
         Assert.False(GameEntry.UI.HasUIForm(again));
+
+        // A screen still loading when Clear runs never opens.
+        manager.Push(new LevelUIContext(), 1);
+        manager.Clear();
+        Engine.RunSeconds(1);
+        Assert.DoesNotContain(GameEntry.UI.GetAllLoadedUIForms(), form => form.UIFormAssetName.Contains(UINameConst.LevelUI));
         Engine.Reset();
     }
 
