@@ -1,9 +1,10 @@
 /*
  * Keeps one full-screen mask form that blocks touches during transitions. The first ShowMask opens
- * the form with this controller as user data. The open-success handler recognises that reference
- * and caches the form and its CanvasGroup. Later calls only toggle blocksRaycasts on the cached
- * form, which is never closed here. WindowManager reads IsHold to drop pushes and message boxes
- * while the mask holds.
+ * the form with this controller as user data; calls made while it loads open no other. The
+ * open-success handler recognises that reference and caches the form and its CanvasGroup, which
+ * blocks touches only if no CloseMask came while it loaded. Later calls only toggle blocksRaycasts
+ * on the cached form, which is never closed here. WindowManager reads IsHold to drop pushes and
+ * message boxes while the mask holds.
  */
 
 using GameFramework;
@@ -56,6 +57,7 @@ public class MaskUIController
         SerialId = ne.UIForm.SerialId;
         mMaskForm = ne.UIForm;
         maskCanvasGroup = mMaskForm.gameObject.GetOrAddComponent<CanvasGroup>();
+        maskCanvasGroup.blocksRaycasts = IsHold;
     }
 
     public void ShowMask()
@@ -63,7 +65,10 @@ public class MaskUIController
         if (!HasMask())
         {
             IsHold = true;
-            BralaVik.GameEntry.UI.OpenUIForm(BralaVik.Utility.Asset.GetUIFormAsset(BralaVik.UINameConst.MaskUI), "msg", this);
+            if (SerialId == -1)
+            {
+                SerialId = BralaVik.GameEntry.UI.OpenUIForm(BralaVik.Utility.Asset.GetUIFormAsset(BralaVik.UINameConst.MaskUI), "msg", this);
+            }
         }
         else
         {
@@ -73,9 +78,9 @@ public class MaskUIController
 
     public void CloseMask()
     {
+        IsHold = false;
         if (BralaVik.GameEntry.UI.HasUIForm(SerialId) && mMaskForm != null)
         {
-            IsHold = false;
             maskCanvasGroup.blocksRaycasts = false;
         }
     }

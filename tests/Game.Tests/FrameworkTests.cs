@@ -50,6 +50,24 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void TheMaskOpensOnceAndACloseWhileItLoadsReleasesIt()
+    {
+        // A controller whose mask form has not opened yet.
+        GameScene.Start();
+        MaskUIController.Instance = (MaskUIController)System.Activator.CreateInstance(typeof(MaskUIController), nonPublic: true);
+        int masks = GameEntry.UI.GetAllLoadedUIForms().Count(form => form.UIFormAssetName.Contains(UINameConst.MaskUI));
+        MaskUIController.Instance.ShowMask();
+        MaskUIController.Instance.ShowMask();
+        MaskUIController.Instance.CloseMask();
+        Engine.RunSeconds(1);
+
+        Assert.Equal(masks + 1, GameEntry.UI.GetAllLoadedUIForms().Count(form => form.UIFormAssetName.Contains(UINameConst.MaskUI)));
+        Assert.False(GameEntry.UI.GetUIForm(OpenSerial(UINameConst.MaskUI)).GetComponent<CanvasGroup>().blocksRaycasts);
+        Assert.False(MaskUIController.Instance.IsHold);
+        Engine.Reset();
+    }
+
+    [Fact]
     public void AnItemRowParsesItsColumnsAndParameters()
     {
         DRItems deformation = new DRItems();
