@@ -506,6 +506,7 @@ public class BattleUIForm : UGuiFormLogic
 		int count = ne.Count;
 		int id=ne.ItemID;
 		DRItems tmItem = GameEntry.DataTable.GetDataTable<DRItems>().GetDataRow(id);
+		GameEntry.Event.Fire(this, new TutorialEventArgs(TutorialOperation.ITEMINVALID, null));//触发技能无效操作
         if(tmItem.EffectAnimation!="0")
         {
 			string assetName = string.Format("Item_{0}", tmItem.EffectAnimation);
@@ -525,8 +526,6 @@ public class BattleUIForm : UGuiFormLogic
 				Logic.Items.UsePermanentItem(tmItem.Id, count);
 			});
 		}
-
-		GameEntry.Event.Fire(this, new TutorialEventArgs(TutorialOperation.ITEMINVALID, null));//触发技能无效操作
 
 
 	}
