@@ -34,9 +34,38 @@ public class FrameworkTests
         manager.Pop();
         int again = StepUntilOpen(UINameConst.StartUI, second, leaving: second);
 
+        // Pop on the one screen left keeps it open.
+        manager.Pop();
+        Engine.RunSeconds(1);
+        Assert.True(GameEntry.UI.HasUIForm(again));
+
         // The reopened form's id went onto the stack: Clear closes it.
         manager.Clear();
         Assert.False(GameEntry.UI.HasUIForm(again));
+
+        // A screen still loading when Clear runs never opens.
+        manager.Push(new LevelUIContext(), 1);
+        manager.Clear();
+        Engine.RunSeconds(1);
+        Assert.DoesNotContain(GameEntry.UI.GetAllLoadedUIForms(), form => form.UIFormAssetName.Contains(UINameConst.LevelUI));
+        Engine.Reset();
+    }
+
+    [Fact]
+    public void TheMaskOpensOnceAndACloseWhileItLoadsReleasesIt()
+    {
+        // A controller whose mask form has not opened yet.
+        GameScene.Start();
+        MaskUIController.Instance = (MaskUIController)System.Activator.CreateInstance(typeof(MaskUIController), nonPublic: true);
+        int masks = GameEntry.UI.GetAllLoadedUIForms().Count(form => form.UIFormAssetName.Contains(UINameConst.MaskUI));
+        MaskUIController.Instance.ShowMask();
+        MaskUIController.Instance.ShowMask();
+        MaskUIController.Instance.CloseMask();
+        Engine.RunSeconds(1);
+
+        Assert.Equal(masks + 1, GameEntry.UI.GetAllLoadedUIForms().Count(form => form.UIFormAssetName.Contains(UINameConst.MaskUI)));
+        Assert.False(GameEntry.UI.GetUIForm(OpenSerial(UINameConst.MaskUI)).GetComponent<CanvasGroup>().blocksRaycasts);
+        Assert.False(MaskUIController.Instance.IsHold);
         Engine.Reset();
     }
 
