@@ -65,11 +65,11 @@ public class DartDoomSystem : IInitializeSystem, IExecuteSystem
                         render.AddAsset("P_SplitDart_Brust");
                         render.AddPosition(entity.position.Position);
                         render.AddDestroyFrame(2);
+                    
+                    
+                        CreatChild(entity);
+                        entity.AddDestroyed(DestroyType.NormalDestroy);
                     }
-                    
-                    
-                    CreatChild(entity);
-                    entity.AddDestroyed(DestroyType.NormalDestroy);
                     break;
             }
         }

@@ -57,7 +57,7 @@ public class DartDragonChildMoveSystem : IExecuteSystem
             distance = Vector3.Distance(motherPos, childPos);
             if (distance > maxDistance)
             {
-                entity.position.Position += (motherPos - childPos) * (distance - maxDistance);
+                entity.position.Position += (motherPos - childPos).normalized * (distance - maxDistance);
             }
         }
     }

@@ -41,7 +41,7 @@ public class DartFissionChildMoveSystem : IExecuteSystem
             if (distance < 0.5f)
             {
                 entity.AddDestroyed(DestroyType.NormalDestroy);
-                return;
+                continue;
             }
 
             Vector2 position = Vector3.MoveTowards(entity.position.Position, pos,

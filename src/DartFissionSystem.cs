@@ -67,7 +67,7 @@ public class DartFissionSystem : IExecuteSystem
                         {
                             var child = _context.GetEntityWithID(dardFission.FissionChildComponentIDs[dardFission.RecoveryChildCount]);  
                             child.AddDartFissionRecovery(-1);
-                            dardFission.CalcTime = _timeService.CurTime() + dardFission.FissionIntervalTime;
+                            dardFission.CalcTime = _timeService.CurTime() + dardFission.RecoveryIntervalTime;
                             dardFission.RecoveryChildCount++;
                             entity.ReplaceDartEffect("EffectRecycle");
                         }

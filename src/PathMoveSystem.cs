@@ -51,12 +51,12 @@ public class PathMoveSystem :IInitializeSystem, IExecuteSystem
                 {
                     if (path.Status== MoveFromToStatus.From)
                     {
-                        entity.pathMove.CurrTargetPathIndex -= 1;
+                        entity.pathMove.CurrTargetPathIndex = System.Math.Max(entity.pathMove.CurrTargetPathIndex - 1, 0);
                         entity.pathMove.Status = MoveFromToStatus.To;
                     }
                     else
                     {
-                        entity.pathMove.CurrTargetPathIndex += 1;
+                        entity.pathMove.CurrTargetPathIndex = System.Math.Min(entity.pathMove.CurrTargetPathIndex + 1, path.Path.Count - 1);
                         entity.pathMove.Status = MoveFromToStatus.From;
                     }
                     positionInfo -= interVector;

@@ -29,8 +29,8 @@ public class ShapeHurtSystem : IInitializeSystem, IExecuteSystem
                 {
                     entity.ReplaceEffectStatus(true);
                     entity.shapeHurt.Status = ObstacleStatus.Hurt;
-                    continue;
                 }    
+                continue;
             }
             
             var shapeHurtComponent = entity.shapeHurt;

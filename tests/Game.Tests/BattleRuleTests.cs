@@ -88,6 +88,59 @@ public class BattleRuleTests
     }
 
     [Fact]
+    public void DartsOnAPathOrAMotherAndBurningObstaclesKeepToTheirRules()
+    {
+        Battle battle = new Battle();
+        GameContext game = battle.Contexts.game;
+
+        // A path dart turning at its last point, 0.2 from the border, turns back.
+        GameEntity walker = battle.Dart(new Vector2(2.8f, 0), false);
+        walker.AddPathMove(1.5f, new List<Vector2> { Vector2.zero, new Vector2(2.8f, 0) }, 1, MoveFromToStatus.To);
+        PathMoveSystem path = new PathMoveSystem(game);
+        path.Initialize();
+        for (int frame = 0; frame < 30; frame++)
+        {
+            Engine.Step();
+            path.Execute();
+        }
+        Assert.InRange(walker.position.Position.x, 1, 2.6f);
+
+        // A dragon's child 3 units behind its mother is brought back to its distance, 0.65.
+        GameEntity mother = battle.Dart(Vector2.zero, false);
+        mother.AddID(1);
+        mother.AddVelocity(new Vector2(1, 0));
+        GameEntity child = game.CreateEntity();
+        child.AddPosition(new Vector2(-3, 0));
+        child.AddVelocity(new Vector2(1, 0));
+        child.AddDartDragonChild(1, 0.65f);
+        new DartDragonChildMoveSystem(game, Services.Singleton.TimeService).Execute();
+        Assert.Equal(-0.65f, child.position.Position.x, 3);
+
+        // A doom dart bombed at the win just as it explodes bursts into nothing.
+        GameEntity doom = battle.Dart(Vector2.one, false);
+        doom.AddDartDoom(0, 0, DoomDartStatus.WillExplode);
+        doom.AddDestroyed(DestroyType.BombDestroy);
+        DartDoomSystem doomSystem = new DartDoomSystem(battle.Contexts, Services.Singleton.TimeService, new LevelDataService(null));
+        doomSystem.Initialize();
+        doomSystem.Execute();
+        Assert.Equal(3, game.GetEntities(GameMatcher.DartInfo).Length);
+
+        // An obstacle with no interval between its burns burns on past its 1 s.
+        GameEntity bar = battle.Bar(ObstacleStatus.Normal);
+        bar.AddMainShape(bar.shapeInfo.shapes);
+        bar.shapeHurt.IntervalTime = 0;
+        ShapeHurtSystem hurt = new ShapeHurtSystem(game);
+        hurt.Initialize();
+        for (int frame = 0; frame < 120; frame++)
+        {
+            Engine.Step();
+            hurt.Execute();
+            Assert.True(bar.effectStatus.Status);
+            Assert.Equal(ObstacleStatus.Hurt, bar.shapeHurt.Status);
+        }
+    }
+
+    [Fact]
     public void TheTargetPercentWinsAndALossNearItMayBeRelivedOnce()
     {
         GameScene.Start();
