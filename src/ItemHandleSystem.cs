@@ -118,7 +118,10 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
             {
                 MainController.ChangeSlowEffect(false);
             }
-            SlowDown(float.Parse(_dataService.GetItemParam(entity.itemInfo.Info.ID,"timeSpeed")));
+            else
+            {
+                SlowDown(float.Parse(_dataService.GetItemParam(entity.itemInfo.Info.ID,"timeSpeed")));
+            }
 
         }
     }
@@ -146,7 +149,7 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
         }
         else
         {
-            _contexts.gameInfo.itemShield.Count+=num;
+            _contexts.gameInfo.ReplaceItemShield(true, _contexts.gameInfo.itemShield.Count + num);
         }
     }
 

@@ -14,11 +14,14 @@ using Xunit;
 public class ItemRuleTests
 {
     /// <summary>
-    /// A battle board for the item rules: it answers the counts Statistics.CanUseItem asks for.
+    /// A battle board for the item rules: it answers the counts Statistics.CanUseItem asks for,
+    /// and keeps whether the slow effect shows and the shield counts it heard.
     /// </summary>
-    private class Board : BaseController
+    private class Board : BaseController, IItemShieldListener
     {
         public readonly Dictionary<GameInfoType, int> Counts = new Dictionary<GameInfoType, int>();
+        public readonly List<int> Shields = new List<int>();
+        public bool SlowEffect;
 
         public override bool isRunning() { return true; }
         public override bool isTutorial() { return false; }
@@ -26,7 +29,8 @@ public class ItemRuleTests
         public override void ChangeBackgroundColor(Color topColor, Color bottomColor) { }
         public override void Shake(float magnitude, float time, bool shakeBackground, float maxMagnitudeTime, bool useUnscaledTime) { }
         public override void TriggerVibrate(Impact impact, float time) { }
-        public override void ChangeSlowEffect(bool isShow) { }
+        public override void ChangeSlowEffect(bool isShow) { SlowEffect = isShow; }
+        public void OnItemShield(GameInfoEntity entity, bool Add, int Count) { Shields.Add(Count); }
     }
 
     /// <summary>
@@ -141,6 +145,28 @@ public class ItemRuleTests
         Assert.All(speeds.Take(7 * 60), speed => Assert.Equal(0.5f, speed));
         Assert.All(speeds.Skip(8 * 60 + 2), speed => Assert.Equal(1f, speed));
         Assert.True(sandglass.hasDestroyed);
+        Assert.False(board.SlowEffect);
+    }
+
+    [Fact]
+    public void ASecondShieldRaisesTheCountItsListenersHear()
+    {
+        Board board = Battle(41, 40, 1);
+        Contexts contexts = new Contexts();
+        contexts.game.SetMainContrller(board);
+        contexts.gameInfo.CreateEntity().AddItemShieldListener(board);
+        ItemHandleSystem items = new ItemHandleSystem(contexts, new LevelDataService(null), new RandomService(),
+            new UnityTimeService(), new LogService(), new SoundService(), new GameService());
+        ItemShieldEventSystem shields = new ItemShieldEventSystem(contexts);
+        items.Initialize();
+        for (int used = 0; used < 2; used++)
+        {
+            contexts.game.CreateEntity().AddItemInfo("item_1", new ItemInfo { ID = 1 });
+            items.Execute();
+            shields.Execute();
+        }
+
+        Assert.Equal(new[] { 1, 2 }, board.Shields);
     }
 
     [Fact]
