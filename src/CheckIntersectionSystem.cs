@@ -128,7 +128,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
                     //如果移动末尾点没有感到一个交点，那么也可能有一个(0,0)点
                     if (interSection.index != _cross.intersection.LastPoint.index 
                         && previous.index != interSection.index  
-                        && interSection.x != 0 && interSection.y != 0)
+                        && (interSection.x != 0 || interSection.y != 0))
                     {
                         _cross.intersection.IntList.Add(interSection);
                     }
