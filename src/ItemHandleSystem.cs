@@ -119,7 +119,10 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
             {
                 MainController.ChangeSlowEffect(false);
             }
-            SlowDown(float.Parse(_dataService.GetItemParam(entity.itemInfo.Info.ID,"timeSpeed"), CultureInfo.InvariantCulture));
+            else
+            {
+                SlowDown(float.Parse(_dataService.GetItemParam(entity.itemInfo.Info.ID,"timeSpeed"), CultureInfo.InvariantCulture));
+            }
 
         }
     }
@@ -147,7 +150,7 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
         }
         else
         {
-            _contexts.gameInfo.itemShield.Count+=num;
+            _contexts.gameInfo.ReplaceItemShield(true, _contexts.gameInfo.itemShield.Count + num);
         }
     }
 
