@@ -31,8 +31,8 @@ public class DartView : MonoBehaviour, IView, IGamePositionListener, IGameDestro
 
         var position = e.position.Position;
         transform.position = position;
-        if (GetComponent<Slicer2D>() == null) gameObject.AddComponent<Slicer2D>(); 
-        if (GetComponent<CircleCollider2D>() == null) gameObject.AddComponent<CircleCollider2D>();
+        gameObject.GetOrAddComponent<Slicer2D>(); 
+        gameObject.GetOrAddComponent<CircleCollider2D>();
 
         var spriteRenderer = GetComponent<SpriteRenderer>();
         if (spriteRenderer != null)
