@@ -95,7 +95,7 @@ public class DartView : MonoBehaviour, IView, IGamePositionListener, IGameDestro
         if (type == DestroyType.BombDestroy)
         {
             GameObject prefab = (GameObject)BattleResource.GetAsset("P_DartSplitEffect");
-            GameObject dartSplitEffect = GameObject.Instantiate(prefab) as GameObject;
+            GameObject dartSplitEffect = GameObject.Instantiate(prefab);
             dartSplitEffect.transform.SetParent(this.gameObject.transform.parent);
             dartSplitEffect.transform.localPosition = new Vector3(this.gameObject.transform.localPosition.x, this.gameObject.transform.localPosition.y, ZCollection.EffectZ);
             _sliceCompComponent.Slice(this.gameObject);

@@ -109,7 +109,7 @@ public class LineCompView {
     private FlashLine CreateFlashLine()
     {
         GameObject prefab = (GameObject)BattleResource.GetAsset("P_SlashRay");
-        GameObject tmpGameObject = GameObject.Instantiate(prefab) as GameObject;
+        GameObject tmpGameObject = GameObject.Instantiate(prefab);
         tmpGameObject.name = "Slash-Ray ";
         tmpGameObject.transform.parent = _lineParent;
         FlashLine flashline = tmpGameObject.GetComponent<FlashLine>();
@@ -136,7 +136,7 @@ public class LineCompView {
     private FlashLine CreatePowerFlashLine()
     {
         GameObject prefab = (GameObject)BattleResource.GetAsset("P_SlashRay_Fire");
-        GameObject tmpGameObject = GameObject.Instantiate(prefab) as GameObject;
+        GameObject tmpGameObject = GameObject.Instantiate(prefab);
         tmpGameObject.name = "Slash-Ray_Power ";
         tmpGameObject.transform.parent = _lineParent;
         FlashLine flashline = tmpGameObject.GetComponent<FlashLine>();

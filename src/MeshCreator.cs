@@ -169,7 +169,7 @@ public class MeshCreator : MonoBehaviour
         int[] indices2;
         int[] indices3;
 
-        MeshFilter meshFilter = GetComponent<MeshFilter>() as MeshFilter;
+        MeshFilter meshFilter = GetComponent<MeshFilter>();
         Destroy(meshFilter.mesh);
         meshFilter.mesh = null;
 
@@ -430,7 +430,7 @@ public class MeshCreator : MonoBehaviour
         if (!textureOffsetSet)
         {
             textureOffsetSet = true;
-            Mesh m = (GetComponent<MeshFilter>() as MeshFilter).mesh;
+            Mesh m = GetComponent<MeshFilter>().mesh;
             
             Vector2[] uv = m.uv;
             extraTextureOffset = anExtraTextureOffset;
@@ -866,8 +866,8 @@ public class MeshCreator : MonoBehaviour
         dn.Normalize();
         dp.Normalize();
 
-        Vector3 p2 = current + (Vector3)tmpPrev * (float)lengthPtoC + (Vector3)dp * (float)prevInset * gk;
-        Vector3 n2 = current + (Vector3)tmpNext * (float)lengthNtoC2 + (Vector3)dn * (float)nextInset * gk;
+        Vector3 p2 = current + tmpPrev * (float)lengthPtoC + dp * (float)prevInset * gk;
+        Vector3 n2 = current + tmpNext * (float)lengthNtoC2 + dn * (float)nextInset * gk;
         return usePrev ? n2 : p2;
     }
 
@@ -1186,7 +1186,7 @@ public class MeshCreator : MonoBehaviour
         if (z < 0)
         {
             float sphereFactor=1f;
-            testRadius = -z * ((float)(5) * sphereFactor);
+            testRadius = -z * (5f * sphereFactor);
         }
 		
 		MeshCreatorHelper.SliceResult sliceResult = MeshCreatorHelper.Slice(cutPoint1, cutPoint2, 

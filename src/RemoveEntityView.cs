@@ -38,7 +38,7 @@ public class RemoveEntityView : MonoBehaviour
         {
             moveEffect = (GameObject)BattleResource.GetAsset("P_MoveEffect");
         }
-        GameObject go = UnityEngine.Object.Instantiate(moveEffect) as GameObject;
+        GameObject go = UnityEngine.Object.Instantiate(moveEffect);
         go.transform.position = gameObject.transform.position;
         go.transform.parent = gameObject.transform.parent;
         MoveToMoneny mtm = go.GetComponent<MoveToMoneny>();

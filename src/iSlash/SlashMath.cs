@@ -563,7 +563,7 @@ namespace iSlash
 				int i = (int)(count*percent);
 				float d = 0f;
 				float per = percent;
-				float step = 1.0f/((float)count);
+				float step = 1.0f/count;
 				
 				if(deltaLength>0)
 				{
