@@ -52,7 +52,7 @@ public class DartView : MonoBehaviour, IView, IGamePositionListener, IGameDestro
         SmoothTrail trail = GetComponentInChildren<SmoothTrail>();
         if (trail != null)
         {
-            if (dardData.DartType == 3 || dardData.DartType == 7)
+            if (dardData.DartType == (int)DartType.Dragon || dardData.DartType == (int)DartType.DragonChild)
             {
                 trail.Emit = false;
             }

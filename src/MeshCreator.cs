@@ -811,7 +811,7 @@ public class MeshCreator : MonoBehaviour
             if (angle > 90)
             {
                 angle = angle - 90;
-                float ff = (float)(nextInset / System.Math.Cos(0.0174532923847437 * angle));
+                float ff = (float)(nextInset / System.Math.Cos(Mathf.Deg2Rad * angle));
                 return current + tmpPrev * ff;
             }
             else if (angle == 90)
@@ -821,7 +821,7 @@ public class MeshCreator : MonoBehaviour
             }
             else
             {
-                float ff = (float)(nextInset / System.Math.Sin(0.0174532923847437 * angle));
+                float ff = (float)(nextInset / System.Math.Sin(Mathf.Deg2Rad * angle));
                 return current + tmpPrev * ff;
             }
 
@@ -831,7 +831,7 @@ public class MeshCreator : MonoBehaviour
             if (angle > 90)
             {
                 angle = angle - 90;
-                float ff = (float)(prevInset / System.Math.Cos(0.0174532923847437 * angle));
+                float ff = (float)(prevInset / System.Math.Cos(Mathf.Deg2Rad * angle));
                 return current + tmpNext * ff;
             }
             else if (angle == 90)
@@ -841,7 +841,7 @@ public class MeshCreator : MonoBehaviour
             }
             else
             {
-                float ff = (float)(prevInset / System.Math.Sin(0.0174532923847437 * angle));
+                float ff = (float)(prevInset / System.Math.Sin(Mathf.Deg2Rad * angle));
                 return current + tmpNext * ff;
             }
         }
@@ -850,7 +850,7 @@ public class MeshCreator : MonoBehaviour
             return current;
         }
 
-        double alpha = (180 - angle) * 0.0174532923847437;
+        double alpha = (180 - angle) * Mathf.Deg2Rad;
 
         double q = (Math.Pow(prevInset, 2) + Math.Pow(nextInset, 2) - 2 * prevInset * nextInset * Math.Cos(alpha)) / Math.Pow(Math.Sin(alpha), 2);
 

@@ -29,7 +29,7 @@ namespace iSlash
         public static ShapePoint Rotate(ShapePoint point, float angle)
         {
             //if this is not multiplied by -1, its meaning is to return clockwise rotated point, else counter clockwise rotated point. 
-            angle = -angle * .0174532925f;
+            angle = -angle * Mathf.Deg2Rad;
             float cosValue = Mathf.Cos(angle);
             float sinValue = Mathf.Sin(angle);
 
