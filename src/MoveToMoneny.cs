@@ -95,14 +95,14 @@ public class MoveToMoneny : MonoBehaviour
         }
 
     }
-    internal void Init(RemoveEntityView gameObject)
+    internal void Init(RemoveEntityView removeView)
     {
-        gameObject.gameObject.SetActive(false);
-        parent = gameObject;
+        removeView.gameObject.SetActive(false);
+        parent = removeView;
         par = GetComponentInChildren<ParticleSystem>();
     
-        float a = SlashMath.PolyArea(parent.ShapeComponent.OriginPoints);
-        int pMaxcount = ((int)(a)) * 5;
+        float area = SlashMath.PolyArea(parent.ShapeComponent.OriginPoints);
+        int pMaxcount = ((int)(area)) * 5;
         if (pMaxcount < 5)
             pMaxcount = 5;
         var main = par.main;
@@ -114,7 +114,7 @@ public class MoveToMoneny : MonoBehaviour
         shape.mesh = parent.ShapeComponent.MeshFilter.sharedMesh;
         ParticleSystem.MinMaxGradient parColor;
         parColor = par.main.startColor;
-        parColor.color = gameObject.ShapeColor;
+        parColor.color = removeView.ShapeColor;
         var t1 = par.main.GetType();
         var p1 = t1.GetProperty("startColor");
         p1.SetValue(par.main, parColor,null);

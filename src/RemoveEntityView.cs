@@ -17,11 +17,11 @@ public class RemoveEntityView : MonoBehaviour
                      MeshCreator mainMeshCreator, Color color)
     {
         gameObject.layer = parent.layer;
-        var transform = parent.transform;
-        gameObject.transform.parent = transform.parent;
-        gameObject.transform.localPosition = transform.localPosition;
-        gameObject.transform.localScale = transform.localScale;
-        gameObject.transform.localRotation = transform.localRotation;
+        var parentTransform = parent.transform;
+        gameObject.transform.parent = parentTransform.parent;
+        gameObject.transform.localPosition = parentTransform.localPosition;
+        gameObject.transform.localScale = parentTransform.localScale;
+        gameObject.transform.localRotation = parentTransform.localRotation;
         ShapeColor = color;
         ShapeComponent = new ShapeCompView();
         ShapeComponent.Init(gameObject,  Shape, points, shapeMaterial, meshSettings);
