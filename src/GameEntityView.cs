@@ -57,9 +57,9 @@ public class GameEntityView : MonoBehaviour, IView, ICutInfoListener, IGameDestr
         mArr[2] = leftM;
         GlowEffect.GlowColor = Color;
         //创建网格
-        MeshCreatorSettings settings1 = new MeshCreatorSettings(settings.UpperHeight, settings.UpperInset, settings.BevelHeight,
+        MeshCreatorSettings meshSettings = new MeshCreatorSettings(settings.UpperHeight, settings.UpperInset, settings.BevelHeight,
              settings.BevelInset, settings.BaseHeight, settings.CornerBevel);
-        ShapeComponent.Init(this.gameObject, Shape, pointArray, mArr, settings1);
+        ShapeComponent.Init(this.gameObject, Shape, pointArray, mArr, meshSettings);
         ShapeComponent.MeshRenderer.shadowCastingMode = ShadowCastingMode.Off;
     }
 
@@ -109,15 +109,15 @@ public class GameEntityView : MonoBehaviour, IView, ICutInfoListener, IGameDestr
     {
         int iPointCountMain = remaingShapePoints.Length;
         Vector3[] arrPointMain = new Vector3[iPointCountMain];
-        int[] arrPointMain1 = new int[iPointCountMain];
+        int[] cutFlags = new int[iPointCountMain];
         for (int i = 0; i < iPointCountMain; ++i)
         {
             arrPointMain[i] = new Vector3(remaingShapePoints[i].x, remaingShapePoints[i].y, 0);
-            arrPointMain1[i] = remaingShapePoints[i].cut;
+            cutFlags[i] = remaingShapePoints[i].cut;
         }
 
         this.ShapeComponent.ShapePoints = remaingShapePoints;
-        this.ShapeComponent.MeshCreator.Cut(arrPointMain, removedShapePoints, arrPointMain1, p1, p2, usingFirstShape, firstShapeIsToTheRightOfCut);
+        this.ShapeComponent.MeshCreator.Cut(arrPointMain, removedShapePoints, cutFlags, p1, p2, usingFirstShape, firstShapeIsToTheRightOfCut);
     }
 
     //创建切开的部位

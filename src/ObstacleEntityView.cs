@@ -73,10 +73,10 @@ public class ObstacleEntityView : MonoBehaviour, IView, IGameDestroyedListener, 
     public void Init(Vector3[] points, Vector2 position, float angle, MeshCreatorSettings settings, GameObject parent)
     {
         var num = points.Length;
-        var array = new ShapePoint[num];
+        var shapePoints = new ShapePoint[num];
         for (var i = 0; i < num; i++)
         {
-            array[i] = new ShapePoint(points[i].x, points[i].y, ShapePointType.Normal, i);
+            shapePoints[i] = new ShapePoint(points[i].x, points[i].y, ShapePointType.Normal, i);
         }
 
         Material[] materials = null;
@@ -84,7 +84,7 @@ public class ObstacleEntityView : MonoBehaviour, IView, IGameDestroyedListener, 
         var m2 = (Material)BattleResource.GetAsset("M_Iron");
         var m3 = (Material)BattleResource.GetAsset("M_Iron");
         materials = new[] {m1, m2, m3};
-        InitShape(array, materials, settings);
+        InitShape(shapePoints, materials, settings);
         gameObject.transform.parent = parent.transform.parent;
         UpdateShapePointsByPositionAndAngle(position, angle);
         _position = Vector3.zero;
@@ -205,18 +205,18 @@ public class ObstacleEntityView : MonoBehaviour, IView, IGameDestroyedListener, 
                               Vector2 p2, bool usingFirstShape, bool firstShapeIsToTheRightOfCut, MeshCreator mainMeshCreator = null)
     {
         var num = remaingShapePoints.Length;
-        var vector3Array = new Vector3[num];
-        var intArray = new int[num];
+        var vertices = new Vector3[num];
+        var cutFlags = new int[num];
         for (int i = 0; i < num; i++)
         {
-            vector3Array[i] = new Vector3(remaingShapePoints[i].x, remaingShapePoints[i].y, 0);
-            intArray[i] = remaingShapePoints[i].cut;
+            vertices[i] = new Vector3(remaingShapePoints[i].x, remaingShapePoints[i].y, 0);
+            cutFlags[i] = remaingShapePoints[i].cut;
         }
 
         ShapeComponent.OriginPoints = (ShapePoint[]) remaingShapePoints.Clone();
         ShapeComponent.ShapePoints = (ShapePoint[]) remaingShapePoints.Clone();
         UpdateShapPoint();
-        ShapeComponent.MeshCreator.Cut(vector3Array, removedShapePoints, intArray, p1, p2, usingFirstShape,
+        ShapeComponent.MeshCreator.Cut(vertices, removedShapePoints, cutFlags, p1, p2, usingFirstShape,
             firstShapeIsToTheRightOfCut);
     }
 }
