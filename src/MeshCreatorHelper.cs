@@ -202,8 +202,8 @@ public class MeshCreatorHelper
 		int iPoint1Cut = shapePoints[iPoint1.index].cut;
 		int iPoint2Cut = shapePoints[iPoint2.index].cut;
 		
-		bool areBothPointsCut1 = iPoint1Cut == 1 || iPoint1Cut == 2;
-		bool areBothPointsCut2 = iPoint2Cut == 1 || iPoint2Cut == 2;
+		bool isPoint1Cut = iPoint1Cut == 1 || iPoint1Cut == 2;
+		bool isPoint2Cut = iPoint2Cut == 1 || iPoint2Cut == 2;
 		
 		ShapePoint point;
 		int index = 0;
@@ -231,8 +231,8 @@ public class MeshCreatorHelper
 
 			if (iPoint1.index == i)
 			{
-				r1p1 = new ShapePoint(iPoint1.x, iPoint1.y, ShapePointType.Normal, index++, areBothPointsCut1 ? 2 : 1);
-				r1p2 = new ShapePoint(iPoint2.x, iPoint2.y, iPoint2.type, index++, areBothPointsCut2 ? 2 : -1);
+				r1p1 = new ShapePoint(iPoint1.x, iPoint1.y, ShapePointType.Normal, index++, isPoint1Cut ? 2 : 1);
+				r1p2 = new ShapePoint(iPoint2.x, iPoint2.y, iPoint2.type, index++, isPoint2Cut ? 2 : -1);
 
 				tmpSlicePoints1.Add(r1p1);
 				tmpSlicePoints1.Add(r1p2);
@@ -270,7 +270,7 @@ public class MeshCreatorHelper
 		ret.isSlice1Tangled = AreAddedEdgesTangled(tmpSlicePoints1, cutPoint1.index, cutPoint2.index);
 
 		index = 0;	
-		var r2p1 = new ShapePoint(iPoint1.x, iPoint1.y, iPoint1.type, index++, areBothPointsCut1 ? 2 : -1);
+		var r2p1 = new ShapePoint(iPoint1.x, iPoint1.y, iPoint1.type, index++, isPoint1Cut ? 2 : -1);
 		tmpSlicePoints2.Add(r2p1);
 
 		cutPoint1 = r2p1;
@@ -282,7 +282,7 @@ public class MeshCreatorHelper
 
 			if (iPoint2.index == i)
 			{
-				r2p1 = new ShapePoint(iPoint2.x, iPoint2.y, ShapePointType.Normal, index++, areBothPointsCut2 ? 2 : 1);
+				r2p1 = new ShapePoint(iPoint2.x, iPoint2.y, ShapePointType.Normal, index++, isPoint2Cut ? 2 : 1);
 				cutPoint2 = r2p1;
 				tmpSlicePoints2.Add(r2p1);
 				break;

@@ -56,13 +56,13 @@ public class ShapeUtils
 	/// <returns></returns>
 	public static bool IsIntersected(ShapePoint[] shapes, Vector2 startPoint, Vector2 endPoint)
 	{
-		IntersectionPoint outtersectionPoint;
+		IntersectionPoint intersectionPoint;
 		int vertexCount = shapes.Length;
 		for (int i = 0; i < vertexCount; i++)
 		{
 			ShapePoint shapePointOne = shapes[i];
 			ShapePoint shapePointTwo = shapes[(i + 1) % vertexCount];
-			if (SlashMath.SegmentsIntersection(startPoint, endPoint, shapePointOne, shapePointTwo, out outtersectionPoint, 0.1f))
+			if (SlashMath.SegmentsIntersection(startPoint, endPoint, shapePointOne, shapePointTwo, out intersectionPoint, 0.1f))
 			{
 				return true;
 			}
