@@ -9,7 +9,7 @@ public class AnimationLine
     private GameObject _whiteLine;
     private bool _isActive = false;
 
-    public AnimationLine(Material white, float whiteWitdh,Material red ,float redWith, GameObject parent, bool isBind = true, bool isLoop = true)
+    public AnimationLine(Material white, float whiteWidth,Material red ,float redWidth, GameObject parent, bool isBind = true, bool isLoop = true)
     {
         WhiteMaterial = GameObject.Instantiate(white);
         if (!isBind)
@@ -29,7 +29,7 @@ public class AnimationLine
         _whiteLine = new GameObject("whitLine");
         var lineComponent = _whiteLine.AddComponent<LineRenderer>();
         lineComponent.useWorldSpace = false;
-        lineComponent.endWidth = lineComponent.startWidth = whiteWitdh;
+        lineComponent.endWidth = lineComponent.startWidth = whiteWidth;
         lineComponent.material = WhiteMaterial;
         lineComponent.receiveShadows = false;
         lineComponent.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
@@ -43,13 +43,13 @@ public class AnimationLine
         if (RedMaterial)
         {
             _redLine = new GameObject("redLine");
-            var lineComponent1 = _redLine.AddComponent<LineRenderer>();
-            lineComponent1.material = RedMaterial;
-            lineComponent1.useWorldSpace = false;
-            lineComponent1.receiveShadows = false;
-            lineComponent1.endWidth = lineComponent1.startWidth = redWith;
-            lineComponent1.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
-            lineComponent1.loop = isLoop;
+            var redLineComponent = _redLine.AddComponent<LineRenderer>();
+            redLineComponent.material = RedMaterial;
+            redLineComponent.useWorldSpace = false;
+            redLineComponent.receiveShadows = false;
+            redLineComponent.endWidth = redLineComponent.startWidth = redWidth;
+            redLineComponent.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+            redLineComponent.loop = isLoop;
             _redLine.transform.parent = parent.transform;
             _redLine.transform.localPosition = Vector3.zero;
             _redLine.transform.localEulerAngles = Vector3.zero;

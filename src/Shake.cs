@@ -70,20 +70,20 @@ public class Shake : MonoBehaviour
         }
         else
         {
-            var flag = true;
+            var shakeThisFrame = true;
             if ( timeScale != 1 )
             {
                 if ( frameTime > 0 )
                 {
                     frameTime -= timeScale;
-                    flag = false;
+                    shakeThisFrame = false;
                 }
                 else
                 {
                     frameTime = 1;
                 }
             }
-            if ( flag )
+            if ( shakeThisFrame )
             {
                 var t = 1f - (curTime / _time);
                 if (_maxMagnitudeTime == 0)
