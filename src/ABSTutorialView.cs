@@ -10,8 +10,7 @@ public abstract class ABSTutorialView : AbstractView
     {
         base.Link(entity, context);
         _Camera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
-        var gameEntity = (GameEntity)entity;
-        _entity = gameEntity;
+        _entity = (GameEntity)entity;
         BralaVik.GameEntry.Event.Subscribe(TutorialEventArgs.EventId, OnTutorialEvent);
     }
 

@@ -97,7 +97,7 @@ public class GameEntityView : MonoBehaviour, IView, ICutInfoListener, IGameDestr
         //创建新的物体来表示切开的部分
         Vector2 positionOffset;
         RemovedShapeForce(point1, point2, usingFirstShape == firstShapeIsToTheRightOfCut, cutInverval, out positionOffset);
-        GameObject removeShape = CreateRemoveShape(shapePoints2, positionOffset);
+        CreateRemoveShape(shapePoints2, positionOffset);
 
         Services.Singleton.SoundService.PlaySound("Effect_Battle_SliceSucess",false);
 

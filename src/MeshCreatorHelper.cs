@@ -452,7 +452,6 @@ public class MeshCreatorHelper
 			for(int index = 0; index < tmpIntersections.Count; index++)
 			{
 				IntersectionPoint inPoint = tmpIntersections[index];
-				inPoint = tmpIntersections[index];
 
 				float inDist1 = Vector2.SqrMagnitude(unscaledPoint1 - new Vector2(inPoint.x, inPoint.y));
 				float inDist2 = Vector2.SqrMagnitude(unscaledPoint2 - new Vector2(inPoint.x, inPoint.y));

@@ -14,8 +14,8 @@ public class TutorialRedLineView : ABSTutorialView
             tutorialInfo.GetFloatParam("fromY"));
         var to = new Vector3(tutorialInfo.GetFloatParam("toX"),
             tutorialInfo.GetFloatParam("toY"));
-        transform.SetPositionX(from.x);;
-        transform.SetPositionY(from.y);;
+        transform.SetPositionX(from.x);
+        transform.SetPositionY(from.y);
         var normalize = (from - to).normalized * 0.5f;
         var p1 = from + normalize;
         var p2 = to - normalize;
