@@ -20,7 +20,7 @@ public class BonusView : AbstractView
     //second click
     bool isSelected = false;
 
-    Vector2 vec;
+    Vector2 moveDirection;
 
     public SpriteRenderer _ItemRenderer;
     public SpriteRenderer _CircleRenderer;
@@ -81,7 +81,7 @@ public class BonusView : AbstractView
             return;
         }
         float d = _timeService.DeltaTime() * MoveSpeed;
-        transform.Translate(vec * d);
+        transform.Translate(moveDirection * d);
         
         if (!IsInView())
         {
@@ -159,8 +159,8 @@ public class BonusView : AbstractView
     /// </summary>
     public void OnInDone()
     {
-        vec = Vector2.zero - (Vector2)transform.position;
-        vec.Normalize();
+        moveDirection = Vector2.zero - (Vector2)transform.position;
+        moveDirection.Normalize();
         isMove = true;
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 public class CreateBackGroundEffect : MonoBehaviour
 {
     public SpriteRenderer _BackgroundRenderer;
-    private float _TempParam;
+    private float _ScrollOffset;
 
     public Transform _BackgroundItemSlow;
     public MeshRenderer _BackgroundItemSlowLeft1;
@@ -37,7 +37,7 @@ public class CreateBackGroundEffect : MonoBehaviour
         var height = Camera.main.orthographicSize * 2;
         var width = height * Screen.width / Screen.height;
         _BackgroundRenderer.size = new Vector2(width, height);
-        _TempParam = 0;
+        _ScrollOffset = 0;
 
         var halfwidith = width / 2;
         _BackgroundItemSlowLeft1.transform.SetLocalPositionX(-halfwidith);
@@ -80,7 +80,7 @@ public class CreateBackGroundEffect : MonoBehaviour
                     _MaterialRight1.color = ShowAlpha;
                 }
 
-                _TempParam += deltaTime * Speed;
+                _ScrollOffset += deltaTime * Speed;
                 break;
             case ShowState.Hide:
                 HideTime -= deltaTime;
@@ -90,7 +90,7 @@ public class CreateBackGroundEffect : MonoBehaviour
                     return;
                 }
 
-                _TempParam += deltaTime * Speed * (20 - HideTime * 10);
+                _ScrollOffset += deltaTime * Speed * (20 - HideTime * 10);
                 var HideAlpha = new Color(1, 1, 1, 0.5f * HideTime);
                 _MaterialLeft1.color = HideAlpha;
                 _MaterialLeft2.color = HideAlpha;
@@ -101,15 +101,15 @@ public class CreateBackGroundEffect : MonoBehaviour
                 throw new ArgumentOutOfRangeException();
         }
 
-        if (_TempParam >= 100)
+        if (_ScrollOffset >= 100)
         {
-            _TempParam = 0;
+            _ScrollOffset = 0;
         }
 
-        _MaterialLeft1.SetTextureOffset("_MainTex", new Vector2(0, _TempParam));
-        _MaterialLeft2.SetTextureOffset("_MainTex", new Vector2(0, _TempParam * SpeedOffset));
-        _MaterialRight2.SetTextureOffset("_MainTex", new Vector2(0, _TempParam));
-        _MaterialRight1.SetTextureOffset("_MainTex", new Vector2(0, _TempParam * SpeedOffset));
+        _MaterialLeft1.SetTextureOffset("_MainTex", new Vector2(0, _ScrollOffset));
+        _MaterialLeft2.SetTextureOffset("_MainTex", new Vector2(0, _ScrollOffset * SpeedOffset));
+        _MaterialRight2.SetTextureOffset("_MainTex", new Vector2(0, _ScrollOffset));
+        _MaterialRight1.SetTextureOffset("_MainTex", new Vector2(0, _ScrollOffset * SpeedOffset));
     }
 
     // 重置冲击波表现
@@ -118,11 +118,11 @@ public class CreateBackGroundEffect : MonoBehaviour
         state = ShowState.Normal;
         _BackgroundItemSlow.gameObject.SetActive(false);
 
-        var HProp = new Color(1f, 1f, 1f, 0);
-        _MaterialLeft1.color = HProp;
-        _MaterialLeft2.color = HProp;
-        _MaterialRight2.color = HProp;
-        _MaterialRight1.color = HProp;
+        var HiddenColor = new Color(1f, 1f, 1f, 0);
+        _MaterialLeft1.color = HiddenColor;
+        _MaterialLeft2.color = HiddenColor;
+        _MaterialRight2.color = HiddenColor;
+        _MaterialRight1.color = HiddenColor;
     }
 
     // 开启冲击波表现
