@@ -57,7 +57,7 @@ namespace UnityEngine
             foreach (var c in src.m_Components)
             {
                 Component copy;
-                if (c is Transform st)
+                if (c is Transform)
                 {
                     var t = (Transform)Activator.CreateInstance(c.GetType(), true);
                     go.m_Transform = t;
