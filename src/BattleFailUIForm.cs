@@ -106,9 +106,9 @@ public class BattleFailUIForm : Game.GameFramework.Extensions.UI.UGuiFormLogic
     void ShowTip()
     {
 
-        bool isHammer = Logic.Items.IsUnlockItem(1);
-        bool isDynamenhite = Logic.Items.IsUnlockItem(2);
-        bool isTNT = Logic.Items.IsUnlockItem(3);
+        bool isHammer = Logic.Items.IsUnlockItem((int)ItemType.Shield);
+        bool isDynamenhite = Logic.Items.IsUnlockItem((int)ItemType.DartBomb);
+        bool isTNT = Logic.Items.IsUnlockItem((int)ItemType.SuperSlash);
         List<int> items = new List<int>();
         items.AddRange(new int[] { 1, 2, 3 });
 

@@ -335,7 +335,7 @@ public class BattleUIForm : UGuiFormLogic
 	{
 		GameEntry.Event.Fire(this, new UseItemToGameEvent(items.Id));//内部执行成功后，触发OnBattleItemInvalid，然后执行播放动画
 		GameEntry.Event.Fire(this, new TutorialEventArgs(TutorialOperation.USEITEM, null));//触发用道具操作
-        if (items.TimeType == 1)
+        if (items.TimeType == (int)ItemTimeTypeEnum.Permanent)
         {
 			//永久性的道具，都算使用了一次，而持续性的道具，加的那一砖块的时间，才去算效果时间
 			Logic.Items.AddPermanentItemCount(items.Id);
@@ -515,7 +515,7 @@ public class BattleUIForm : UGuiFormLogic
 				return;
 			}
 
-			if(id==1)
+			if(id==(int)ItemType.Shield)
             {
 				StartCoroutine(PlaySound("Effect_Battle_Item_ShieldBroke", 0.4f));
             }

@@ -222,7 +222,7 @@ namespace BralaVik
             }
             else
             {
-                bool exist = Logic.Items.IsUnlockItem(2);
+                bool exist = Logic.Items.IsUnlockItem((int)ItemType.DartBomb);
                 if (exist)
                 {
                     term = DRHints.GetHintKey(new int[] { 7, 8, 9, 10 });
