@@ -119,14 +119,14 @@ public class BattleFailPhaseProgressUIForm : UGuiFormLogic
     private void OnRestart()
     {
         int startLevelId = Logic.Level.GetPhaseMinLevel(level.Phase);
-        var temp = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(startLevelId);
-        GameEntry.Sdk.SendEvent("level_enter", "level", temp.Id.ToString()
-             , "isPass", Logic.Level.GetLevelDataStar(temp.Id)
+        var startLevel = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(startLevelId);
+        GameEntry.Sdk.SendEvent("level_enter", "level", startLevel.Id.ToString()
+             , "isPass", Logic.Level.GetLevelDataStar(startLevel.Id)
              , "isEnter", "fail-re"
-             , "isFirst", Logic.Common.IsFirstBattleLevel(temp.Id)
-             , "stagestatus", Logic.Level.GetStagestatus(temp.Id));
+             , "isFirst", Logic.Common.IsFirstBattleLevel(startLevel.Id)
+             , "stagestatus", Logic.Level.GetStagestatus(startLevel.Id));
         GameEntry.Sdk.SendEvent("level_end", "level", level.Id.ToString(), "to", "restart", "video_x2", false, "video_x4", false);
-        var evt = new GameRefreshBattle(temp);
+        var evt = new GameRefreshBattle(startLevel);
         GameEntry.Event.Fire(this, evt);
     }
 

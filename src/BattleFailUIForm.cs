@@ -106,24 +106,24 @@ public class BattleFailUIForm : Game.GameFramework.Extensions.UI.UGuiFormLogic
     void ShowTip()
     {
 
-        bool isHammer = Logic.Items.IsUnlockItem((int)ItemType.Shield);
-        bool isDynamenhite = Logic.Items.IsUnlockItem((int)ItemType.DartBomb);
-        bool isTNT = Logic.Items.IsUnlockItem((int)ItemType.SuperSlash);
+        bool isShieldUnlocked = Logic.Items.IsUnlockItem((int)ItemType.Shield);
+        bool isBombUnlocked = Logic.Items.IsUnlockItem((int)ItemType.DartBomb);
+        bool isSuperSlashUnlocked = Logic.Items.IsUnlockItem((int)ItemType.SuperSlash);
         List<int> items = new List<int>();
         items.AddRange(new int[] { 1, 2, 3 });
 
-        if (isDynamenhite)
+        if (isBombUnlocked)
         {
             items.Add(4);
         }
-        if (isHammer)
+        if (isShieldUnlocked)
         {
             items.Add(5);
         }
 
 
         var xmlLevel = Logic.Common.GetLevelXmlData(level.Id);
-        if (isTNT && xmlLevel.Obstacles != null && xmlLevel.Obstacles.Count > 0)
+        if (isSuperSlashUnlocked && xmlLevel.Obstacles != null && xmlLevel.Obstacles.Count > 0)
         {
             items.Add(6);
         }
@@ -154,15 +154,15 @@ public class BattleFailUIForm : Game.GameFramework.Extensions.UI.UGuiFormLogic
             GameEntry.Sdk.SendEvent("Interstitial", "level", level.Id.ToString(), "from", "restart");
         }
 
-        DRLevels level1 = this.level;
+        DRLevels restartLevel = this.level;
         if (!Logic.Common.IsPassPhase(level.Phase))
         {
             int minLevelId = Logic.Level.GetPhaseMinLevel(level.Phase);
-            level1 = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(minLevelId);
+            restartLevel = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(minLevelId);
         }
-        GameEntry.Sdk.SendEvent("level_enter", "level", level1.Id.ToString(), "isPass", Logic.Level.GetLevelDataStar(level1.Id), "isEnter", "fail-re", "isFirst", Logic.Common.IsFirstBattleLevel(level1.Id), "stagestatus", Logic.Level.GetStagestatus(level1.Id));
+        GameEntry.Sdk.SendEvent("level_enter", "level", restartLevel.Id.ToString(), "isPass", Logic.Level.GetLevelDataStar(restartLevel.Id), "isEnter", "fail-re", "isFirst", Logic.Common.IsFirstBattleLevel(restartLevel.Id), "stagestatus", Logic.Level.GetStagestatus(restartLevel.Id));
         GameEntry.Sdk.SendEvent("level_end", "level", level.Id.ToString(), "to", "restart", "video_x2", false, "video_x4", false);
-        GameEntry.Event.Fire(this, new GameRefreshBattle(level1));
+        GameEntry.Event.Fire(this, new GameRefreshBattle(restartLevel));
         CloseSelf();
     }
 

@@ -147,7 +147,7 @@ public class BattleFinishUIForm : Game.GameFramework.Extensions.UI.UGuiFormLogic
         }
         else
         {
-            int _ind = Logic.Level.GetlevelIndex(level.Id);
+            int levelIndex = Logic.Level.GetlevelIndex(level.Id);
             LevelData data = Logic.Level.GetLevelData(level.Id);
             int childIndex = -1;
             if (data.maxStars > OldStars)
@@ -161,7 +161,7 @@ public class BattleFinishUIForm : Game.GameFramework.Extensions.UI.UGuiFormLogic
                 for (int j = 0; j < childImgs.Length; j++)
                 {
 
-                    if (i != _ind || (i == _ind && childIndex < 0))
+                    if (i != levelIndex || (i == levelIndex && childIndex < 0))
                     {
                         childImgs[j].color = Color.white;
                         childImgs[j].transform.localScale = Vector3.one;

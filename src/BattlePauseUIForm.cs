@@ -105,9 +105,9 @@ public class BattlePauseUIForm : UGuiFormLogic
 
 		// 显示弹窗提示
 		// 添加判断，如果没有通过相应的阶段，提示信息
-		var nextLevelId = Level.GetlevelIndex(level.Id);
-		nextLevelId++;
-		if (!Common.IsPassPhase(level.Phase) && DRParam.ContainsVal("Unpass_Attention", nextLevelId.ToString()))
+		var levelIndex = Level.GetlevelIndex(level.Id);
+		levelIndex++;
+		if (!Common.IsPassPhase(level.Phase) && DRParam.ContainsVal("Unpass_Attention", levelIndex.ToString()))
 		{
 			SetPausePanelActive(false);
 			BattleWindowManager.Instance.ShowMessageBox(new GameConfirmUIContext(), new ConfirmParam(string.Empty,"Attention_Pause_QuitStage"));

@@ -73,9 +73,9 @@ public class BattleReliveUIForm : UGuiFormLogic
 
 		timeState = TimeStateEnum.Start;
 		mGoldText.text = DRParam.GetIntParam(ParamKeyConst.Revive_Coin).ToString();
-		var data1 = Statistics.instance.GetRemainPrecent();
-		var precet = Statistics.instance.LevelStaticData.Percent;
-		GameEntry.LocalizeComponent.SetParam(mDesText, "SHAPE", (precet - data1).ToString());
+		var currentPercent = Statistics.instance.GetRemainPrecent();
+		var targetPercent = Statistics.instance.LevelStaticData.Percent;
+		GameEntry.LocalizeComponent.SetParam(mDesText, "SHAPE", (targetPercent - currentPercent).ToString());
 
 		if (Ad.instance.CheckReliveRewardVideoAD())
         {
@@ -181,8 +181,8 @@ public class BattleReliveUIForm : UGuiFormLogic
 		GameEntry.Event.Fire(this, new UItoGameEvent(BridgeState.UIQuit));
 		DoRestartById("uiform_relive_out");
 		yield return new WaitForSeconds(0.3f);
-		var _level = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(id);
-		GameEntry.Event.Fire(this, new GameRefreshBattle(_level));
+		var restartLevel = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(id);
+		GameEntry.Event.Fire(this, new GameRefreshBattle(restartLevel));
 	}
 
 	public void OnRestartButtonClick()

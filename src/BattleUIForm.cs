@@ -90,14 +90,14 @@ public class BattleUIForm : UGuiFormLogic
 	private Vector2 UITutorialTextPos;
     public GameObject UITutorialImage;//手势
 	public GameObject UITutorialNode1;//遮罩显示在这个父节点
-	private float radio;
+	private float ratio;
 	public ParticleSystem deadDartParticle;
     protected internal override void OnInit(object userData)
     {
         base.OnInit(userData);
 		var canvas = GameObject.Find("UIForm").GetComponent<Canvas>();
 		var scaler = canvas.GetComponent<CanvasScaler>();
-		radio = Screen.width / scaler.referenceResolution.x;
+		ratio = Screen.width / scaler.referenceResolution.x;
 	}
 
     private void BeginBattle()
@@ -732,7 +732,7 @@ public class BattleUIForm : UGuiFormLogic
 		uiTutorialText.alignment = TextAlignmentOptions.Center;
 		if (Info.HasParam("textOffsetX") && Info.HasParam("textOffsetY"))
 		{
-			uiTutorialText.transform.position = new Vector2(UITutorialTextPos.x, tPosition.y) + new Vector2(Info.GetFloatParam("textOffsetX") * radio, Info.GetFloatParam("textOffsetY") * radio);
+			uiTutorialText.transform.position = new Vector2(UITutorialTextPos.x, tPosition.y) + new Vector2(Info.GetFloatParam("textOffsetX") * ratio, Info.GetFloatParam("textOffsetY") * ratio);
 		}
 		else
 		{
@@ -758,7 +758,7 @@ public class BattleUIForm : UGuiFormLogic
 
 			if (info.HasParam("handsOffsetX") && info.HasParam("handsOffsetY"))
 			{
-				Vector2 HandsOffset = new Vector2(info.GetFloatParam("handsOffsetX") * radio, info.GetFloatParam("handsOffsetY") * radio);
+				Vector2 HandsOffset = new Vector2(info.GetFloatParam("handsOffsetX") * ratio, info.GetFloatParam("handsOffsetY") * ratio);
 				UITutorialImage.transform.position = rtPosition + HandsOffset;
 			}
 			else
@@ -788,14 +788,14 @@ public class BattleUIForm : UGuiFormLogic
 		//文字偏移
 		if (info.HasParam("textOffsetX") && info.HasParam("textOffsetY"))
 		{
-			float tmFontCorrection = info.GetFloatParam("textOffsetY")*radio;
+			float tmFontCorrection = info.GetFloatParam("textOffsetY")*ratio;
 
 			if (rtPosition.y> UITutorialTextPos.y)
 			{
 				tmFontCorrection *= -1;
 			}
 
-			uiTutorialText.transform.position = new Vector2(UITutorialTextPos.x, rtPosition.y) + new Vector2(info.GetFloatParam("textOffsetX") * radio, tmFontCorrection);
+			uiTutorialText.transform.position = new Vector2(UITutorialTextPos.x, rtPosition.y) + new Vector2(info.GetFloatParam("textOffsetX") * ratio, tmFontCorrection);
 		}
 		else
 		{

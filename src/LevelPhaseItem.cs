@@ -76,10 +76,10 @@ public class LevelPhaseItem : MonoBehaviour
         if (unlocked)
         {
             var stars = Logic.Level.GetPhaseStar(phase);
-            var num = Logic.Level.GetMaxPhaseStars(phase);
-            isFullStar = stars >= num;
+            var maxStars = Logic.Level.GetMaxPhaseStars(phase);
+            isFullStar = stars >= maxStars;
             GameEntry.LocalizeComponent.SetParam(phaseText, "STAGE", id.ToString());
-            SetPhaseStar(stars, num);
+            SetPhaseStar(stars, maxStars);
             ShowContent();
             mRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, headContentHeight);
         }
@@ -139,12 +139,12 @@ public class LevelPhaseItem : MonoBehaviour
     }
 
     //表现
-    private void SetPhaseStar(int num1, int num2)
+    private void SetPhaseStar(int stars, int maxStars)
     {
         string str = "{0}/{1}";
-        starText.text = string.Format(str, num1, num2);
-        int value = num1 * 1;
-        mStarSlider.value = (float)value / num2;
+        starText.text = string.Format(str, stars, maxStars);
+        int value = stars * 1;
+        mStarSlider.value = (float)value / maxStars;
     }
 
     //领取奖励

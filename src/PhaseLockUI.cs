@@ -38,25 +38,25 @@ public class PhaseLockUI : MonoBehaviour
         GameEntry.LocalizeComponent.SetParam(mCostMoneyText, "Money", cost);
 
 
-        float w1 = mFirstDesText.preferredWidth;
-        float w2 = mNumText.preferredWidth;
-        float w3 = 43;
-        float w4 = mEndDesText.preferredWidth;
-        float total = w1;
-        float hight = mFirstDesText.GetComponent<RectTransform>().sizeDelta.y;
-        mFirstDesText.GetComponent<RectTransform>().sizeDelta = new Vector2(total, hight);
+        float firstDesWidth = mFirstDesText.preferredWidth;
+        float numWidth = mNumText.preferredWidth;
+        float iconWidth = 43;
+        float endDesWidth = mEndDesText.preferredWidth;
+        float total = firstDesWidth;
+        float height = mFirstDesText.GetComponent<RectTransform>().sizeDelta.y;
+        mFirstDesText.GetComponent<RectTransform>().sizeDelta = new Vector2(total, height);
         total += space;
         mNumText.transform.localPosition = new Vector3(total, mNumText.transform.localPosition.y, 0);
-        mNumText.GetComponent<RectTransform>().sizeDelta = new Vector2(w2, hight);
-        total += w2 + space;
+        mNumText.GetComponent<RectTransform>().sizeDelta = new Vector2(numWidth, height);
+        total += numWidth + space;
 
         mImageIcon.transform.localPosition = new Vector3(total, 0, 0);
-        mImageIcon.GetComponent<RectTransform>().sizeDelta = new Vector2(w3, hight);
-        total += w3 + space;
+        mImageIcon.GetComponent<RectTransform>().sizeDelta = new Vector2(iconWidth, height);
+        total += iconWidth + space;
 
         mEndDesText.transform.localPosition = new Vector3(total, 0, 0);
-        mEndDesText.GetComponent<RectTransform>().sizeDelta = new Vector2(w4, hight);
-        total += w4;
+        mEndDesText.GetComponent<RectTransform>().sizeDelta = new Vector2(endDesWidth, height);
+        total += endDesWidth;
         float half = total/2;
         mDesTrans.localPosition = new Vector3(-half, mDesTrans.localPosition.y, 0);
     }

@@ -26,8 +26,8 @@ public class UIBackgroundController
     private UIBackgroundController()
     {
         backgroundLevelId = Common.MaxLevelId + 1;
-        DRLevels dRLevels2 = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(backgroundLevelId);
-        if (dRLevels2 == null)
+        DRLevels level = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(backgroundLevelId);
+        if (level == null)
         {
             backgroundLevelId = Common.MaxLevelId;
         }
@@ -108,8 +108,8 @@ public class UIBackgroundController
             backgroundLevelId = levelId;
         }
 
-        DRLevels dRLevels2 = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(backgroundLevelId);
-        if (dRLevels2 != null)
+        DRLevels level = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(backgroundLevelId);
+        if (level != null)
         {
             GameBattleXmlData.GameLevelXmlData xmlData = Common.GetLevelXmlData(backgroundLevelId);
             SetBackground(xmlData.levelColorData.BackgroundTopColor, xmlData.levelColorData.BackgroundBottomColor);

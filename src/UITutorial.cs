@@ -9,8 +9,8 @@ using UnityEngine.UI;
 public class UITutorial : MonoBehaviour, ICanvasRaycastFilter
 {
     public TutorialInfo Info { get; set; }             //新手指引的基本信息
-    private float radio;
-    private Rect _MastRect = Rect.zero;        
+    private float ratio;
+    private Rect maskRect = Rect.zero;        
     public RectTransform rect = null;       //这个不为空表示的即是矩形模式
 
     public Vector2 offset = Vector2.zero;   // 有偏移量
@@ -23,11 +23,11 @@ public class UITutorial : MonoBehaviour, ICanvasRaycastFilter
         // reset material
         GetMaterial.SetVector("_MaskCull", Vector4.zero);
         GetMaterial.SetFloat("_bNeedSet", 0);
-        _MastRect = Rect.zero;
+        maskRect = Rect.zero;
 
         Canvas canvas = GameObject.Find("UIForm").GetComponent<Canvas>();
         CanvasScaler scale = canvas.GetComponent<CanvasScaler>();
-        radio = Screen.width / scale.referenceResolution.x;
+        ratio = Screen.width / scale.referenceResolution.x;
     }
 
     /// <summary>
@@ -47,14 +47,14 @@ public class UITutorial : MonoBehaviour, ICanvasRaycastFilter
     public void OnMaskRectShow(Vector2 position)
     {
         GameEntry.Event.Fire(this, new UItoGameEvent(BridgeState.UIPause));
-        float width = Info.GetFloatParam("width") * radio;
-        float height = Info.GetFloatParam("height") * radio;
+        float width = Info.GetFloatParam("width") * ratio;
+        float height = Info.GetFloatParam("height") * ratio;
         float left = position.x;
         float bottom = position.y;
         float scaleW = width;
         float scaleH = height;
         Vector4 areaData = new Vector4(left, bottom, width / 2f, 0);
-        _MastRect = new Rect(left - width / 2f, bottom - height / 2f, scaleW, scaleH);
+        maskRect = new Rect(left - width / 2f, bottom - height / 2f, scaleW, scaleH);
         GetMaterial.SetFloat("_bNeedSet", 1);
         GetMaterial.SetFloat("_CircleMask", 1);
         GetMaterial.SetFloat("_RectMask", 0);
@@ -71,14 +71,14 @@ public class UITutorial : MonoBehaviour, ICanvasRaycastFilter
     {
         GameEntry.Event.Fire(this, new UItoGameEvent(BridgeState.UIPause));
         Vector3 vec = rect.gameObject.transform.position;
-        float left = vec.x - rect.sizeDelta.x * rect.pivot.x * radio - 10 + offset.x;
-        float bottom = vec.y - rect.sizeDelta.y * rect.pivot.y * radio - 10 + offset.y;
-        float right = left + rect.sizeDelta.x * radio + 20 + offset.x;
-        float top = bottom + rect.sizeDelta.y * radio + 20 + offset.y;
-        float scaleW = rect.sizeDelta.x * radio + 20 + offset.x;
-        float scaleH = rect.sizeDelta.y * radio + 20 + offset.y;
+        float left = vec.x - rect.sizeDelta.x * rect.pivot.x * ratio - 10 + offset.x;
+        float bottom = vec.y - rect.sizeDelta.y * rect.pivot.y * ratio - 10 + offset.y;
+        float right = left + rect.sizeDelta.x * ratio + 20 + offset.x;
+        float top = bottom + rect.sizeDelta.y * ratio + 20 + offset.y;
+        float scaleW = rect.sizeDelta.x * ratio + 20 + offset.x;
+        float scaleH = rect.sizeDelta.y * ratio + 20 + offset.y;
         Vector4 areaData = new Vector4(left, bottom, right, top);
-        _MastRect = new Rect(left, bottom, scaleW, scaleH);
+        maskRect = new Rect(left, bottom, scaleW, scaleH);
         GetMaterial.SetFloat("_bNeedSet", 1);
         GetMaterial.SetFloat("_CircleMask", 0);
         GetMaterial.SetFloat("_RectMask", 1);
@@ -93,7 +93,7 @@ public class UITutorial : MonoBehaviour, ICanvasRaycastFilter
         GameEntry.Event.Fire(this, new UItoGameEvent(BridgeState.UIResume));
         GetMaterial.SetVector("_MaskCull", Vector4.zero);
         GetMaterial.SetFloat("_bNeedSet", 0);
-        _MastRect = Rect.zero;
+        maskRect = Rect.zero;
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ public class UITutorial : MonoBehaviour, ICanvasRaycastFilter
     public void OnRectClick(BaseEventData eventData)
     {
         Vector2 clickPos = eventData.currentInputModule.input.mousePosition;
-        if (_MastRect.Contains(clickPos))
+        if (maskRect.Contains(clickPos))
         {
             OnMaskRectHide();
             gameObject.SetActive(false);
@@ -128,6 +128,6 @@ public class UITutorial : MonoBehaviour, ICanvasRaycastFilter
     {
         if (Info.HasParam("intercept"))
             return true;
-        return !_MastRect.Contains(sp);
+        return !maskRect.Contains(sp);
     }
 }

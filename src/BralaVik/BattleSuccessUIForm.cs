@@ -239,12 +239,12 @@ namespace BralaVik
 
         private void SetLevelButtonActive()
         {
-            var oldLevelDat = Logic.Statistics.instance.OldLevelData;
+            var oldLevelData = Logic.Statistics.instance.OldLevelData;
             if (this.isPassPhase)
             {
                 if (this.level.maxStars >= 3)
                 {
-                    if (oldLevelDat.IsGetExtraReward > 0 && Logic.Level.IsRewardPhase(this.phase))
+                    if (oldLevelData.IsGetExtraReward > 0 && Logic.Level.IsRewardPhase(this.phase))
                     {
                         this.SetButtonActive(this.mLevelBtn, true);
 
@@ -263,8 +263,8 @@ namespace BralaVik
 
         private void SetVideoButtonActive()
         {
-            var oldLevelDat = Logic.Statistics.instance.OldLevelData;
-            if (oldLevelDat.IsGetExtraReward < 1 && this.level.maxStars >= 3 && Logic.Ad.instance.CheckLevelExtraRewardVideoAD() && this.extraRewardState == ExtraRewardState.None)
+            var oldLevelData = Logic.Statistics.instance.OldLevelData;
+            if (oldLevelData.IsGetExtraReward < 1 && this.level.maxStars >= 3 && Logic.Ad.instance.CheckLevelExtraRewardVideoAD() && this.extraRewardState == ExtraRewardState.None)
             {
                 this.SetButtonActive(this.mVideoBtn, true);
 
@@ -278,7 +278,7 @@ namespace BralaVik
         {
             if (this.isPassPhase)
             {
-                var oldLevelDat = Logic.Statistics.instance.OldLevelData;
+                var oldLevelData = Logic.Statistics.instance.OldLevelData;
                 var newLevelData = Logic.Statistics.instance.NewLevelData;
                 if (newLevelData.maxStars < 3)
                 {
@@ -286,7 +286,7 @@ namespace BralaVik
 
                     return;
                 }
-                else if (oldLevelDat.IsGetExtraReward > 0)
+                else if (oldLevelData.IsGetExtraReward > 0)
                 {
                     this.SetButtonActive(this.mRestartBtn, true);
 
@@ -299,12 +299,12 @@ namespace BralaVik
 
         private void SetContinueButtonActive()
         {
-            var oldLevelDat = Logic.Statistics.instance.OldLevelData;
+            var oldLevelData = Logic.Statistics.instance.OldLevelData;
             if (this.isPassPhase)
             {
                 if (this.level.maxStars >= 3)
                 {
-                    if (oldLevelDat.IsGetExtraReward < 1)
+                    if (oldLevelData.IsGetExtraReward < 1)
                     {
                         this.SetButtonActive(this.mContinueBtn, true);
 
@@ -434,8 +434,8 @@ namespace BralaVik
 
         private void SetExtraGold()
         {
-            var oldLevelDat = Logic.Statistics.instance.OldLevelData;
-            if (this.level.maxStars < 3 || oldLevelDat.IsGetExtraReward > 0)
+            var oldLevelData = Logic.Statistics.instance.OldLevelData;
+            if (this.level.maxStars < 3 || oldLevelData.IsGetExtraReward > 0)
             {
                 this.extraGoldObj.SetActive(false);
 
@@ -804,9 +804,9 @@ namespace BralaVik
 
         private void CheckQuit()
         {
-            int drLevelid = Logic.Level.GetlevelIndex(this.level.id);
-            drLevelid++;
-            if (!this.isPassPhase && DRParam.ContainsVal("Unpass_Attention", drLevelid.ToString()))
+            int levelIndex = Logic.Level.GetlevelIndex(this.level.id);
+            levelIndex++;
+            if (!this.isPassPhase && DRParam.ContainsVal("Unpass_Attention", levelIndex.ToString()))
             {
                 this.SetInfoPanelActive(false);
                 SlashUIFramework.BattleWindowManager.Instance.ShowMessageBox(new GameConfirmUIContext(), new ConfirmParam(string.Empty, "Attention_Pause_QuitStage"));

@@ -276,14 +276,14 @@ namespace BralaVik
             var phaseIdCount = Logic.Level.GetPhaseIds().Count;
             var subPhaseCount = 0;
 
-            var gri = Logic.Level.GetAllLevels();
-            using (var etor = gri.Keys.GetEnumerator())
+            var allLevels = Logic.Level.GetAllLevels();
+            using (var keys = allLevels.Keys.GetEnumerator())
             {
-                while (etor.MoveNext())
+                while (keys.MoveNext())
                 {
-                    var currGg = gri[etor.Current];
-                    int subNum = currGg.Count / 5;
-                    if (currGg.Count % 5 > 0)
+                    var phaseLevels = allLevels[keys.Current];
+                    int subNum = phaseLevels.Count / 5;
+                    if (phaseLevels.Count % 5 > 0)
                         subNum += 1;
 
                     subPhaseCount += subNum;

@@ -22,7 +22,7 @@ namespace SlashUIFramework
     /// </summary>
     public class UIWindowData : WindowData
     {
-        public UIWindowData(WindowManager windowMananger, bool v, object userData) : base(windowMananger, v, userData)
+        public UIWindowData(WindowManager windowMananger, bool push, object userData) : base(windowMananger, push, userData)
         {
         }
     }
@@ -482,10 +482,10 @@ namespace SlashUIFramework
     /// </summary>
     public class WindowData
     {
-        protected WindowData(WindowManager baseWindowMananger, bool v, object userData)
+        protected WindowData(WindowManager windowManager, bool push, object userData)
         {
-            Manager = baseWindowMananger;
-            Push = v;
+            Manager = windowManager;
+            Push = push;
             UserData = userData;
         }
 
