@@ -109,8 +109,7 @@ public class BattleFailPhaseProgressUIForm : UGuiFormLogic
     private void QuitBattle()
     {
         GameEntry.Sdk.SendEvent("level_end", "level", level.Id.ToString(), "to", "complete-close", "video_x2", false, "video_x4", false);
-        var evt = new GameChangeToLoad(level);
-        GameEntry.Event.Fire(this, evt);
+        GameEntry.Event.Fire(this, new GameChangeToLoad(level));
     }
 
     /// <summary>
@@ -126,8 +125,7 @@ public class BattleFailPhaseProgressUIForm : UGuiFormLogic
              , "isFirst", Logic.Common.IsFirstBattleLevel(startLevel.Id)
              , "stagestatus", Logic.Level.GetStagestatus(startLevel.Id));
         GameEntry.Sdk.SendEvent("level_end", "level", level.Id.ToString(), "to", "restart", "video_x2", false, "video_x4", false);
-        var evt = new GameRefreshBattle(startLevel);
-        GameEntry.Event.Fire(this, evt);
+        GameEntry.Event.Fire(this, new GameRefreshBattle(startLevel));
     }
 
     private IEnumerator WaitOutAnimComplete(Action callback)

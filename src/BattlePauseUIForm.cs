@@ -136,7 +136,7 @@ public class BattlePauseUIForm : UGuiFormLogic
 
 	private void PlayOutAnimation()
 	{
-		(this).DoRestartById("out");
+		DoRestartById("out");
     }
 
 	public void OnOutAnimComplete()

@@ -579,8 +579,7 @@ public class BattleUIForm : UGuiFormLogic
 		SetBuyItemInfo(ne.itemId);
 		DoRestartById("Panel_Item");
 
-		int cout = mFixedItemGroup.FixedItems.Count;
-		for (int i = 0; i < cout; i++)
+		for (int i = 0; i < mFixedItemGroup.FixedItems.Count; i++)
         {
 			FixedItem tmFixedItem = mFixedItemGroup.FixedItems[i];
 			if (tmFixedItem.items != null)
@@ -708,7 +707,6 @@ public class BattleUIForm : UGuiFormLogic
 		{
 			return;
 		}
-		TutorialInfo info = args.Info;
 
 		if (args.IsShow())
 		{

@@ -141,10 +141,8 @@ public class LevelPhaseItem : MonoBehaviour
     //表现
     private void SetPhaseStar(int stars, int maxStars)
     {
-        string str = "{0}/{1}";
-        starText.text = string.Format(str, stars, maxStars);
-        int value = stars * 1;
-        mStarSlider.value = (float)value / maxStars;
+        starText.text = string.Format("{0}/{1}", stars, maxStars);
+        mStarSlider.value = (float)stars / maxStars;
     }
 
     //领取奖励

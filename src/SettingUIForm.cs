@@ -243,9 +243,7 @@ public class SettingUIForm : UGuiFormLogic
 			index = 0;
 			languageDropdown.value = index;
 		}
-		string lan = languages[index];
-		
-		LocalizationManager.CurrentLanguage = lan;
+		LocalizationManager.CurrentLanguage = languages[index];
 		Setting.SaveLanguage(LocalizationManager.CurrentLanguage);
 		ResetDropDownLanguage();
 	}
@@ -255,8 +253,7 @@ public class SettingUIForm : UGuiFormLogic
 		currentLanguage.GetComponent<Localize>().SetTerm(LocalizationManager.CurrentLanguage);
 		for (int i = 0; i < languages.Count; i++)
 		{
-			string newLabel = LocalizationManager.GetTranslation(languages[i]);
-			(languageDropdown.options[i]).text = newLabel;
+			languageDropdown.options[i].text = LocalizationManager.GetTranslation(languages[i]);
 		}
 	}
 }
