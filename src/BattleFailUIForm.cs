@@ -200,8 +200,7 @@ public class BattleFailUIForm : Game.GameFramework.Extensions.UI.UGuiFormLogic
         if (IsNeedConfirmUI())
         {
             SetContentPanelActive(false);
-            ConfirmParam s = new ConfirmParam(string.Empty, "Attention_Fail_RestartStage");
-            BattleWindowManager.Instance.ShowMessageBox(new GameConfirmUIContext(), s);
+            BattleWindowManager.Instance.ShowMessageBox(new GameConfirmUIContext(), new ConfirmParam(string.Empty, "Attention_Fail_RestartStage"));
         }
         else
         {
@@ -214,8 +213,7 @@ public class BattleFailUIForm : Game.GameFramework.Extensions.UI.UGuiFormLogic
         if (IsNeedConfirmUI())
         {
             SetContentPanelActive(false);
-            ConfirmParam s = new ConfirmParam(string.Empty, "Attention_Fail_QuitStage");
-            BattleWindowManager.Instance.ShowMessageBox(new GameConfirmUIContext(), s);
+            BattleWindowManager.Instance.ShowMessageBox(new GameConfirmUIContext(), new ConfirmParam(string.Empty, "Attention_Fail_QuitStage"));
         }
         else
         {

@@ -813,7 +813,7 @@ public class BattleUIForm : UGuiFormLogic
 		UITutorialFullImage.SetActive(false);
 		UITutorialBlackImage.SetActive(false);
 		UITutorialText.SetActive(false);
-		UITutorialTextPos =(Vector2) UITutorialText.transform.position;
+		UITutorialTextPos = UITutorialText.transform.position;
 		UITutorialNode1.SetActive(false);
 }
 	 private void OnItemEnableEvent(object sender, GameEventArgs e)

@@ -34,8 +34,7 @@ namespace BralaVik
             if (Common.IsPassPhase(phase))
             {
                 string text = I2.Loc.LocalizationManager.GetTermTranslation("Title_Level");
-                string str = $"{levelText}\n{text} {currentLevel}";
-                mSliceText.text = str;
+                mSliceText.text = $"{levelText}\n{text} {currentLevel}";
             }
             else
             { 

@@ -153,9 +153,8 @@ namespace SlashUIFramework
 
                     if (_waitToAddStack.Count != 0)
                     {
-                        Game.GameFramework.Extensions.UI.UGuiFormLogic logic = (Game.GameFramework.Extensions.UI.UGuiFormLogic)args.UIForm.Logic;
                         var context = _waitToAddStack.Pop();
-                        context.SerialID = logic.UIForm.SerialId;
+                        context.SerialID = args.UIForm.SerialId;
                         _contextStack.Push(context);
                     }
                 }
@@ -168,9 +167,8 @@ namespace SlashUIFramework
                         UIContext context = _waitToCloseStack.Pop();
                         GameEntry.UI.CloseUIForm(context.SerialID);
                     }
-                    Game.GameFramework.Extensions.UI.UGuiFormLogic logic = (Game.GameFramework.Extensions.UI.UGuiFormLogic)args.UIForm.Logic;
                     UIContext currentContext = _contextStack.Peek(); 
-                    currentContext.SerialID = logic.UIForm.SerialId;
+                    currentContext.SerialID = args.UIForm.SerialId;
                 }
             }
         }
