@@ -359,8 +359,8 @@ public class BattleFinishUIForm : Game.GameFramework.Extensions.UI.UGuiFormLogic
         CleanUp();
         if (Logic.Level.IsUnlockLevel(level.Id + 1))
         {
-            DRLevels level = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(this.level.Id + 1);
-            GameEntry.Event.Fire(this, new GameChangeToLoad(level));
+            DRLevels nextLevel = GameEntry.DataTable.GetDataTable<DRLevels>().GetDataRow(this.level.Id + 1);
+            GameEntry.Event.Fire(this, new GameChangeToLoad(nextLevel));
         }
         else
         {

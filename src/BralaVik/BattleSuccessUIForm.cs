@@ -194,9 +194,9 @@ namespace BralaVik
                 {
                     System.Collections.Generic.List<int> hints = new System.Collections.Generic.List<int>() { 11 };
                     var maxId = Logic.Level.GetMaxId();
-                    var phase = Logic.Level.GetLevelPhase(maxId + 1);
+                    var nextPhase = Logic.Level.GetLevelPhase(maxId + 1);
 
-                    if (Logic.Level.IsUnlockPhase(phase))
+                    if (Logic.Level.IsUnlockPhase(nextPhase))
                     {
                         hints.Add(12);
                         hints.Add(13);
