@@ -90,14 +90,14 @@ public class BattleUIForm : UGuiFormLogic
 	private Vector2 UITutorialTextPos;
     public GameObject UITutorialImage;//手势
 	public GameObject UITutorialNode1;//遮罩显示在这个父节点
-	private float radio;
+	private float ratio;
 	public ParticleSystem deadDartParticle;
     protected internal override void OnInit(object userData)
     {
         base.OnInit(userData);
 		var canvas = GameObject.Find("UIForm").GetComponent<Canvas>();
 		var scaler = canvas.GetComponent<CanvasScaler>();
-		radio = Screen.width / scaler.referenceResolution.x;
+		ratio = Screen.width / scaler.referenceResolution.x;
 	}
 
     private void BeginBattle()
@@ -335,7 +335,7 @@ public class BattleUIForm : UGuiFormLogic
 	{
 		GameEntry.Event.Fire(this, new UseItemToGameEvent(items.Id));//内部执行成功后，触发OnBattleItemInvalid，然后执行播放动画
 		GameEntry.Event.Fire(this, new TutorialEventArgs(TutorialOperation.USEITEM, null));//触发用道具操作
-        if (items.TimeType == 1)
+        if (items.TimeType == (int)ItemTimeTypeEnum.Permanent)
         {
 			//永久性的道具，都算使用了一次，而持续性的道具，加的那一砖块的时间，才去算效果时间
 			Logic.Items.AddPermanentItemCount(items.Id);
@@ -515,7 +515,7 @@ public class BattleUIForm : UGuiFormLogic
 				return;
 			}
 
-			if(id==1)
+			if(id==(int)ItemType.Shield)
             {
 				StartCoroutine(PlaySound("Effect_Battle_Item_ShieldBroke", 0.4f));
             }
@@ -579,8 +579,7 @@ public class BattleUIForm : UGuiFormLogic
 		SetBuyItemInfo(ne.itemId);
 		DoRestartById("Panel_Item");
 
-		int cout = mFixedItemGroup.FixedItems.Count;
-		for (int i = 0; i < cout; i++)
+		for (int i = 0; i < mFixedItemGroup.FixedItems.Count; i++)
         {
 			FixedItem tmFixedItem = mFixedItemGroup.FixedItems[i];
 			if (tmFixedItem.items != null)
@@ -708,7 +707,6 @@ public class BattleUIForm : UGuiFormLogic
 		{
 			return;
 		}
-		TutorialInfo info = args.Info;
 
 		if (args.IsShow())
 		{
@@ -732,7 +730,7 @@ public class BattleUIForm : UGuiFormLogic
 		uiTutorialText.alignment = TextAlignmentOptions.Center;
 		if (Info.HasParam("textOffsetX") && Info.HasParam("textOffsetY"))
 		{
-			uiTutorialText.transform.position = new Vector2(UITutorialTextPos.x, tPosition.y) + new Vector2(Info.GetFloatParam("textOffsetX") * radio, Info.GetFloatParam("textOffsetY") * radio);
+			uiTutorialText.transform.position = new Vector2(UITutorialTextPos.x, tPosition.y) + new Vector2(Info.GetFloatParam("textOffsetX") * ratio, Info.GetFloatParam("textOffsetY") * ratio);
 		}
 		else
 		{
@@ -758,7 +756,7 @@ public class BattleUIForm : UGuiFormLogic
 
 			if (info.HasParam("handsOffsetX") && info.HasParam("handsOffsetY"))
 			{
-				Vector2 HandsOffset = new Vector2(info.GetFloatParam("handsOffsetX") * radio, info.GetFloatParam("handsOffsetY") * radio);
+				Vector2 HandsOffset = new Vector2(info.GetFloatParam("handsOffsetX") * ratio, info.GetFloatParam("handsOffsetY") * ratio);
 				UITutorialImage.transform.position = rtPosition + HandsOffset;
 			}
 			else
@@ -788,14 +786,14 @@ public class BattleUIForm : UGuiFormLogic
 		//文字偏移
 		if (info.HasParam("textOffsetX") && info.HasParam("textOffsetY"))
 		{
-			float tmFontCorrection = info.GetFloatParam("textOffsetY")*radio;
+			float tmFontCorrection = info.GetFloatParam("textOffsetY")*ratio;
 
 			if (rtPosition.y> UITutorialTextPos.y)
 			{
 				tmFontCorrection *= -1;
 			}
 
-			uiTutorialText.transform.position = new Vector2(UITutorialTextPos.x, rtPosition.y) + new Vector2(info.GetFloatParam("textOffsetX") * radio, tmFontCorrection);
+			uiTutorialText.transform.position = new Vector2(UITutorialTextPos.x, rtPosition.y) + new Vector2(info.GetFloatParam("textOffsetX") * ratio, tmFontCorrection);
 		}
 		else
 		{
@@ -815,7 +813,7 @@ public class BattleUIForm : UGuiFormLogic
 		UITutorialFullImage.SetActive(false);
 		UITutorialBlackImage.SetActive(false);
 		UITutorialText.SetActive(false);
-		UITutorialTextPos =(Vector2) UITutorialText.transform.position;
+		UITutorialTextPos = UITutorialText.transform.position;
 		UITutorialNode1.SetActive(false);
 }
 	 private void OnItemEnableEvent(object sender, GameEventArgs e)

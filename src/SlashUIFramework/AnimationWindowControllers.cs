@@ -22,7 +22,7 @@ namespace SlashUIFramework
     /// </summary>
     public class UIWindowData : WindowData
     {
-        public UIWindowData(WindowManager windowMananger, bool v, object userData) : base(windowMananger, v, userData)
+        public UIWindowData(WindowManager windowMananger, bool push, object userData) : base(windowMananger, push, userData)
         {
         }
     }
@@ -153,9 +153,8 @@ namespace SlashUIFramework
 
                     if (_waitToAddStack.Count != 0)
                     {
-                        Game.GameFramework.Extensions.UI.UGuiFormLogic logic = (Game.GameFramework.Extensions.UI.UGuiFormLogic)args.UIForm.Logic;
                         var context = _waitToAddStack.Pop();
-                        context.SerialID = logic.UIForm.SerialId;
+                        context.SerialID = args.UIForm.SerialId;
                         _contextStack.Push(context);
                     }
                 }
@@ -168,9 +167,8 @@ namespace SlashUIFramework
                         UIContext context = _waitToCloseStack.Pop();
                         GameEntry.UI.CloseUIForm(context.SerialID);
                     }
-                    Game.GameFramework.Extensions.UI.UGuiFormLogic logic = (Game.GameFramework.Extensions.UI.UGuiFormLogic)args.UIForm.Logic;
                     UIContext currentContext = _contextStack.Peek(); 
-                    currentContext.SerialID = logic.UIForm.SerialId;
+                    currentContext.SerialID = args.UIForm.SerialId;
                 }
             }
         }
@@ -482,10 +480,10 @@ namespace SlashUIFramework
     /// </summary>
     public class WindowData
     {
-        protected WindowData(WindowManager baseWindowMananger, bool v, object userData)
+        protected WindowData(WindowManager windowManager, bool push, object userData)
         {
-            Manager = baseWindowMananger;
-            Push = v;
+            Manager = windowManager;
+            Push = push;
             UserData = userData;
         }
 
