@@ -12,7 +12,7 @@ using Entitas.CodeGeneration.Attributes;
 
 public sealed class GameContext : Entitas.Context<GameEntity>
 {
-    public GameContext() : base(52, 0, new ContextInfo("Game", GameComponentsLookup.componentNames, GameComponentsLookup.componentTypes), (entity) => new Entitas.SafeAERC(entity))
+    public GameContext() : base(GameComponentsLookup.TotalComponents, 0, new ContextInfo("Game", GameComponentsLookup.componentNames, GameComponentsLookup.componentTypes), (entity) => new Entitas.SafeAERC(entity))
     {
     }
     public GameEntity itemPowerBladeEntity { get { return GetGroup(GameMatcher.ItemPowerBlade).GetSingleEntity(); } }

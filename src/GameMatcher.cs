@@ -59,7 +59,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Asset {
         get {
             if (_matcherAsset == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(0);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Asset);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherAsset = matcher;
             }
@@ -71,7 +71,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Color {
         get {
             if (_matcherColor == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(1);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Color);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherColor = matcher;
             }
@@ -83,7 +83,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> CutInfo {
         get {
             if (_matcherCutInfo == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(2);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.CutInfo);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherCutInfo = matcher;
             }
@@ -95,7 +95,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> CutInfoListener {
         get {
             if (_matcherCutInfoListener == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(3);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.CutInfoListener);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherCutInfoListener = matcher;
             }
@@ -107,7 +107,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DardToBamboo {
         get {
             if (_matcherDardToBamboo == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(4);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DardToBamboo);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDardToBamboo = matcher;
             }
@@ -119,7 +119,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartColor {
         get {
             if (_matcherDartColor == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(5);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartColor);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartColor = matcher;
             }
@@ -131,7 +131,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartColorListener {
         get {
             if (_matcherDartColorListener == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(6);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartColorListener);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartColorListener = matcher;
             }
@@ -143,7 +143,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartDoom {
         get {
             if (_matcherDartDoom == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(7);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartDoom);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartDoom = matcher;
             }
@@ -155,7 +155,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartDragonChild {
         get {
             if (_matcherDartDragonChild == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(8);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartDragonChild);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartDragonChild = matcher;
             }
@@ -167,7 +167,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartDragon {
         get {
             if (_matcherDartDragon == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(9);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartDragon);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartDragon = matcher;
             }
@@ -179,7 +179,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartEffect {
         get {
             if (_matcherDartEffect == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(10);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartEffect);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartEffect = matcher;
             }
@@ -191,7 +191,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartEffectListener {
         get {
             if (_matcherDartEffectListener == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(11);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartEffectListener);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartEffectListener = matcher;
             }
@@ -203,7 +203,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartFissionChild {
         get {
             if (_matcherDartFissionChild == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(12);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartFissionChild);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartFissionChild = matcher;
             }
@@ -215,7 +215,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartFission {
         get {
             if (_matcherDartFission == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(13);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartFission);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartFission = matcher;
             }
@@ -227,7 +227,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartFissionRecovery {
         get {
             if (_matcherDartFissionRecovery == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(14);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartFissionRecovery);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartFissionRecovery = matcher;
             }
@@ -239,7 +239,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartIgnoreObstacle {
         get {
             if (_matcherDartIgnoreObstacle == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(15);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartIgnoreObstacle);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartIgnoreObstacle = matcher;
             }
@@ -251,7 +251,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartInfo {
         get {
             if (_matcherDartInfo == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(16);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartInfo);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartInfo = matcher;
             }
@@ -263,7 +263,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartMove {
         get {
             if (_matcherDartMove == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(17);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartMove);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartMove = matcher;
             }
@@ -275,7 +275,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DartSlash {
         get {
             if (_matcherDartSlash == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(18);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DartSlash);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDartSlash = matcher;
             }
@@ -287,7 +287,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> DestroyFrame {
         get {
             if (_matcherDestroyFrame == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(20);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.DestroyFrame);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDestroyFrame = matcher;
             }
@@ -299,7 +299,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Destroyed {
         get {
             if (_matcherDestroyed == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(19);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Destroyed);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherDestroyed = matcher;
             }
@@ -311,7 +311,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> EffectStatus {
         get {
             if (_matcherEffectStatus == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(21);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.EffectStatus);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherEffectStatus = matcher;
             }
@@ -323,7 +323,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Electric {
         get {
             if (_matcherElectric == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(22);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Electric);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherElectric = matcher;
             }
@@ -335,7 +335,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> ElectricPod {
         get {
             if (_matcherElectricPod == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(23);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.ElectricPod);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherElectricPod = matcher;
             }
@@ -347,7 +347,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> GameColorListener {
         get {
             if (_matcherGameColorListener == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(24);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.GameColorListener);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherGameColorListener = matcher;
             }
@@ -359,7 +359,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> GameDestroyedListener {
         get {
             if (_matcherGameDestroyedListener == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(25);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.GameDestroyedListener);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherGameDestroyedListener = matcher;
             }
@@ -371,7 +371,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> GameEffectStatusListener {
         get {
             if (_matcherGameEffectStatusListener == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(26);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.GameEffectStatusListener);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherGameEffectStatusListener = matcher;
             }
@@ -383,7 +383,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> GamePositionListener {
         get {
             if (_matcherGamePositionListener == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(27);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.GamePositionListener);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherGamePositionListener = matcher;
             }
@@ -395,7 +395,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> GameTeardownListener {
         get {
             if (_matcherGameTeardownListener == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(28);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.GameTeardownListener);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherGameTeardownListener = matcher;
             }
@@ -407,7 +407,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> ID {
         get {
             if (_matcherID == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(29);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.ID);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherID = matcher;
             }
@@ -419,7 +419,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> IgnoreObstruct {
         get {
             if (_matcherIgnoreObstruct == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(30);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.IgnoreObstruct);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherIgnoreObstruct = matcher;
             }
@@ -431,7 +431,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> ItemBonus {
         get {
             if (_matcherItemBonus == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(31);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.ItemBonus);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherItemBonus = matcher;
             }
@@ -443,7 +443,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> ItemInfo {
         get {
             if (_matcherItemInfo == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(32);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.ItemInfo);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherItemInfo = matcher;
             }
@@ -455,7 +455,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> ItemPowerBlade {
         get {
             if (_matcherItemPowerBlade == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(33);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.ItemPowerBlade);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherItemPowerBlade = matcher;
             }
@@ -467,7 +467,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> MainContrller {
         get {
             if (_matcherMainContrller == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(34);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.MainContrller);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherMainContrller = matcher;
             }
@@ -479,7 +479,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> MainInfo {
         get {
             if (_matcherMainInfo == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(35);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.MainInfo);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherMainInfo = matcher;
             }
@@ -491,7 +491,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> MainShape {
         get {
             if (_matcherMainShape == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(36);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.MainShape);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherMainShape = matcher;
             }
@@ -503,7 +503,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> ObstacleInfo {
         get {
             if (_matcherObstacleInfo == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(37);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.ObstacleInfo);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherObstacleInfo = matcher;
             }
@@ -515,7 +515,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> PathInfo {
         get {
             if (_matcherPathInfo == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(38);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.PathInfo);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherPathInfo = matcher;
             }
@@ -527,7 +527,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> PathMove {
         get {
             if (_matcherPathMove == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(39);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.PathMove);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherPathMove = matcher;
             }
@@ -539,7 +539,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Position {
         get {
             if (_matcherPosition == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(40);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Position);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherPosition = matcher;
             }
@@ -551,7 +551,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Rotate {
         get {
             if (_matcherRotate == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(41);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Rotate);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherRotate = matcher;
             }
@@ -563,7 +563,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> RotateListener {
         get {
             if (_matcherRotateListener == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(42);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.RotateListener);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherRotateListener = matcher;
             }
@@ -575,7 +575,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Settings {
         get {
             if (_matcherSettings == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(43);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Settings);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherSettings = matcher;
             }
@@ -587,7 +587,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> ShapeHurt {
         get {
             if (_matcherShapeHurt == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(44);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.ShapeHurt);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherShapeHurt = matcher;
             }
@@ -599,7 +599,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> ShapeInfo {
         get {
             if (_matcherShapeInfo == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(45);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.ShapeInfo);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherShapeInfo = matcher;
             }
@@ -611,7 +611,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> SlashInfo {
         get {
             if (_matcherSlashInfo == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(46);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.SlashInfo);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherSlashInfo = matcher;
             }
@@ -623,7 +623,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Teardown {
         get {
             if (_matcherTeardown == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(47);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Teardown);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherTeardown = matcher;
             }
@@ -635,7 +635,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Tutorial {
         get {
             if (_matcherTutorial == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(48);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Tutorial);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherTutorial = matcher;
             }
@@ -647,7 +647,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> TutorialNext {
         get {
             if (_matcherTutorialNext == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(49);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.TutorialNext);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherTutorialNext = matcher;
             }
@@ -659,7 +659,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> TutorialStep {
         get {
             if (_matcherTutorialStep == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(50);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.TutorialStep);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherTutorialStep = matcher;
             }
@@ -671,7 +671,7 @@ public sealed class GameMatcher {
     public static IMatcher<GameEntity> Velocity {
         get {
             if (_matcherVelocity == null) {
-                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(51);
+                var matcher = (Matcher<GameEntity>)Matcher<GameEntity>.AllOf(GameComponentsLookup.Velocity);
                 matcher.componentNames = GameComponentsLookup.componentNames;
                 _matcherVelocity = matcher;
             }

@@ -8,7 +8,7 @@
 //------------------------------------------------------------------------------
 public sealed class RenderContext : Entitas.Context<RenderEntity> {
     public RenderContext() : base(
-            14,
+            RenderComponentsLookup.TotalComponents,
             0,
             new Entitas.ContextInfo(
                     "Render",
