@@ -31,10 +31,10 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
     private SlashInfoComponent slashInfoComponent;
     private List<IntersectionPoint> tmpIntersection = new List<IntersectionPoint>();
 
-    public CheckIntersectionSystem(Contexts contexts, IInputService inputService, ISoundService soundService, ITimeService logService) {
+    public CheckIntersectionSystem(Contexts contexts, IInputService inputService, ISoundService soundService, ITimeService timeService) {
         _contexts = contexts;
         _service = inputService;
-        _timeService = logService;
+        _timeService = timeService;
         _gameService = Services.Singleton.GameService;
         _tempList = new List<IntersectionPoint>(5);
         _tempInnerList = new List<IntersectionPoint>(10);
@@ -102,7 +102,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
         _cross.intersection.IntList.Clear();
         //Always Calculate two pod point intersection in order
         ShapeUtils.GetIntersections(_main.shapeInfo.shapes, _service.LastPos, _service.CurPos, ref _tempList);
-        int shadiesCount = _tempList.Count;
+        int crossingCount = _tempList.Count;
         if (_cross.intersection.LastPoint.x != 0 || _cross.intersection.LastPoint.y != 0)
         {
             //只有是在正常的砍切的过程中才考虑多个出口的情况
@@ -113,13 +113,13 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
             if (innerCount > 0)
             {
                 IntersectionPoint previous;
-                if (shadiesCount <= 0)
+                if (crossingCount <= 0)
                 {
                     previous = IntersectionPoint.zero;
                 }
                 else
                 {
-                    previous = _tempList[shadiesCount - 1];
+                    previous = _tempList[crossingCount - 1];
                 }
                 for (int i = 0; i < innerCount; i++)
                 {
@@ -173,15 +173,15 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
             }
             ShapePoint[] poly1;
             ShapePoint[] poly2;
-            bool hasMainVetice = false;
-            bool is_cross_holes = false;
+            bool firstShapeIsToTheRightOfCut = false;
+            bool usingFirstShape = false;
 
             //交点之间砍切后会形成的前后两个多边形
             //noted:砍刀的两个交点但不一定是正面砍切：
             //   1、第一个交点和最后一个交点表示的线段不一定函数与砍刀，如果有重合部分，大于0最后的交点要丢弃
             //   2、舍弃前进方向第一个点的线段跨越轨道过多的情况  
             //   3、轨迹的线段串，如果連接旋轉失敗(从头至尾进入同一个区域)，不会出现交叉的情况
-            var canCut = ShapeUtils.CanPolySlice(tmpSliceList[i], tmpSliceList[i + 1], _main.shapeInfo.shapes, out poly1, out poly2, out hasMainVetice);
+            var canCut = ShapeUtils.CanPolySlice(tmpSliceList[i], tmpSliceList[i + 1], _main.shapeInfo.shapes, out poly1, out poly2, out firstShapeIsToTheRightOfCut);
             if (!canCut)
             {
                 //只能在画图时存在计算丢失精度问题
@@ -210,7 +210,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
                 
                 if(SlashMath.PointInPolygon(dart.position.Position, poly1)) {
                     isInnerVertice = true;
-                    is_cross_holes = true;
+                    usingFirstShape = true;
                 } else {
                     isOutVertice = true;
                 }
@@ -246,12 +246,12 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
                     isOutVertice = true;
                 } else  {
                     isInnerVertice = true;
-                    is_cross_holes = true;
+                    usingFirstShape = true;
                 }
             }
 
             //poly1 内部的顶点是要被删除的，如果第一步出现错误，那么要反转残片
-            if (!ShapeUtils.DoesAllowCut(_main, point1, point2, is_cross_holes, hasMainVetice))
+            if (!ShapeUtils.DoesAllowCut(_main, point1, point2, usingFirstShape, firstShapeIsToTheRightOfCut))
             {
                 return;
             }
@@ -291,7 +291,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
             //Left superblock polygon
             //Right superblock polygon
             //center point is sphere center point or ray center point
-            _main.ReplaceCutInfo(poly1, poly2, point1, point2, is_cross_holes, hasMainVetice, intetime);
+            _main.ReplaceCutInfo(poly1, poly2, point1, point2, usingFirstShape, firstShapeIsToTheRightOfCut, intetime);
             _main.ReplaceShapeInfo(poly1, poly2, _main.shapeInfo.originArea, area);
             _gameInfo.ReplaceSliceInfo(SlashMath.PolyArea(poly1), 0);
             _gameInfo.ReplaceGameTips(_contexts.game.isItemPowerBlade ? new TipsInfo(point1, point2, TipsType.SlashRay_Power) :
@@ -375,11 +375,11 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
             //注意:后面将删除的为poly1，前面留下的poly2，所以为了找到正确的范围的求交点，可以在考虑之后将poly2和poly1颠倒
             ShapePoint[] poly1 = null;
             ShapePoint[] poly2 = null;
-            bool hasMainVetice = false;
+            bool firstShapeIsToTheRightOfCut = false;
             //此处为障碍物求交之后形成两个多边形,砍切之后每次都是残片在上面,所以删除第一个
             //但如果出现和残片Main重合的区域则可能会出现颠倒残片的情况
             bool doesMostPointDelete = true;
-            isValid = ShapeUtils.CanPolySlice(tmpIntersection[0], tmpIntersection[1], obstacle.shapeInfo.shapes, out poly1, out poly2, out hasMainVetice);
+            isValid = ShapeUtils.CanPolySlice(tmpIntersection[0], tmpIntersection[1], obstacle.shapeInfo.shapes, out poly1, out poly2, out firstShapeIsToTheRightOfCut);
             if(isValid) {
                 if(!SlashMath.PointInPolygon(SlashMath.GetShapeCenter(poly1), _main.shapeInfo.shapes)) {
                     ShapePoint[] tmpArrery = poly1;
@@ -418,7 +418,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
                 Vector2 rotatePos2 = SlashMath.RotateVector(to - pos, (-1) * rotation);
 
                 obstacle.ReplaceShapeInfo(poly1, null, obstacle.shapeInfo.originArea, SlashMath.PolyArea(poly1));
-                obstacle.ReplaceCutInfo(obstacle.mainShape.OriginVetices, poly2, rotatePos1, rotatePos2, doesMostPointDelete, hasMainVetice, 0);
+                obstacle.ReplaceCutInfo(obstacle.mainShape.OriginVetices, poly2, rotatePos1, rotatePos2, doesMostPointDelete, firstShapeIsToTheRightOfCut, 0);
             }
         }
         if(!isValid) {

@@ -178,8 +178,8 @@ public class CheckSlashInfoSystem : IInitializeSystem, IExecuteSystem
                     contexts.gameInfo.CreateEntity().AddVibrate(VibreateTime.LightVibrateTime,Impact.Light);
                     soundService.PlaySound("Effect_Battle_SliceFail"); // Effect_Battle_SliceFail
                     RenderEntity render = contexts.render.CreateEntity();
-                    float distance = Mathf.Atan2(p.y - inputService.LastPos.y, p.x - inputService.LastPos.x);
-                    float degree = distance * 180 / Mathf.PI;
+                    float radian = Mathf.Atan2(p.y - inputService.LastPos.y, p.x - inputService.LastPos.x);
+                    float degree = radian * 180 / Mathf.PI;
                     render.AddHeading(degree);
                     render.AddPosition(new Vector2(p.x, p.y));
                     render.AddAsset("P_ClickEdgeEffect");
@@ -213,10 +213,10 @@ public class CheckSlashInfoSystem : IInitializeSystem, IExecuteSystem
 
         ShapePoint[] cutShape0 = null;
         ShapePoint[] cutShape1 = null;
-        var isVectial = false;
+        var firstShapeIsToTheRightOfCut = false;
         var reverse = true;
         var polySlice = ShapeUtils.CanPolySlice(tmpIntersection[0], tmpIntersection[1], obstacle.shapeInfo.shapes, out cutShape0, out cutShape1,
-            out isVectial);
+            out firstShapeIsToTheRightOfCut);
         if (!polySlice)
         {
             return;
@@ -243,7 +243,7 @@ public class CheckSlashInfoSystem : IInitializeSystem, IExecuteSystem
         
         var pointCount = cutShape0.Length;
         //最大角度限制
-        if (!ShapeUtils.DoesObstacleAllowCut(obstacle, start, end, reverse, isVectial))
+        if (!ShapeUtils.DoesObstacleAllowCut(obstacle, start, end, reverse, firstShapeIsToTheRightOfCut))
         {
             return;
         }
@@ -264,7 +264,7 @@ public class CheckSlashInfoSystem : IInitializeSystem, IExecuteSystem
         }
 
         obstacle.ReplaceShapeInfo(cutShape0, default, obstacle.shapeInfo.originArea, SlashMath.PolyArea(cutShape0));
-        obstacle.ReplaceCutInfo(obstacle.mainShape.OriginVetices, cutShape1, start, end, reverse, isVectial, 0);
+        obstacle.ReplaceCutInfo(obstacle.mainShape.OriginVetices, cutShape1, start, end, reverse, firstShapeIsToTheRightOfCut, 0);
     }
     
     private bool CheckStartPointInMainShape()

@@ -3,11 +3,11 @@ using Entitas;
 
 public class DartFissionChildDestorySystem : ReactiveSystem<GameEntity>
 {
-    private readonly GameContext _contexts;
+    private readonly GameContext _context;
     
     public DartFissionChildDestorySystem(IContext<GameEntity> context) : base(context)
     {
-        _contexts = (GameContext)context;
+        _context = (GameContext)context;
     }
 
     protected override ICollector<GameEntity> GetTrigger(IContext<GameEntity> context)
@@ -24,7 +24,7 @@ public class DartFissionChildDestorySystem : ReactiveSystem<GameEntity>
     {
         foreach (GameEntity entity in entities)
         {
-            GameEntity mother = _contexts.GetEntityWithID(entity.dartFissionChild.MotherComponentID);
+            GameEntity mother = _context.GetEntityWithID(entity.dartFissionChild.MotherComponentID);
             if (mother == null || !mother.isEnabled|| !mother.hasDartInfo)
             {
                 continue;

@@ -8,10 +8,10 @@ public sealed class GameCleanSystem : ReactiveSystem<InputEntity>, ITearDownSyst
 
     private ILogService _logService;
     
-    public GameCleanSystem(Contexts contexts, ILogService logServiceService) : base(contexts.input)
+    public GameCleanSystem(Contexts contexts, ILogService logService) : base(contexts.input)
     {
         _contexts = contexts;
-        _logService = logServiceService;
+        _logService = logService;
     }
 
     protected override ICollector<InputEntity> GetTrigger(IContext<InputEntity> context)

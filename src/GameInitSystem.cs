@@ -153,8 +153,8 @@ public class GameInitSystem : IInitializeSystem
                 entity.AddShapeHurt(Services.Singleton.TimeService.CurTime(), obstacleLevelData.HurtDelayTime,
                     obstacleLevelData.HurtIntervalTime, ObstacleStatus.Normal);
             }
-            bool isUnBind = obstacleLevelData.UnBind == 0;
-            entity.AddObstacleInfo(new ObstacleInfo(ObstacleType.Obstacle, isUnBind));
+            bool isBind = obstacleLevelData.UnBind == 0;
+            entity.AddObstacleInfo(new ObstacleInfo(ObstacleType.Obstacle, isBind));
             if (config.Anchor!="0")
             {
                 entity.AddAsset("P_ObstacleWithAnchor");                
@@ -169,9 +169,9 @@ public class GameInitSystem : IInitializeSystem
     /// <summary>
     /// 创建切割中央形状
     /// </summary>
-    private void CreateMainShape(Color backgroundMainShapeColor,MainShapePointXmlData _Shape)
+    private void CreateMainShape(Color backgroundMainShapeColor,MainShapePointXmlData mainShapeData)
     {
-        var shapeArray = (ShapePoint[]) (_Shape.ShapePoints.ToArray().Clone());
+        var shapeArray = (ShapePoint[]) (mainShapeData.ShapePoints.ToArray().Clone());
         var entity = _contexts.game.CreateEntity();
         float area = SlashMath.PolyArea(shapeArray);
 

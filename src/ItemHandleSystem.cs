@@ -17,7 +17,7 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
     private BaseController MainController;
 
     public ItemHandleSystem(Contexts contexts, ILevelDataService dataService, IRandomService rndService,
-        ITimeService timeService, ILogService logServiceService,ISoundService soundService,IGameService gameService)
+        ITimeService timeService, ILogService logService,ISoundService soundService,IGameService gameService)
     {
         _contexts = contexts;
         _dataService = dataService;
@@ -207,9 +207,9 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
 
         return destoryEntitys;
     }
-    private void SlowDown(float para)
+    private void SlowDown(float timeSpeed)
     {
-        _timeService.SetTimeSpeed(para);
+        _timeService.SetTimeSpeed(timeSpeed);
         MainController.ChangeSlowEffect(true);
         
     }
