@@ -285,13 +285,12 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
                 //杠杆加成是否震动持续一个慢动作，慢动作发生在triggersystem
                 Contexts.sharedInstance.gameInfo.CreateEntity().AddVibrate(VibreateTime.LightVibrateTime, Impact.Medium);
             }
-            float reltime = _timeService.RealtimeSinceStartup();
-            float intetime = reltime - _firstIntervalTime;
+            float cutInterval = _timeService.RealtimeSinceStartup() - _firstIntervalTime;
             //Replace Main bigger bounds polygon
             //Left superblock polygon
             //Right superblock polygon
             //center point is sphere center point or ray center point
-            _main.ReplaceCutInfo(poly1, poly2, point1, point2, usingFirstShape, firstShapeIsToTheRightOfCut, intetime);
+            _main.ReplaceCutInfo(poly1, poly2, point1, point2, usingFirstShape, firstShapeIsToTheRightOfCut, cutInterval);
             _main.ReplaceShapeInfo(poly1, poly2, _main.shapeInfo.originArea, area);
             _gameInfo.ReplaceSliceInfo(SlashMath.PolyArea(poly1), 0);
             _gameInfo.ReplaceGameTips(_contexts.game.isItemPowerBlade ? new TipsInfo(point1, point2, TipsType.SlashRay_Power) :

@@ -42,8 +42,8 @@ public class DartDragonChildMoveSystem : IExecuteSystem
                 float scale = 1 + (distance - maxDistance) / maxDistance;
                 scale = Mathf.Min(scale, 2);
                 Vector3 direction = velocity + (motherPos - childPos) * scale;
-                entity.velocity.Value = (Vector2)(direction / Vector3.Magnitude(direction) *
-                                                  Vector3.Magnitude(motherEntity.velocity.Value));
+                entity.velocity.Value = direction / Vector3.Magnitude(direction) *
+                                                  Vector3.Magnitude(motherEntity.velocity.Value);
             }
             else if (distance < maxDistance * 0.5f)
             {

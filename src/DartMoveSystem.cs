@@ -26,7 +26,7 @@ public class DartMoveSystem : IInitializeSystem, IExecuteSystem
     public void Execute()
     {
         _main = _contexts.game.GetGroup(GameMatcher.MainInfo).GetSingleEntity();
-        var deltaTime = (_timeService.DeltaTime());
+        var deltaTime = _timeService.DeltaTime();
 
         foreach (var dart in _darts.GetEntities())
         {

@@ -47,7 +47,7 @@ public class GameInitSystem : IInitializeSystem
         //初始化游戏中的主要信息
         _contexts.game.SetSlashInfo(SlashStatus.Normal, 0f);
         //初始化input中的基本信息
-        var inputEntity = _contexts.input.SetIntersection(new List<IntersectionPoint>(), default(IntersectionPoint));
+        _contexts.input.SetIntersection(new List<IntersectionPoint>(), default(IntersectionPoint));
 
         //服务 Table_Level该关卡绘制
         var gameLevel = _levelDataService.GetLevelXmlData();
@@ -62,7 +62,7 @@ public class GameInitSystem : IInitializeSystem
         //创建MainShape的形状碰撞体
         CreateMainShape(gameLevel.levelColorData.BackgroundMainShapeColor,shapePointXmlData);
 
-        var pointArray = (ShapePoint[])(shapePointXmlData.ShapePoints.ToArray().Clone());
+        var pointArray = shapePointXmlData.ShapePoints.ToArray();
         CreateEdgeInfo(pointArray, shapePointXmlData.HurtDelayTime, shapePointXmlData.HurtIntervalTime);
 
         if (gameLevel.Darts != null)
@@ -76,7 +76,6 @@ public class GameInitSystem : IInitializeSystem
     {
         if (electrics != null)
         {
-            var electricGroup = new GameEntity[electrics.Count];
             for (int i = 0; i < electrics.Count; i++)
             {
                 ElectricObstacleXmlData data = electrics[i];
@@ -171,7 +170,7 @@ public class GameInitSystem : IInitializeSystem
     /// </summary>
     private void CreateMainShape(Color backgroundMainShapeColor,MainShapePointXmlData mainShapeData)
     {
-        var shapeArray = (ShapePoint[]) (mainShapeData.ShapePoints.ToArray().Clone());
+        var shapeArray = mainShapeData.ShapePoints.ToArray();
         var entity = _contexts.game.CreateEntity();
         float area = SlashMath.PolyArea(shapeArray);
 
@@ -218,7 +217,6 @@ public class GameInitSystem : IInitializeSystem
                     v_left += n;
                 }
 
-                var leftShape = pointArray[v_left];
                 var rightShape = pointArray[(v + 1) % n];
                 var v_vector = pointArray[v_left].ToVector2();
                 var v1_vector = pointArray[v].ToVector2();
@@ -227,7 +225,6 @@ public class GameInitSystem : IInitializeSystem
                 //右转多少
 
                 MeshCreatorSettings settingInner = new MeshCreatorSettings(0, 0, 0,0,0,0);
-                MeshCreatorSettings settingDown = new MeshCreatorSettings(0.2f, 0, 0,0,0,0);
                 //单位是米
                 float width = 0.12f;
                 float angleInDeg1 = 180f - SlashMath.AngleBetweenTwoLines(v_vector, v1_vector, v2_vector) * 0.5f;

@@ -371,8 +371,7 @@ public static class TutorialCreatorUtility {
         }
         else if (info.type == TutorialType.UIMASK || info.type == TutorialType.UIFULLMASK) {
             if (param != null) {
-                var asset = info.param.Union(param).ToDictionary(k => k.Key, v => v.Value);
-                info.param = asset;
+                info.param = info.param.Union(param).ToDictionary(k => k.Key, v => v.Value);
             }
             Services.Singleton.GameService.ShowTutorialMask(info);
         }
