@@ -158,7 +158,7 @@ public class CheckSlashInfoSystem : IInitializeSystem, IExecuteSystem
                             return true;
                         }
 
-                        soundService.PlaySound("Effect_Battle_SliceOver"); // Effect_Battle_SliceOver
+                        soundService.PlaySound("Effect_Battle_SliceOver");
                         if (gameInfoEntity.stateInfo.State == BattleState.Battle_Running)
                         {
                             gameInfoEntity.ReplaceGameTips(new TipsInfo(new Vector2(p.x, p.y), Vector2.zero, TipsType.DeadDart));
@@ -176,7 +176,7 @@ public class CheckSlashInfoSystem : IInitializeSystem, IExecuteSystem
                     }
                     gameService.SliceObstacle();
                     contexts.gameInfo.CreateEntity().AddVibrate(VibreateTime.LightVibrateTime,Impact.Light);
-                    soundService.PlaySound("Effect_Battle_SliceFail"); // Effect_Battle_SliceFail
+                    soundService.PlaySound("Effect_Battle_SliceFail");
                     RenderEntity render = contexts.render.CreateEntity();
                     float radian = Mathf.Atan2(p.y - inputService.LastPos.y, p.x - inputService.LastPos.x);
                     float degree = radian * 180 / Mathf.PI;
@@ -304,7 +304,7 @@ public class CheckSlashInfoSystem : IInitializeSystem, IExecuteSystem
                     
                     BattleOver();
                     gameInfoEntity.ReplaceGameTips(new TipsInfo(dart.position.Position, Vector2.zero, TipsType.DeadDart));
-                    soundService.PlaySound("Effect_Battle_SliceStar"); // Effect_Battle_SliceStar
+                    soundService.PlaySound("Effect_Battle_SliceStar");
                     logService.Debug("intersection lose. last : {0} curr : {1}",
                         inputService.LastPos, inputService.CurPos);
                 }
