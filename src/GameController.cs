@@ -230,18 +230,18 @@ public class GameController : BaseController{
 
     void OnTutorialMessage(object sender, GameEventArgs e)
     {
-        TutorialEventArgs ee = (TutorialEventArgs)e;
+        TutorialEventArgs tutorialEvent = (TutorialEventArgs)e;
         if(!isTutorial())
             return;
         
         TutorialInfo info = contexts.game.tutorial.GetInfo();
-        if (info.GetStringParam("event") == ee.Operation)
+        if (info.GetStringParam("event") == tutorialEvent.Operation)
         {
             GameEntity entity = contexts.game.CreateEntity();
-            entity.AddTutorialNext(ee.Params);
+            entity.AddTutorialNext(tutorialEvent.Params);
         }
 
-        if (TutorialOperation.CLICKDROPITEM == ee.Operation || TutorialOperation.USEITEM == ee.Operation)
+        if (TutorialOperation.CLICKDROPITEM == tutorialEvent.Operation || TutorialOperation.USEITEM == tutorialEvent.Operation)
         {
             Services.Singleton.GameService.HideTutorialMask(info);
         }
