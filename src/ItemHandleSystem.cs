@@ -161,8 +161,7 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
         {
             _contexts.game.mainContrller.Controller.Shake(duration: 0.375f, strength: 0.4f);
             dartEntity.AddDestroyed(DestroyType.BombDestroy);
-            var tEntity = _contexts.gameInfo.CreateEntity();
-            tEntity.AddVibrate(VibreateTime.LightVibrateTime, Impact.Medium);
+            _contexts.gameInfo.CreateEntity().AddVibrate(VibreateTime.LightVibrateTime, Impact.Medium);
         }
     }
     
