@@ -9,7 +9,7 @@ using iSlash;
 public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
 {
     private readonly Contexts _contexts;
-    private readonly IInputService _service;
+    private readonly IInputService _inputService;
 
     //是否在防止重复交点
     private List<IntersectionPoint> _tempList; 
@@ -33,7 +33,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
 
     public CheckIntersectionSystem(Contexts contexts, IInputService inputService, ISoundService soundService, ITimeService timeService) {
         _contexts = contexts;
-        _service = inputService;
+        _inputService = inputService;
         _timeService = timeService;
         _gameService = Services.Singleton.GameService;
         _tempList = new List<IntersectionPoint>(5);
@@ -75,7 +75,7 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
     private void CheckSliceCancel() {
         if (slashInfoComponent.Status == SlashStatus.Slashing)
         {
-            if (!SlashMath.PointInPolygon(_service.CurPos, _main.shapeInfo.shapes))
+            if (!SlashMath.PointInPolygon(_inputService.CurPos, _main.shapeInfo.shapes))
             {
                 _cross.intersection.IntList.Clear();
                 _cross.intersection.LastPoint = IntersectionPoint.zero;
@@ -84,8 +84,8 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
     }
 
     private void MoveTrail() {
-        if ((_trail.position.Position - _service.CurPos).sqrMagnitude > 0.1) {
-            _trail.ReplacePosition(_service.CurPos);
+        if ((_trail.position.Position - _inputService.CurPos).sqrMagnitude > 0.1) {
+            _trail.ReplacePosition(_inputService.CurPos);
         }
     }
 
@@ -94,21 +94,21 @@ public class CheckIntersectionSystem : IInitializeSystem, IExecuteSystem
     /// </summary>
     private void CheckIntersection()
     {
-        if (_service.LastPos.x - _service.CurPos.x == 0 && 
-            _service.LastPos.y - _service.CurPos.y == 0)
+        if (_inputService.LastPos.x - _inputService.CurPos.x == 0 && 
+            _inputService.LastPos.y - _inputService.CurPos.y == 0)
         {
             return;
         }
         _cross.intersection.IntList.Clear();
         //Always Calculate two pod point intersection in order
-        ShapeUtils.GetIntersections(_main.shapeInfo.shapes, _service.LastPos, _service.CurPos, ref _tempList);
+        ShapeUtils.GetIntersections(_main.shapeInfo.shapes, _inputService.LastPos, _inputService.CurPos, ref _tempList);
         int crossingCount = _tempList.Count;
         if (_cross.intersection.LastPoint.x != 0 || _cross.intersection.LastPoint.y != 0)
         {
             //只有是在正常的砍切的过程中才考虑多个出口的情况
             //有可能最近的两个交点切下的图形面积会不相等
             //More than two point exist
-            ShapeUtils.GetIntersections(_main.shapeInfo.shapes, new Vector2(_cross.intersection.LastPoint.x, _cross.intersection.LastPoint.y), _service.CurPos, ref _tempInnerList);
+            ShapeUtils.GetIntersections(_main.shapeInfo.shapes, new Vector2(_cross.intersection.LastPoint.x, _cross.intersection.LastPoint.y), _inputService.CurPos, ref _tempInnerList);
             int innerCount = _tempInnerList.Count;
             if (innerCount > 0)
             {

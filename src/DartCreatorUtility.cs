@@ -21,13 +21,13 @@ public static class DartCreatorUtility {
         }
 
         // Angle 0-360
-        var randomServer = Services.Singleton.RandomService;
+        var randomService = Services.Singleton.RandomService;
         var randomAngle = 0f;
         if (dartXmlData != null && dartXmlData.Angle > 0) {
             randomAngle = dartXmlData.Angle;
         }
         else {
-            randomAngle = randomServer.GetFloat(0, 360);
+            randomAngle = randomService.GetFloat(0, 360);
         }
         var angleRad = Mathf.Deg2Rad * randomAngle;
         var direction = Vector2.zero;

@@ -177,14 +177,14 @@ public class GameController : BaseController{
     /// <param name="e"></param>
     void OnUIMessage(object sender, GameEventArgs e)
     {
-        UItoGameEvent battleE = (UItoGameEvent)e;
+        UItoGameEvent uiEvent = (UItoGameEvent)e;
 
-        if (battleE == null)
+        if (uiEvent == null)
         {
             return;
         }
 
-        switch (battleE.State)
+        switch (uiEvent.State)
         {
             //UI发来的消息
             case BridgeState.UIStart:
