@@ -4,7 +4,6 @@ using UnityEngine;
 public class DartDragonChildMoveSystem : IExecuteSystem
 {
     private GameContext _context;
-    private ILogService _logService;
     private ITimeService _timeService;
 
     public DartDragonChildMoveSystem(GameContext context, ITimeService timeService)
