@@ -4,7 +4,6 @@ using UnityEngine;
 public class DartDragonChildMoveSystem : IExecuteSystem
 {
     private GameContext _context;
-    private ILogService _logService;
     private ITimeService _timeService;
 
     public DartDragonChildMoveSystem(GameContext context, ITimeService timeService)
@@ -41,9 +40,9 @@ public class DartDragonChildMoveSystem : IExecuteSystem
                 velocity *= 0.95f;
                 float scale = 1 + (distance - maxDistance) / maxDistance;
                 scale = Mathf.Min(scale, 2);
-                Vector3 children = velocity + (motherPos - childPos) * scale;
-                entity.velocity.Value = (Vector2)(children / Vector3.Magnitude(children) *
-                                                  Vector3.Magnitude(motherEntity.velocity.Value));
+                Vector3 direction = velocity + (motherPos - childPos) * scale;
+                entity.velocity.Value = direction / Vector3.Magnitude(direction) *
+                                                  Vector3.Magnitude(motherEntity.velocity.Value);
             }
             else if (distance < maxDistance * 0.5f)
             {

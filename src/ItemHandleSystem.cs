@@ -17,7 +17,7 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
     private BaseController MainController;
 
     public ItemHandleSystem(Contexts contexts, ILevelDataService dataService, IRandomService rndService,
-        ITimeService timeService, ILogService logServiceService,ISoundService soundService,IGameService gameService)
+        ITimeService timeService, ILogService logService,ISoundService soundService,IGameService gameService)
     {
         _contexts = contexts;
         _dataService = dataService;
@@ -161,8 +161,7 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
         {
             _contexts.game.mainContrller.Controller.Shake(duration: 0.375f, strength: 0.4f);
             dartEntity.AddDestroyed(DestroyType.BombDestroy);
-            var tEntity = _contexts.gameInfo.CreateEntity();
-            tEntity.AddVibrate(VibreateTime.LightVibrateTime, Impact.Medium);
+            _contexts.gameInfo.CreateEntity().AddVibrate(VibreateTime.LightVibrateTime, Impact.Medium);
         }
     }
     
@@ -207,9 +206,9 @@ public class ItemHandleSystem : IExecuteSystem,IInitializeSystem
 
         return destoryEntitys;
     }
-    private void SlowDown(float para)
+    private void SlowDown(float timeSpeed)
     {
-        _timeService.SetTimeSpeed(para);
+        _timeService.SetTimeSpeed(timeSpeed);
         MainController.ChangeSlowEffect(true);
         
     }
