@@ -577,10 +577,10 @@ namespace BralaVik
             {
                 string[] array = color.Split(new char[] { ',' });
                 float r = float.Parse(array[0], CultureInfo.InvariantCulture);
-                float b = float.Parse(array[1], CultureInfo.InvariantCulture);
-                float g = float.Parse(array[2], CultureInfo.InvariantCulture);
+                float g = float.Parse(array[1], CultureInfo.InvariantCulture);
+                float b = float.Parse(array[2], CultureInfo.InvariantCulture);
                 float a = float.Parse(array[3], CultureInfo.InvariantCulture);
-                return new Color(r, b, g, a);
+                return new Color(r, g, b, a);
             }
 
             public void ReadLevelColorXml(XmlReader reader)
