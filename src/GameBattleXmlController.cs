@@ -17,9 +17,9 @@ public class GameBattleXmlController
         if (!string.IsNullOrEmpty(xmlReadpath) && File.Exists(xmlReadpath))
         {
             XmlReader xmlReader = new XmlTextReader(xmlReadpath);
-            var dataList = ReadLevelXmlData(xmlReader, levelId);
+            var levelData = ReadLevelXmlData(xmlReader, levelId);
             xmlReader.Close();
-            return dataList;
+            return levelData;
         }
 
         return null;
@@ -163,14 +163,14 @@ public class GameBattleXmlController
                         continue;
                     }
 
-                    var tempMainAttackXmlData = new MainShapePointXmlData();
+                    var tempMainShapeXmlData = new MainShapePointXmlData();
                     while (xmlReader.Read())
                     {
                         if (xmlReader.Name == "shape" && xmlReader.IsStartElement())
                         {
-                            tempMainAttackXmlData.ReadToMainShapePointXmlData(xmlReader);
+                            tempMainShapeXmlData.ReadToMainShapePointXmlData(xmlReader);
                             xmlReader.ReadEndElement();
-                            result.MainShape = tempMainAttackXmlData;
+                            result.MainShape = tempMainShapeXmlData;
                             break;
                         }
                     }
@@ -286,14 +286,14 @@ public class GameBattleXmlController
                         continue;
                     }
 
-                    var tempMainAttackXmlData = new MainShapePointXmlData();
+                    var tempMainShapeXmlData = new MainShapePointXmlData();
                     while (xmlReader.Read())
                     {
                         if (xmlReader.Name == "shape" && xmlReader.IsStartElement())
                         {
-                            tempMainAttackXmlData.ReadToMainShapePointXmlData(xmlReader);
+                            tempMainShapeXmlData.ReadToMainShapePointXmlData(xmlReader);
                             xmlReader.ReadEndElement();
-                            result[result.Count - 1].MainShape = tempMainAttackXmlData;
+                            result[result.Count - 1].MainShape = tempMainShapeXmlData;
                             break;
                         }
                     }
