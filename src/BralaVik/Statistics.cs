@@ -358,7 +358,7 @@ namespace BralaVik
                     var item = datas[i];
                     if (CanUseItem(item.Id) && item.IsDrop == 1 && Logic.Items.IsUnlockItem(item.Id))
                     {
-                        if (item.Id == 6 && LevelData.dropdownCoinCount >= item.GetIntParam("totalCount"))
+                        if (item.Id == BattleConst.Item_Coin_ID && LevelData.dropdownCoinCount >= item.GetIntParam("totalCount"))
                         {
                             continue;
                         }
@@ -390,7 +390,7 @@ namespace BralaVik
                 {
                     return null;
                 }
-                else if(realItem.Id == 6)
+                else if(realItem.Id == BattleConst.Item_Coin_ID)
                 {
                     LevelData.dropdownCoinCount++;
                     Logic.Level.saveNewLevel(LevelData);
