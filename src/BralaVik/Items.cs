@@ -165,7 +165,7 @@ namespace BralaVik
                 var data = GetDrItems();
                 for (int i = 0; i < data.Length; i++)
                 {
-                    var key = string.Format("Item.num_{0}", data[i].Id);
+                    var key = string.Format(Constant.Items.ItemNumber, data[i].Id);
                     if (Utility.SaveData.instance.KeyExists(key))
                     {
                         var num = Utility.SaveData.instance.Load<int>(key);
@@ -201,7 +201,7 @@ namespace BralaVik
                 {
                     GameEntry.Sdk.SetUserProperty("fireslade", num.ToString());
                 }
-                Utility.SaveData.instance.Save(string.Format("Item.num_{0}", id), num);
+                Utility.SaveData.instance.Save(string.Format(Constant.Items.ItemNumber, id), num);
 
                 if (mSaveItemData.ContainsKey(id))
                 {

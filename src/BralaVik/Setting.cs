@@ -8,79 +8,79 @@ namespace BralaVik
         {
             public static bool IsNotificationOn()
             {
-                var isOn = Utility.SaveData.instance.Load<int>("Setting.Notification", 1);
+                var isOn = Utility.SaveData.instance.Load<int>(Constant.Setting.Notification, 1);
                 return isOn == 1;
             }
 
             public static void OpenNotification()
             {
-                Utility.SaveData.instance.Save("Setting.Notification", 1);
+                Utility.SaveData.instance.Save(Constant.Setting.Notification, 1);
             }
 
             public static void CloseNotification()
             {
-                Utility.SaveData.instance.Save("Setting.Notification", 0);
+                Utility.SaveData.instance.Save(Constant.Setting.Notification, 0);
             }
 
             public static bool IsSoundOn()
             {
-                var isOn = Utility.SaveData.instance.Load<int>("Setting.SoundMuted");
+                var isOn = Utility.SaveData.instance.Load<int>(Constant.Setting.SoundMuted);
                 return isOn > 0;
             }
 
             public static void OpenSound()
             {
-                Utility.SaveData.instance.Save("Setting.SoundMuted", 1);
+                Utility.SaveData.instance.Save(Constant.Setting.SoundMuted, 1);
             }
 
             public static void CloseSound()
             {
-                Utility.SaveData.instance.Save("Setting.SoundMuted", 0);
+                Utility.SaveData.instance.Save(Constant.Setting.SoundMuted, 0);
             }
 
             public static bool IsMusicOn()
             {
-                var isOn = Utility.SaveData.instance.Load<int>("Setting.MusicMuted");
+                var isOn = Utility.SaveData.instance.Load<int>(Constant.Setting.MusicMuted);
                 return isOn > 0;
             }
 
             public static void OpenMusic()
             {
-                Utility.SaveData.instance.Save("Setting.MusicMuted", 1);
+                Utility.SaveData.instance.Save(Constant.Setting.MusicMuted, 1);
             }
 
             public static void CloseMusic()
             {
-                Utility.SaveData.instance.Save("Setting.MusicMuted", 0);
+                Utility.SaveData.instance.Save(Constant.Setting.MusicMuted, 0);
             }
 
             public static bool IsVibrateOn()
             {
-                var isOn = Utility.SaveData.instance.Load<int>("Setting.VibrateMuted", 1);
+                var isOn = Utility.SaveData.instance.Load<int>(Constant.Setting.VibrateMuted, 1);
                 return isOn > 0;
             }
 
             public static void OpenVibrate()
             {
-                Utility.SaveData.instance.Save("Setting.VibrateMuted", 1);
+                Utility.SaveData.instance.Save(Constant.Setting.VibrateMuted, 1);
             }
 
             public static void CloseVibrate()
             {
-                Utility.SaveData.instance.Save("Setting.VibrateMuted", 0);
+                Utility.SaveData.instance.Save(Constant.Setting.VibrateMuted, 0);
             }
 
             public static string GetLanguage()
             {
-                if (Utility.SaveData.instance.KeyExists("Setting.Language"))
-                    return Utility.SaveData.instance.Load<string>("Setting.Language");
+                if (Utility.SaveData.instance.KeyExists(Constant.Setting.Language))
+                    return Utility.SaveData.instance.Load<string>(Constant.Setting.Language);
 
                 return "English";
             }
 
             public static void SaveLanguage(string language)
             {
-                Utility.SaveData.instance.Save("Setting.Language", language);
+                Utility.SaveData.instance.Save(Constant.Setting.Language, language);
             }
         }
     }
