@@ -6,9 +6,7 @@ namespace BralaVik
         {
             public static DRDarts GetDart(int id)
             {
-                var dataTable = GameEntry.DataTable.GetDataTable<DRDarts>();
-                var drDart = dataTable.GetDataRow(id);
-                return drDart;
+                return GameEntry.DataTable.GetDataTable<DRDarts>().GetDataRow(id);
             }
         }
     }

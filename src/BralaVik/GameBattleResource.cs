@@ -211,8 +211,7 @@ namespace BralaVik
             // Returns null for names that were never loaded, including assets whose load failed.
             if (HasAsset(assetName))
             {
-                var assetObj = mAssetDict[assetName];
-                return assetObj;
+                return mAssetDict[assetName];
             }
 
             return null;

@@ -89,8 +89,7 @@ namespace BralaVik
             public static DRItems GetDrItems(int id)
             {
 
-                var drItem = GameEntry.DataTable.GetDataTable<DRItems>().GetDataRow(id);
-                return drItem;
+                return GameEntry.DataTable.GetDataTable<DRItems>().GetDataRow(id);
             }
 
             /// <summary>

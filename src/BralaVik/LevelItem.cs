@@ -69,12 +69,11 @@ namespace BralaVik
 
         public LevelItem()
         {
-            Dictionary<LevelItem.LevelState, string> Dictionary = new Dictionary<LevelItem.LevelState, string>();
-            Dictionary.Add(LevelItem.LevelState.Default, "B_Button_Rectangle");
-            Dictionary.Add(LevelItem.LevelState.Battle, "B_KeyButton");
-            Dictionary.Add(LevelItem.LevelState.Lock, "B_Button_Rectangle");
-            Dictionary.Add(LevelItem.LevelState.FullStar, "B_Level_Top");
-            LevelIconDict = Dictionary;
+            LevelIconDict = new Dictionary<LevelItem.LevelState, string>();
+            LevelIconDict.Add(LevelItem.LevelState.Default, "B_Button_Rectangle");
+            LevelIconDict.Add(LevelItem.LevelState.Battle, "B_KeyButton");
+            LevelIconDict.Add(LevelItem.LevelState.Lock, "B_Button_Rectangle");
+            LevelIconDict.Add(LevelItem.LevelState.FullStar, "B_Level_Top");
         }
 
         private void Awake()

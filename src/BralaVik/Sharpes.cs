@@ -10,11 +10,10 @@ namespace BralaVik
         {
             public static LevelSharpData GetLevelMapData(int levelId)
             {
-                var data = new LevelSharpData(levelId, 0,
+                return new LevelSharpData(levelId, 0,
                     string.Empty,
                     string.Empty,
                     null);
-                return data;
             }
 
             public static levelDartData[] GetDartDatas(string[] gears)
