@@ -117,14 +117,14 @@ namespace BralaVik
                     LevelPhase = new LevelPhaseSaveData();
                     LevelPhase.phaseData = new Dictionary<int, PhaseSaveData>();
                     var allLevelStars = GetAllLevelStars();
-                    var pases = GameEntry.DataTable.GetDataTable<DRPhaseUnlock>().GetAllDataRows();
-                    for (int i = 0; i < pases.Length; i++)
+                    var phases = GameEntry.DataTable.GetDataTable<DRPhaseUnlock>().GetAllDataRows();
+                    for (int i = 0; i < phases.Length; i++)
                     {
-                        if (pases[i].Stars <= allLevelStars)
+                        if (phases[i].Stars <= allLevelStars)
                         {
                             var phaseData = new PhaseSaveData();
                             phaseData.IsUnlock = true;
-                            LevelPhase.phaseData.Add(pases[i].Id, phaseData);
+                            LevelPhase.phaseData.Add(phases[i].Id, phaseData);
                         }
                     }
                 }
