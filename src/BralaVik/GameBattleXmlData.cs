@@ -186,8 +186,7 @@ namespace BralaVik
 
                         for (int a = 0; a < array.Length; a += 3)
                         {
-                            iSlash.ShapePointType type = iSlash.ShapePointType.Normal;
-                            type = (iSlash.ShapePointType)int.Parse(array[a + 2]);
+                            iSlash.ShapePointType type = (iSlash.ShapePointType)int.Parse(array[a + 2]);
                             pointArray[i] = new iSlash.ShapePoint(float.Parse(array[a + 0], CultureInfo.InvariantCulture), float.Parse(array[a + 1], CultureInfo.InvariantCulture), type, i, 0);
                             i++;
                         }
@@ -356,9 +355,7 @@ namespace BralaVik
                         int i = 0;
                         for (int a = 0; a < pointArray.Length; a += 2)
                         {
-                            iSlash.ShapePointType type = iSlash.ShapePointType.Normal;
-                            Vector3 point = new Vector3(float.Parse(pointArray[a + 0], CultureInfo.InvariantCulture), float.Parse(pointArray[a + 1], CultureInfo.InvariantCulture), 0.0f);
-                            ShapePoints.Add(new iSlash.ShapePoint(point.x, point.y, type, i, 0));
+                            ShapePoints.Add(new iSlash.ShapePoint(float.Parse(pointArray[a + 0], CultureInfo.InvariantCulture), float.Parse(pointArray[a + 1], CultureInfo.InvariantCulture), iSlash.ShapePointType.Normal, i, 0));
                             i++;
                         }
                     }
