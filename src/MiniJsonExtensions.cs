@@ -2,7 +2,6 @@ using System.Text;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Text = System.Text.StringBuilder;
 
 public static class MiniJsonExtensions
 {
