@@ -50,7 +50,7 @@ public class DartMoveSystem : IInitializeSystem, IExecuteSystem
         {
             foreach (var obstacle in _obstacles.GetEntities())
             {
-                if (obstacle.obstacleInfo.Info.Type == 0)
+                if (obstacle.obstacleInfo.Info.Type == ObstacleType.IronEdge)
                 {
                     continue;
                 }

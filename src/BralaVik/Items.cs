@@ -188,15 +188,15 @@ namespace BralaVik
 
             public static void SaveItemNum(int id, int num)
             {
-                if (id == 1)
+                if (id == (int)ItemType.Shield)
                 {
                     GameEntry.Sdk.SetUserProperty("guard", num.ToString());
                 }
-                else if (id == 2)
+                else if (id == (int)ItemType.DartBomb)
                 {
                     GameEntry.Sdk.SetUserProperty("bomb", num.ToString());
                 }
-                else if (id == 3)
+                else if (id == (int)ItemType.SuperSlash)
                 {
                     GameEntry.Sdk.SetUserProperty("fireslade", num.ToString());
                 }
