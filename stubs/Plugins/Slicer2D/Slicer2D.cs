@@ -50,7 +50,7 @@ public class Slicer2D : MonoBehaviour
             piece.name = name + " (piece " + i + ")";
             piece.transform.position = transform.position;
             piece.transform.rotation = transform.rotation;
-            if (piece.GetComponent<MeshFilter>() == null) piece.AddComponent<MeshFilter>();
+            piece.GetOrAddComponent<MeshFilter>();
             result.gameObjects.Add(piece);
         }
         return result;
